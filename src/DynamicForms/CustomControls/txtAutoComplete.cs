@@ -1,0 +1,50 @@
+using System.Data;
+using SwilControlsWPF;
+using General;
+
+namespace DynamicForms.CustomControls
+{
+    class txtAutoComplete : SwilComboBox
+    {
+        wsTrekkerWinServices.wsGlobalServices objwsGlobal;
+
+        public string DisplayField;
+        public string ValueField;
+        public string TableName;
+        public string FilterColName;
+        public string FilterExp;
+        public string OrderByExp;
+        
+        public string IDValue;
+        public string IDText;
+
+        public void SetDropDown()
+        {
+
+        }
+
+        public txtAutoComplete()
+        {
+            objwsGlobal = new wsTrekkerWinServices.wsGlobalServices();
+        }
+
+        public void SetDropDown(string DataTextField, string DataValueField, string DataTableName)
+        {
+            UIGeneralWPF.FillCombo(this, DataTableName, DataValueField, DataTextField);
+        }
+
+
+        public override void SetDropDown(string Prefix, int RecordCount)
+        {
+            this.FilterColName = "";
+            if (this.IDValue.Trim() == "")
+                this.IDValue = "0";
+            string strSQL = DisplayField + "`" + ValueField + "`" + TableName + "`" + FilterExp.Replace("@ID", this.IDValue.Replace("'", "''")) + "`" + OrderByExp;
+            DataSet Ds = objwsGlobal.wsGetAutoCompleteData(Prefix, 50, strSQL);
+            this.ItemsSource = Ds.Tables[0].DefaultView;
+            this.DisplayMemberPath = Ds.Tables[0].Columns[0].ColumnName;
+            this.SelectedValuePath = Ds.Tables[0].Columns[1].ColumnName;
+            this.SelectedIndex = -1;
+        }
+    }
+}
