@@ -1,0 +1,9 @@
+namespace GeneralClass
+{
+    /// <summary>
+    /// The converter under its Brironex name: the conversions of SwilConvert.
+    /// </summary>
+    public class BrironexConvert : SwilConvert
+    {
+    }
+}

@@ -1,0 +1,111 @@
+using System;
+using System.Data;
+using GeneralClass;
+
+namespace SwilDataControls.DataSets
+{
+    /// <summary>
+    /// The data of a purchase document: its header (Transaction), its lines (Detail) and the
+    /// unique IDs of its products (ProdUniqueMas). The services create it under its Brironex
+    /// name, BrironexDataControls.DataSets.dsPurchase.
+    /// </summary>
+    public class dsPurchase : SwilDataSet
+    {
+        public dsPurchase()
+        {
+            DataSetName = "dsPurchase";
+            Tables.Add(new dtTransaction());
+            Tables.Add(new dtDetail());
+            SwilDataTable prodUnique = new SwilDataTable("ProdUniqueMas");
+            prodUnique.Columns.Add("UniqueID", typeof(string));
+            Tables.Add(prodUnique);
+        }
+
+        public dtTransaction Transaction
+        {
+            get { return (dtTransaction)Tables["Transaction"]; }
+        }
+
+        public dtDetail Detail
+        {
+            get { return (dtDetail)Tables["Detail"]; }
+        }
+
+        public SwilDataTable ProdUniqueMas
+        {
+            get { return (SwilDataTable)Tables["ProdUniqueMas"]; }
+        }
+    }
+
+    /// <summary>
+    /// The header of the document (one row). DATE_MODIFIED is sent with a delete, so that a
+    /// document changed since it was loaded is not deleted.
+    /// </summary>
+    public class dtTransaction : SwilDataTable<drTransaction>
+    {
+        public dtTransaction() : base("Transaction")
+        {
+            AddColumns(typeof(long), "PKInvID", "FKSeriesID");
+            AddColumns(typeof(DateTime), "EntryDate", "DATE_MODIFIED");
+            AddColumns(typeof(bool), "DraftMode", "SingleUniqueID");
+        }
+
+        protected override DataRow NewRowFromBuilder(DataRowBuilder builder)
+        {
+            return new drTransaction(builder);
+        }
+    }
+
+    public class drTransaction : DataRow
+    {
+        internal drTransaction(DataRowBuilder builder) : base(builder)
+        {
+        }
+
+        public long PKInvID { get { return SwilConvert.ToInt64(this["PKInvID"]); } }
+        public long FKSeriesID { get { return SwilConvert.ToInt64(this["FKSeriesID"]); } }
+        public DateTime EntryDate { get { return SwilConvert.ToDateTime(this["EntryDate"]); } }
+
+        /// <summary>The document is saved as a draft.</summary>
+        public bool DraftMode
+        {
+            get { return SwilConvert.ToBoolean(this["DraftMode"]); }
+            set { this["DraftMode"] = value; }
+        }
+
+        /// <summary>Set when the unique-ID drop-down of a single line is opened.</summary>
+        public bool SingleUniqueID
+        {
+            get { return SwilConvert.ToBoolean(this["SingleUniqueID"]); }
+            set { this["SingleUniqueID"] = value; }
+        }
+    }
+
+    /// <summary>
+    /// The lines of the document. Its rows are created under the Brironex name
+    /// (BrironexDataControls.DataSets.drDetail) so that they can be read under both names.
+    /// </summary>
+    public class dtDetail : SwilDataTable<drDetail>
+    {
+        public dtDetail() : base("Detail")
+        {
+            AddColumns(typeof(long), "SrNo", "FKProdID", "FKLocationID");
+            AddColumns(typeof(bool), "IsUniqueIDApplied");
+        }
+
+        protected override DataRow NewRowFromBuilder(DataRowBuilder builder)
+        {
+            return new BrironexDataControls.DataSets.drDetail(builder);
+        }
+    }
+
+    /// <summary>
+    /// A line of the document; its columns are read by name.
+    /// </summary>
+    public class drDetail : DataRow
+    {
+        protected drDetail(DataRowBuilder builder) : base(builder)
+        {
+        }
+    }
+}
