@@ -1,0 +1,257 @@
+// Stand-in for the business services of the program's web-service server: the bases wsBase,
+// wsMaster, wsTran, wsSales and wsReports that the real services derive from. The program creates a
+// service by name in this assembly; what it saves through one is kept in the store (table
+// ServiceData, one entry of the service's whole dsMain per record).
+using System;
+using System.Data;
+using System.IO;
+using BrironexDataControls;
+using SwilDataControls.DataSets;
+
+namespace wsTrekkerWinServices
+{
+    /// <summary>
+    /// Base of the business services: the data of the record being edited and the change rules.
+    /// </summary>
+    public class wsBase
+    {
+        public BrironexDataSet dsMain = new BrironexDataSet();
+
+        /// <summary>
+        /// Rules before a detail cell changes; "" when the change may go on. The base service has no
+        /// rules of its own.
+        /// </summary>
+        public virtual string wsDetailColumnChanging(BrironexDataControls.DataSets.drDetail row, string column, object value, bool IsFromGrid, ref bool RemainSameCol, ref bool MoveToNext)
+        {
+            return "";
+        }
+
+        /// <summary>
+        /// Rules after a detail cell changed; "" when nothing is to be said.
+        /// </summary>
+        public virtual string wsDetailColumnChanged(BrironexDataControls.DataSets.drDetail row, string column, object value, bool IsFromGrid, bool IsFromLot)
+        {
+            return "";
+        }
+
+        /// <summary>
+        /// Rules after a header column changed.
+        /// </summary>
+        public virtual void wsTranColumnChanged(string column, object value)
+        {
+        }
+
+        /// <summary>
+        /// Reads the stored record into dsMain; false when there is none.
+        /// </summary>
+        protected bool LoadRecord(long FKSeriesID, long ID)
+        {
+            dsMain.Clear();
+            foreach (DataRow dr in Store.Find("ServiceData", "Service", GetType().FullName, "FKSeriesID", FKSeriesID, "ID", ID))
+            {
+                dsMain.ReadXml(new StringReader((string)dr["Data"]));
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// The next free record ID of a series.
+        /// </summary>
+        protected long NextID(long FKSeriesID)
+        {
+            long ID = 0;
+            foreach (DataRow dr in Store.Find("ServiceData", "Service", GetType().FullName, "FKSeriesID", FKSeriesID))
+            {
+                ID = Math.Max(ID, (long)dr["ID"]);
+            }
+            return ID + 1;
+        }
+
+        /// <summary>
+        /// Keeps dsMain as the record ID of the series, in place of what was stored under it.
+        /// </summary>
+        protected void SaveRecord(long FKSeriesID, long ID, string DateModified)
+        {
+            DeleteRecord(FKSeriesID, ID);
+            Store.Data.Tables["ServiceData"].Rows.Add(GetType().FullName, FKSeriesID, ID, DateModified, dsMain.GetXml());
+        }
+
+        /// <summary>
+        /// Removes the stored record; false when there was none.
+        /// </summary>
+        protected bool DeleteRecord(long FKSeriesID, long ID)
+        {
+            bool found = false;
+            foreach (DataRow dr in Store.Find("ServiceData", "Service", GetType().FullName, "FKSeriesID", FKSeriesID, "ID", ID))
+            {
+                dr.Delete();
+                found = true;
+            }
+            Store.Data.Tables["ServiceData"].AcceptChanges();
+            return found;
+        }
+
+        /// <summary>
+        /// The value of a column of the first row of the first table of dsMain; null when absent.
+        /// </summary>
+        protected object HeaderValue(string column)
+        {
+            if (dsMain.Tables.Count == 0 || dsMain.Tables[0].Rows.Count == 0 || !dsMain.Tables[0].Columns.Contains(column))
+            {
+                return null;
+            }
+            return dsMain.Tables[0].Rows[0][column];
+        }
+    }
+
+    /// <summary>
+    /// Base of the master-data services; a record is keyed by the PKID column of the first table.
+    /// </summary>
+    public class wsMaster : wsBase
+    {
+        public void wsGetUniqueData(long nUID)
+        {
+            LoadRecord(0, nUID);
+        }
+
+        /// <summary>
+        /// Validates dsMain; the base service has no rules, so the messages are empty.
+        /// </summary>
+        public dsMessage wsValidData()
+        {
+            return new dsMessage();
+        }
+
+        /// <summary>
+        /// Saves dsMain and returns the record ID (a new record's ID is written into PKID).
+        /// </summary>
+        public long wsSaveData(ref string projectname)
+        {
+            long ID = GeneralClass.SwilConvert.ToInt64(HeaderValue("PKID"));
+            if (ID <= 0)
+            {
+                ID = NextID(0);
+                if (HeaderValue("PKID") != null)
+                {
+                    dsMain.Tables[0].Rows[0]["PKID"] = ID;
+                }
+            }
+            SaveRecord(0, ID, "");
+            return ID;
+        }
+
+        /// <summary>
+        /// "" when the record may be deleted: the store keeps no references between records.
+        /// </summary>
+        public string wsCheckReferences()
+        {
+            return "";
+        }
+
+        public void wsDeleteData()
+        {
+            DeleteRecord(0, GeneralClass.SwilConvert.ToInt64(HeaderValue("PKID")));
+            dsMain.Clear();
+        }
+    }
+
+    /// <summary>
+    /// Base of the transaction services; dsMain is a purchase-type transaction, keyed by series
+    /// and PKInvID.
+    /// </summary>
+    public class wsTran : wsBase
+    {
+        public wsTran()
+        {
+            dsMain = new BrironexDataControls.DataSets.dsPurchase();
+        }
+
+        public void wsGetData(long FKSeriesID, long nUID)
+        {
+            LoadRecord(FKSeriesID, nUID);
+        }
+
+        /// <summary>
+        /// Saves dsMain; returns the document's PKInvID (0 when there is no transaction row).
+        /// </summary>
+        public long wsSaveData(bool IsCheckStock, ref string projectname)
+        {
+            dsPurchase ds = (dsPurchase)dsMain;
+            if (ds.Transaction.Count == 0)
+            {
+                return 0;
+            }
+            drTransaction drTran = ds.Transaction[0];
+            drTran["DATE_MODIFIED"] = DateTime.Now;
+            if (drTran.PKInvID <= 0)
+            {
+                drTran["PKInvID"] = NextID(drTran.FKSeriesID);
+            }
+            SaveRecord(drTran.FKSeriesID, drTran.PKInvID, drTran["DATE_MODIFIED"].ToString());
+            return drTran.PKInvID;
+        }
+
+        /// <summary>
+        /// False: the store keeps no references between documents.
+        /// </summary>
+        public bool wsCheckReferences(long FKSeriesID, long nUID, ref string message)
+        {
+            message = "";
+            return false;
+        }
+
+        /// <summary>
+        /// Deletes the document: 0 when it is not stored, -1 when it was saved again since it was
+        /// loaded (DateModified, the text of its DATE_MODIFIED, differs), else its ID.
+        /// </summary>
+        public long wsDeleteData(long FKSeriesID, long nUID, string DateModified)
+        {
+            foreach (DataRow dr in Store.Find("ServiceData", "Service", GetType().FullName, "FKSeriesID", FKSeriesID, "ID", nUID))
+            {
+                if ((string)dr["DateModified"] != DateModified)
+                {
+                    return -1;
+                }
+                DeleteRecord(FKSeriesID, nUID);
+                return nUID;
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// Fills ds.ProdUniqueMas with the unique IDs (serials) of the product held at the location.
+        /// </summary>
+        public void wsGetUniqueID(dsProdUnique ds, long FKSeriesID, long FKProdID, long FKLocationID, long nUID, long SrNo, DateTime EntryDate)
+        {
+            ds.ProdUniqueMas.Clear();
+            foreach (DataRow dr in Store.Find("ProdUnique", "FKProdID", FKProdID, "FKLocationID", FKLocationID))
+            {
+                DataRow row = ds.ProdUniqueMas.NewRow();
+                row["UniqueID"] = dr["UniqueID"];
+                ds.ProdUniqueMas.Rows.Add(row);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Base of the sales services.
+    /// </summary>
+    public class wsSales : wsTran
+    {
+        /// <summary>
+        /// Sets the lot quantities and rates of the detail lines; the base service keeps the lines
+        /// as entered.
+        /// </summary>
+        public void wsSetLotQtyRates(bool IsAfterStockMessage)
+        {
+        }
+    }
+
+    /// <summary>
+    /// Base of the report services, whose one method wsViewData the report window calls.
+    /// </summary>
+    public class wsReports : wsBase
+    {
+    }
+}
