@@ -1,0 +1,12 @@
+namespace BaseForms
+{
+    /// <summary>
+    /// The filter of the customers: strFilterParty holds the ticked customer ids.
+    /// </summary>
+    public class frmFilterCustomer : frmFilterPartyBase
+    {
+        public frmFilterCustomer() : base("Customer")
+        {
+        }
+    }
+}
