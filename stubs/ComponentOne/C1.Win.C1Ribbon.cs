@@ -4,6 +4,7 @@
 // RibbonGroups laid out left to right, and in each group the WinForms controls of its RibbonItems.
 // Every Visible keeps its own value (a control that is not shown yet reads back false on Mono).
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
@@ -50,6 +51,7 @@ namespace C1.Win.C1Ribbon
                 }
                 return null;
             }
+            set { tabControl.SelectedTab = value.Page; }
         }
 
         /// <summary>
@@ -104,7 +106,7 @@ namespace C1.Win.C1Ribbon
     }
 
     /// <summary>The tabs of a ribbon, each found by its Name.</summary>
-    public class RibbonTabCollection
+    public class RibbonTabCollection : IEnumerable<RibbonTab>
     {
         private readonly C1Ribbon ribbon;
 
@@ -131,6 +133,16 @@ namespace C1.Win.C1Ribbon
             List.Add(tab);
             tab.Ribbon = ribbon;
             ribbon.ShowPages();
+        }
+
+        public IEnumerator<RibbonTab> GetEnumerator()
+        {
+            return List.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 
@@ -177,7 +189,7 @@ namespace C1.Win.C1Ribbon
     }
 
     /// <summary>The groups of a tab, in the order they are shown, each found by its Name.</summary>
-    public class RibbonGroupCollection
+    public class RibbonGroupCollection : IEnumerable<RibbonGroup>
     {
         private readonly FlowLayoutPanel panel;
         private readonly List<RibbonGroup> groups = new List<RibbonGroup>();
@@ -215,6 +227,22 @@ namespace C1.Win.C1Ribbon
         {
             groups.Add(group);
             panel.Controls.Add(group.Box);
+        }
+
+        public void Remove(RibbonGroup group)
+        {
+            groups.Remove(group);
+            panel.Controls.Remove(group.Box);
+        }
+
+        public IEnumerator<RibbonGroup> GetEnumerator()
+        {
+            return groups.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 
