@@ -160,6 +160,24 @@ namespace C1.Win.C1FlexGrid
         public string Caption
         {
             get { return column == null ? "" : column.HeaderText; }
+            set { column.HeaderText = value; }
+        }
+
+        /// <summary>The width of a data column in pixels.</summary>
+        public int Width
+        {
+            get { return column.Width; }
+            set { column.Width = value; }
+        }
+
+        /// <summary>
+        /// The place of a data column among the data columns as shown (0 the first); setting it
+        /// moves the column there.
+        /// </summary>
+        public int DisplayIndex
+        {
+            get { return column.DisplayIndex; }
+            set { column.DisplayIndex = value; }
         }
 
         public bool Visible

@@ -1,7 +1,6 @@
 using WinFormsCont = System.Windows.Forms;
 using C1.WPF.DataGrid;
 using SwilControls;
-using Trekker07.Classes;
 using System.Windows;
 using System.Windows.Controls;
 using static System.Windows.Forms.LinkLabel;
