@@ -80,9 +80,15 @@ namespace C1.WPF
         {
             if (!Equals(SelectedValue, committedValue))
             {
-                committedValue = SelectedValue;
-                SelectionCommitted?.Invoke(this, new PropertyChangedEventArgs<object>());
+                OnSelectionCommitted();
             }
+        }
+
+        /// <summary>Takes the selected value as committed and raises SelectionCommitted.</summary>
+        protected void OnSelectionCommitted()
+        {
+            committedValue = SelectedValue;
+            SelectionCommitted?.Invoke(this, new PropertyChangedEventArgs<object>());
         }
 
         private void ApplyDropDownWidth()

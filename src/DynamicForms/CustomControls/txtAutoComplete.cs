@@ -1,6 +1,5 @@
 using System.Data;
 using SwilControlsWPF;
-using General;
 
 namespace DynamicForms.CustomControls
 {

@@ -10,7 +10,6 @@ using System.Windows.Input;
 using System.Xml;
 using System.IO;
 using SwilControlsWPF;
-using Trekker07.Classes;
 
 namespace Trekker07.User_Controls
 {
