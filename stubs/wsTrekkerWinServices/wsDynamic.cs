@@ -1,7 +1,5 @@
 // Stand-in for the dynamic-form service of the program's web-service server: form definitions and
-// filter nodes come from the store; the SQL text of a definition can only run on the server's SQL
-// Server, so those calls answer with an empty result of the shape the callers read.
-using System;
+// filter nodes come from the store; the SQL text of a definition runs on the store's database.
 using System.Data;
 using System.IO;
 using System.Net;
@@ -39,36 +37,36 @@ namespace wsTrekkerWinServices
         }
 
         /// <summary>
-        /// Runs an SQL batch on SQL Server: not possible here, so an empty result.
+        /// Runs an SQL batch; its result sets, one table each.
         /// </summary>
         public DataSet GetDataSetByQuery(string sql)
         {
-            return Store.EmptyResult();
+            return Store.Query(sql, null, null);
         }
 
         /// <summary>
-        /// Runs SQL with named parameters on SQL Server: not possible here, so an empty result.
+        /// Runs SQL with named parameters; its result sets, one table each.
         /// </summary>
         public DataSet GetDataSetByQuery(string sql, string[] names, object[] values)
         {
-            return Store.EmptyResult();
+            return Store.Query(sql, names, values);
         }
 
         /// <summary>
-        /// The first cell of an SQL query run on SQL Server: not possible here, so no value.
+        /// The first cell of what the SQL returns; DBNull when it returns no row.
         /// </summary>
         public object ExecuteClientQueryReturnObject(string sql, string[] names, object[] values)
         {
-            return DBNull.Value;
+            return Store.Scalar(sql, names, values);
         }
 
         /// <summary>
-        /// Runs the add ('0') or update ('1') SQL of a form on SQL Server: not possible here, so
-        /// nothing is saved.
+        /// Runs the add ('0') or update ('1') SQL of a form, in one transaction when BeginTran is
+        /// set; false when it fails.
         /// </summary>
         public bool wsSaveData(string sql, string[] names, object[] values, char mode, long FormID, bool BeginTran, bool RetValReq)
         {
-            return false;
+            return Store.Execute(sql, names, values, BeginTran);
         }
 
         /// <summary>

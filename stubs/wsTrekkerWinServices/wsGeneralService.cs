@@ -1,7 +1,6 @@
 // Stand-in for the general service of the program's web-service server: lists, document series,
 // print settings and the signed-in user's saved grid settings come from the store, and the settings
-// the program saves are kept there. Lists given as SQL text can only be run on the server's SQL
-// Server, so they answer with an empty result.
+// the program saves are kept there. Lists given as SQL text run on the store's database.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -20,19 +19,19 @@ namespace wsTrekkerWinServices
         }
 
         /// <summary>
-        /// A list from a parameterised SQL query, run on SQL Server: not possible here.
+        /// A list from a parameterised SQL query.
         /// </summary>
         public DataSet wsGetList(string sql, string[] names, object[] values)
         {
-            return Store.EmptyResult();
+            return Store.Query(sql, names, values);
         }
 
         /// <summary>
-        /// The rows of an SQL query, run on SQL Server: not possible here.
+        /// The rows of an SQL query.
         /// </summary>
         public DataSet wsExecuteQuery(string sql)
         {
-            return Store.EmptyResult();
+            return Store.Query(sql, null, null);
         }
 
         /// <summary>
