@@ -21,27 +21,6 @@ namespace DynamicForms
     /// </summary>
     public partial class ucDynamicControls : UserControl
     {
-        public dsDynamicFrm dsFormDetails;
-        private wsDynamic wsObjfrm;
-        internal wsBase objwsBase;
-        private string[] PtPVal;
-        private string[] PtControlSeq;
-        public SwilTrueDbGrid gvParentgrid;
-        public string CurrTableName; string PrevTableName; public DataSet dsMain;
-        int nullCount;
-        public string ID;
-        public string recid;
-        private string ServiceName;
-        string ControlVal;
-        public string getIDValue;
-        public string getIDText;
-        long nUID;
-        long FKSeriesID;
-        DataRow[] drTableCollection;
-        public bool IsFrmTranSaction;
-        public string SrNo;
-        bool IsFrmMaster;
-        public frmDynamicpopUp objDynamicDetail;
 
         /// <summary>
         /// Collects one parameter name and value per generated input, skipping the FKUserID row.
@@ -485,7 +464,7 @@ namespace DynamicForms
         /// Returns the bound value of the selected item. The fallback path runs only when
         /// SelectedValue is null, an ItemsSource is set, and an item is selected.
         /// </summary>
-        public object GetSelectedValue(SwilComboBox Cmb) // SelectedValue can be null on a bound list, so the value is read from the data source
+        public object GetSelectedValue(BrironexControlsWPF.BrironexComboBox Cmb) // SelectedValue can be null on a bound list, so the value is read from the data source
         {
             if (Cmb != null && Cmb.SelectedValue == null && Cmb.ItemsSource != null && Cmb.SelectedIndex != -1)
             {
@@ -677,6 +656,5 @@ namespace DynamicForms
             }
         }
 
-        internal System.Windows.Controls.Grid tblControls;
     }
 }

@@ -8,7 +8,7 @@ using C1.WPF;
 using GeneralClass;
 using SwilControlsWPF;
 using System.IO;
-using Trekker07;
+using Custom_Controls = Trekker07.Custom_Controls;
 using DynamicForms.CustomControls;
 using System.Windows.Media;
 using static SystemClass.clsSQL;
@@ -507,7 +507,7 @@ namespace DynamicForms
             string GridColorExp = dsFormDetails.DynamicFrmTrn[0].GridColorExp;
             SetLoadedRowPresenter(e, C1Grid, dtData, GridColorExp);
         }
-        private void SetLoadedRowPresenter(C1.WPF.DataGrid.DataGridRowEventArgs e, SwilTrueDbGrid C1Grid, System.Data.DataTable dtData, string GridColorExp)
+        private void SetLoadedRowPresenter(C1.WPF.DataGrid.DataGridRowEventArgs e, BrironexControlsWPF.BrironexTrueDbGrid C1Grid, System.Data.DataTable dtData, string GridColorExp)
         {
             e.Row.Presenter.Background = null;
             int rowIndex = e.Row.Index;

@@ -1,8 +1,6 @@
 using C1.WPF;
 using DynamicForms.CustomControls;
 using GeneralClass;
-using libxl;
-using MessageClass;
 using BrironexControlsWPF;
 using BrironexDataControls.DataSets;
 using System;

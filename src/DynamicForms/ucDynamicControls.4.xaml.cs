@@ -8,17 +8,14 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using DynamicForms.New;
 using System.Data.SqlClient;
 using System.Data.Sql;
 using GeneralClass;
-using libxl;
 using C1.WPF;
 using static System.Windows.Forms.ListViewItem;
 using BaseForms;
 using C1.WPF.DataGrid;
 using SwilDataControls.DataSets;
-using SwilDataControls.DataTables;
 using SwilControlsWPF;
 using System.Windows.Forms.Integration;
 using System.Security.AccessControl;
@@ -99,7 +96,7 @@ namespace DynamicForms
         /// Does nothing when the data set is null or has no tables. A TableName that is not in the
         /// set gives a null table to the DataView constructor.
         /// </summary>
-        public void SetDatatoGrid(SwilControlsWPF.SwilTrueDbGrid dgGrid, DataSet dsCtrl, string TableName)
+        public void SetDatatoGrid(BrironexControlsWPF.BrironexTrueDbGrid dgGrid, DataSet dsCtrl, string TableName)
         {
 
             if (dsCtrl != null && dsCtrl.Tables.Count > 0)
@@ -353,7 +350,7 @@ namespace DynamicForms
             {
                 String font = drDetail.Font;
 
-                System.Windows.FontWeight weight = SetFontStyle(objCtrl, font);
+                SetFontStyle(objCtrl, font);
 
             }
             if (drDetail != null && drDetail.ForeColor != string.Empty)

@@ -11,6 +11,7 @@ using BaseForms;
 using DynamicForms.CustomControls;
 using SwilControlsWPF;
 using Trekker07.Custom_Controls;
+using SwilComboBox = SwilControlsWPF.SwilComboBox;
 
 namespace DynamicForms
 {

@@ -94,7 +94,7 @@ namespace DynamicForms
                 // get no View button.
                 if (btnView == null && IsFromRpt == false)
                 {
-                    btnView = new BrironexButton();
+                    btnView = new SwilControlsWPF.SwilButton();
                     btnView.Click += new RoutedEventHandler(btnView_Click);
                     btnView.Content = "View";
                     btnView.Name = "CtrlView";
@@ -105,7 +105,7 @@ namespace DynamicForms
                     // The running height counts only the View button, as Back sits on the same
                     // row.
                     TotalOccupiedHeight = TotalOccupiedHeight + GeneralClass.BrironexConvert.ToInt16(btnView.Height) + SpaceBetweenControl;
-                    btnBack = new BrironexButton();
+                    btnBack = new SwilControlsWPF.SwilButton();
                     btnBack.Click += new RoutedEventHandler(btnBack_Click);
                     btnBack.Content = "Back";
                     btnBack.Name = "CtrlBack";
@@ -131,7 +131,7 @@ namespace DynamicForms
                 SetCommonPartToExtraControl(tblControls, ref RowCount, ColumnCount, ref i, ref AddColumn, lblFromDateType);
                 SetFontAndColor(lblFromDateType, null, dsFormDetails.DynamicFrmTrn[0]);
 
-                dtpFromDate = new BrironexDatePicker(12, 121, 100, 20, "dtpFromDate",7,true);
+                dtpFromDate = new SwilControlsWPF.SwilDatePicker(12, 121, 100, 20, "dtpFromDate",7,true);
                 SetCommonPartToExtraControl(tblControls, ref RowCount, ColumnCount, ref i, ref AddColumn, dtpFromDate);
                 SetFontAndColor(dtpFromDate, null, dsFormDetails.DynamicFrmTrn[0]);
             }
@@ -141,7 +141,7 @@ namespace DynamicForms
                 SetCommonPartToExtraControl(tblControls, ref RowCount, ColumnCount, ref i, ref AddColumn, lblToDateType);
                 SetFontAndColor(lblToDateType, null, dsFormDetails.DynamicFrmTrn[0]);
 
-                dtpToDate = new BrironexDatePicker(12, 121, 84, 20, "dtpToDate",7,true);
+                dtpToDate = new SwilControlsWPF.SwilDatePicker(12, 121, 84, 20, "dtpToDate",7,true);
                 SetCommonPartToExtraControl(tblControls, ref RowCount, ColumnCount, ref i, ref AddColumn, dtpToDate);
                 SetFontAndColor(dtpToDate, null, dsFormDetails.DynamicFrmTrn[0]);
             }
@@ -234,7 +234,7 @@ namespace DynamicForms
 
         private void dtpMain_BackColorChanged(object sender, RoutedEventArgs e)
         {
-            BrironexDataControls.DataSets.drDynamicFrmDtl[] drAttr = null;
+            SwilDataControls.DataSets.drDynamicFrmDtl[] drAttr = null;
             string AttrSeqNo = "";
             AttrSeqNo = SystemClass.General.GetNumber(((System.Windows.Controls.Control)sender).Name).ToString();
             // The control's attribute sequence is taken from the digits in its name, so controls
@@ -404,7 +404,7 @@ namespace DynamicForms
             {
                 if (gvParentgrid == null)
                 {
-                    gvParentgrid = new BrironexTrueDbGrid();
+                    gvParentgrid = new SwilControlsWPF.SwilTrueDbGrid();
                     CreateGridContextMenu(gvParentgrid);
                     gvParentgrid.IsExtraFeature = true;
                     gvParentgrid.MouseDoubleClick += new MouseButtonEventHandler(BrironexTrueDbGrid_DoubleClick);

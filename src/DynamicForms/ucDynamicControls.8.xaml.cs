@@ -14,7 +14,6 @@ using SwilControlsWPF;
 using GeneralClass;
 using SwilDataControls.DataSets;
 using wsTrekkerWinServices;
-using libXL;
 using DynamicForms.CustomControls;
 
 namespace DynamicForms

@@ -351,13 +351,13 @@ namespace DynamicForms
                                 ddlControl1.SelectedIndex = -1;
                                 ddlControl1.Text = "";
                                 break;
-                            case "BrironexWebcmbEntryNo":
+                            case "SwilWebcmbEntryNo":
                                 var ddlControl2 = (BrironexComboBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo);
                                 ddlControl2.SelectedIndex = -1;
                                 ddlControl2.Text = "";
                                 break;
                             case "CheckBox":
-                            case "BrironexCheckBox":
+                            case "SwilCheckBox":
                                 var checkbox = (BrironexCheckBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo);
                                 checkbox.IsChecked = false;
                                 break;
@@ -535,7 +535,7 @@ namespace DynamicForms
             {
                 flag = false;
             }
-            foreach (BrironexDataControls.DataSets.drDynamicFrmDtl r in dsFormDetails.DynamicFrmDtl.Rows)
+            foreach (SwilDataControls.DataSets.drDynamicFrmDtl r in dsFormDetails.DynamicFrmDtl.Rows)
             {
                 if (r.AttrLabel != "FKUserID")
                 {

@@ -1,5 +1,4 @@
 using C1.WPF.DataGrid;
-using MessageClass;
 using System;
 using System.Data;
 using System.Drawing.Printing;

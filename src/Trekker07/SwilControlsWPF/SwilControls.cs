@@ -13,6 +13,13 @@ namespace SwilControlsWPF
     /// <summary>The date picker under its Swil name: the members of BrironexControlsWPF.BrironexDatePicker.</summary>
     public class SwilDatePicker : BrironexControlsWPF.BrironexDatePicker
     {
+        public SwilDatePicker()
+        {
+        }
+
+        public SwilDatePicker(int left, int top, int width, int height, string name, int tabIndex, bool tabStop) : base(left, top, width, height, name, tabIndex, tabStop)
+        {
+        }
     }
 
     /// <summary>The button under its Swil name: the members of BrironexControlsWPF.BrironexButton.</summary>
