@@ -63,11 +63,38 @@ namespace Trekker07.Tests
             }
         }
 
+        [Fact]
+        public void DynamicFilterListsTheChildRowsUnderTheNodeName()
+        {
+            DataSet dsParent = new DataSet();
+            dsParent.Tables.Add().Columns.Add("Filter");
+            dsParent.Tables[0].Rows.Add("Region");
+            DataSet dsChild = new DataSet();
+            dsChild.Tables.Add().Columns.Add("PKID", typeof(long));
+            dsChild.Tables[0].Columns.Add("Name");
+            dsChild.Tables[0].Columns.Add("Selected", typeof(bool)).DefaultValue = false;
+            dsChild.Tables[0].Rows.Add(1L, "North");
+            dsChild.Tables[0].Rows.Add(2L, "South");
+            dsChild.Tables[0].Rows.Add(3L, "East");
+            using (frmFilterDynamic frm = new frmFilterDynamic())
+            {
+                frm.SetParentNode(dsParent);
+                frm.dsChild = dsChild;
+                frm.dsParent = dsParent;
+                ShowAndClose(frm, true, () =>
+                {
+                    List(frm, "Region").SetItemChecked(0, true);
+                    List(frm, "Region").SetItemChecked(2, true);
+                });
+                Assert.Equal("1,3", frm.strFilterParty);
+            }
+        }
+
         /// <summary>
         /// Shows the form modally; once it is shown, does what the user does, then presses OK or
         /// Cancel.
         /// </summary>
-        private static DialogResult ShowAndClose(Form frm, bool ok, Action user)
+        internal static DialogResult ShowAndClose(Form frm, bool ok, Action user)
         {
             Exception error = null;
             frm.Shown += (sender, e) =>

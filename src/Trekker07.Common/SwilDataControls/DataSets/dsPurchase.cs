@@ -5,9 +5,10 @@ using GeneralClass;
 namespace SwilDataControls.DataSets
 {
     /// <summary>
-    /// The data of a purchase document: its header (Transaction), its lines (Detail) and the
-    /// unique IDs of its products (ProdUniqueMas). The services create it under its Brironex
-    /// name, BrironexDataControls.DataSets.dsPurchase.
+    /// The data of a purchase document: its header (Transaction), its lines (Detail), its return
+    /// lines (ReturnDtl, the lines whose SrNo is 1000000 or more) and the unique IDs of its
+    /// products (ProdUniqueMas, each with the SrNo of its line). The services create it under
+    /// its Brironex name, BrironexDataControls.DataSets.dsPurchase.
     /// </summary>
     public class dsPurchase : SwilDataSet
     {
@@ -16,8 +17,10 @@ namespace SwilDataControls.DataSets
             DataSetName = "dsPurchase";
             Tables.Add(new dtTransaction());
             Tables.Add(new dtDetail());
+            Tables.Add(new dtDetail("ReturnDtl"));
             SwilDataTable prodUnique = new SwilDataTable("ProdUniqueMas");
             prodUnique.Columns.Add("UniqueID", typeof(string));
+            prodUnique.Columns.Add("SrNo", typeof(long));
             Tables.Add(prodUnique);
         }
 
@@ -82,12 +85,17 @@ namespace SwilDataControls.DataSets
     }
 
     /// <summary>
-    /// The lines of the document. Its rows are created under the Brironex name
-    /// (BrironexDataControls.DataSets.drDetail) so that they can be read under both names.
+    /// The lines of the document (Detail) or its return lines (ReturnDtl), of the same columns.
+    /// Its rows are created under the Brironex name (BrironexDataControls.DataSets.drDetail) so
+    /// that they can be read under both names.
     /// </summary>
     public class dtDetail : SwilDataTable<drDetail>
     {
-        public dtDetail() : base("Detail")
+        public dtDetail() : this("Detail")
+        {
+        }
+
+        public dtDetail(string tableName) : base(tableName)
         {
             AddColumns(typeof(long), "SrNo", "FKProdID", "FKLocationID");
             AddColumns(typeof(bool), "IsUniqueIDApplied");
