@@ -56,10 +56,8 @@ namespace DynamicForms
                                     }
                                     int column = GeneralClass.BrironexConvert.ToInt16(this.dsFormDetails.Tables[0].Rows[0]["FormColumns"]);
                                     Grid.SetColumn(ucfordataGridView.tblControls, column);
-                                    // The loop bound compares RowDefinitions against a column
-                                    // count, so columns are added only while the child has no more
-                                    // rows than FormColumns.
-                                    for (int i = ucfordataGridView.tblControls.RowDefinitions.Count; i <= column; i++)
+                                    // Columns are added until the child has FormColumns + 1 of them.
+                                    for (int i = ucfordataGridView.tblControls.ColumnDefinitions.Count; i <= column; i++)
                                     {
                                         AddColumn(ucfordataGridView.tblControls);
                                     }

@@ -831,7 +831,7 @@ namespace DynamicForms
         {
             System.Windows.Controls.ContextMenu cm = new System.Windows.Controls.ContextMenu();
             System.Windows.Controls.MenuItem mnu1 = new System.Windows.Controls.MenuItem();
-            mnu1.Header = "Set Grid Lauout";
+            mnu1.Header = "Set Grid Layout";
             mnu1.Click += new System.Windows.RoutedEventHandler(mnuSetGridLayout_Click);
 
             System.Windows.Controls.MenuItem mnu3 = new System.Windows.Controls.MenuItem();

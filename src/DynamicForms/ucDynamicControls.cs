@@ -260,19 +260,19 @@ namespace DynamicForms
                                         PPvalue[i] = ctlDr[attrName].ToString();
                                         break;
 
-                                    case "FilePathDialog":
+                                    case "FILEPATHDIALOG":
                                         var filePath = (CustomControls.btnFilePathDialog)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo);
                                         filePath.Path = GeneralClass.BrironexConvert.ToString(ctlDr[attrName]);
                                         PPvalue[i] = ctlDr[attrName].ToString();
                                         break;
 
-                                    case "FileDataDialog":
+                                    case "FILEDATADIALOG":
                                         var filedata = (CustomControls.btnFileDataDialog)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo);
                                         filedata.Data = GeneralClass.BrironexConvert.ToString(ctlDr[attrName]);
                                         PPvalue[i] = ctlDr[attrName].ToString();
                                         break;
 
-                                    case "ExcelFileDataDialog":
+                                    case "EXCELFILEDATADIALOG":
                                         var excelFiledata = (CustomControls.btnExcelFileDataDialog)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo);
                                         excelFiledata.Data = GeneralClass.BrironexConvert.ToString(ctlDr[attrName]);
                                         PPvalue[i] = ctlDr[attrName].ToString();

@@ -102,7 +102,7 @@ namespace DynamicForms.CustomControls
 
             if (SwilConvert.ToInt64(this.SelectedValue) == 0)
             {
-                if (this.VisualChildrenCount > 0)
+                if (this.Items.Count > 0)
                     this.SelectedIndex = 0;
                 else
                     this.Text = "";

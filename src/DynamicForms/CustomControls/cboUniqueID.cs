@@ -50,7 +50,7 @@ namespace DynamicForms.CustomControls
                 if ((long)drDetail["FKProdID"] > 0 && (bool)drDetail["IsUniqueIDApplied"])
                     objwsTran.wsGetUniqueID(dsProdUnique, drTran.FKSeriesID, (long)drDetail["FKProdID"], (long)drDetail["FKLocationID"], nUID, (long)drDetail["SrNo"], drTran.EntryDate);
                 else
-                    dsTran.ProdUniqueMas.Clear();
+                    dsProdUnique.ProdUniqueMas.Clear();
 
                 this.SelectedValueIsInt = false;
                 SetData(dsProdUnique.ProdUniqueMas, "UniqueID", "UniqueID");

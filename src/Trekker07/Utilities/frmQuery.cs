@@ -130,6 +130,7 @@ namespace Trekker07.Utilities
             this.gbBase.Controls.Add(fdgRpt);
             dsReport = ds;
             this.QueryID = QryID;
+            this.Tag = FormID;
             this.FromDate = DateFrom;
             this.ToDate = DateUpto;
             this.strFilterProduct = ProdFilter;
@@ -696,10 +697,10 @@ namespace Trekker07.Utilities
                     this.rgbButtons.Items.Add(btnAccounts);
                 }
                 this.ParamID = SwilConvert.ToInt64(drQueryList["FormParamID"]);
+                // The button group is shown only if at least one filter button exists and, for the
+                // four standard ones, is visible.
+                this.rgbButtons.Visible = (btnProduct != null && btnProduct.Visible) || (btnCustomer != null && btnCustomer.Visible) || (btnVendor != null && btnVendor.Visible) || (btnAccounts != null && btnAccounts.Visible) || btnFilter1 != null || btnFilter2 != null;
             }
-            // The button group is shown only if at least one filter button exists and, for the
-            // four standard ones, is visible.
-            this.rgbButtons.Visible = (btnProduct != null && btnProduct.Visible) || (btnCustomer != null && btnCustomer.Visible) || (btnVendor != null && btnVendor.Visible) || (btnAccounts != null && btnAccounts.Visible) || btnFilter1 != null || btnFilter2 != null;
             // A positive FormParamID swaps the ribbon controls for a WPF parameter panel hosted
             // above the grid.
             if (this.ParamID > 0)
@@ -1099,7 +1100,7 @@ namespace Trekker07.Utilities
                                 this.rbnBase.Tabs[RbnTab].Groups[RbnGroup].Items.Add(cboRate);
                                 break;
                             case "cboReferByBasis":
-                                cboReferByForBasisHost cboReferByForBasis = new Trekker07.Custom_Controls.cboReferByForBasisHost("cboReferByBasis", drDetail.LabelText, drDetail.AttrControlWidth, drDetail.AttrControlWidth, true);
+                                cboReferByForBasisHost cboReferByForBasis = new Trekker07.Custom_Controls.cboReferByForBasisHost("cboReferByBasis", drDetail.LabelText, drDetail.LabelWidth, drDetail.AttrControlWidth, true);
                                 cboReferByForBasis.Visible = IsVisible;
                                 this.rbnBase.Tabs[RbnTab].Groups[RbnGroup].Items.Add(cboReferByForBasis);
                                 break;
@@ -1233,6 +1234,7 @@ namespace Trekker07.Utilities
                                 break;
                             case "TimePicker":
                                 SwilControls.SwilRibbonTimePicker oRbnTP = new SwilControls.SwilRibbonTimePicker();
+                                oRbnTP.Name = drDetail.AttrColumn;
                                 oRbnTP.Visible = IsVisible;
                                 this.rbnBase.Tabs[RbnTab].Groups[RbnGroup].Items.Add(oRbnTP);
                                 break;
