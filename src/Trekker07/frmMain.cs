@@ -164,9 +164,8 @@ namespace Trekker07
 
         /// <summary>
         /// Returns the form made by GetFormInstance set to open the document (tranNo, ourID). A
-        /// dynamic form opens on its record key, given to it as it is made: our ID and the
-        /// transaction number in two 12-character fields (the value the caller cut into the two
-        /// numbers), so the form is made anew on that key and the given one disposed. Both 0 means
+        /// dynamic form opens on its record key, given to it as it is made: the record's own ID
+        /// (ourID), so the form is made anew on that key and the given one disposed. Both 0 means
         /// no record: the caller gives the data as DynamicXML, and the form is returned as it is.
         /// The callers pass true, "", "", 0 and 0 for the rest, which a dynamic form does not need.
         /// </summary>
@@ -179,7 +178,7 @@ namespace Trekker07
             object formID;
             formIDs.TryGetValue((Form)form, out formID);
             ((Form)form).Dispose();
-            return NewDynamicForm((long)formID, ourID.ToString().PadLeft(12) + tranNo.ToString().PadLeft(12));
+            return NewDynamicForm((long)formID, ourID.ToString());
         }
 
         private Form NewDynamicForm(long formID, string idValue)

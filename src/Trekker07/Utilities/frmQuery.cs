@@ -140,6 +140,8 @@ namespace Trekker07.Utilities
             wsDynamic objDynamic = new wsDynamic();
             dsFormDetails = objDynamic.dsFrmDef;
             objDynamic.wsDynamicFrmGet(SwilConvert.ToInt64(this.Tag));
+            ServiceName = SwilConvert.ToString(dsFormDetails.DynamicFrmTrn[0]["ServiceName"]);
+            InitDynamicObj();
             SetRefreshTime(dsFormDetails.DynamicFrmTrn[0].RefreshTime);
         }
         private void CreateDynamicFilter(String Filter1, String Filter2)
