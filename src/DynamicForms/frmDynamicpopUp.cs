@@ -50,12 +50,7 @@ namespace DynamicForms
             Button btnCancel = new Button();
             btnCancel.Text = "Cancel";
             btnCancel.DialogResult = DialogResult.Cancel;
-            FlowLayoutPanel pnlButtons = new FlowLayoutPanel();
-            pnlButtons.FlowDirection = FlowDirection.RightToLeft;
-            pnlButtons.Dock = DockStyle.Bottom;
-            pnlButtons.Height = 36;
-            pnlButtons.Controls.Add(btnCancel);
-            pnlButtons.Controls.Add(btnOK);
+            FlowLayoutPanel pnlButtons = BaseForms.UIGeneral.CreateButtonStrip(btnCancel, btnOK);
 
             Controls.Add(elementHost1);
             Controls.Add(pnlButtons);

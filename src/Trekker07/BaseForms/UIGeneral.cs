@@ -3,16 +3,31 @@ using System.Data;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Windows.Forms;
 using ExcelDataReader;
 using GeneralClass;
 
 namespace BaseForms
 {
     /// <summary>
-    /// Helpers of the WinForms side: expressions, pictures, Excel import.
+    /// Helpers of the WinForms side: expressions, pictures, Excel import, the dialogs' button strip.
     /// </summary>
     public static class UIGeneral
     {
+        /// <summary>
+        /// The strip of a dialog's buttons along its bottom edge; the first control given stands
+        /// rightmost.
+        /// </summary>
+        internal static FlowLayoutPanel CreateButtonStrip(params Control[] buttons)
+        {
+            FlowLayoutPanel pnlButtons = new FlowLayoutPanel();
+            pnlButtons.FlowDirection = FlowDirection.RightToLeft;
+            pnlButtons.Dock = DockStyle.Bottom;
+            pnlButtons.Height = 36;
+            pnlButtons.Controls.AddRange(buttons);
+            return pnlButtons;
+        }
+
         /// <summary>
         /// The value of an arithmetic text such as "2*5" (numbers, + - * / %, brackets);
         /// double.NaN when the text is no valid expression.

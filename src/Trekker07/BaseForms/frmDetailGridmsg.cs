@@ -49,10 +49,7 @@ namespace BaseForms
             dgvMessages.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
             dgvMessages.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
 
-            pnlButtons = new FlowLayoutPanel();
-            pnlButtons.FlowDirection = FlowDirection.RightToLeft;
-            pnlButtons.Dock = DockStyle.Bottom;
-            pnlButtons.Height = 36;
+            pnlButtons = UIGeneral.CreateButtonStrip();
 
             Controls.Add(dgvMessages);
             Controls.Add(lblCaption);

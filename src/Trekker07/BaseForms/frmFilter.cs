@@ -44,12 +44,7 @@ namespace BaseForms
             btnCancel.Text = "Cancel";
             btnCancel.DialogResult = DialogResult.Cancel;
 
-            FlowLayoutPanel pnlButtons = new FlowLayoutPanel();
-            pnlButtons.FlowDirection = FlowDirection.RightToLeft;
-            pnlButtons.Dock = DockStyle.Bottom;
-            pnlButtons.Height = 36;
-            pnlButtons.Controls.Add(btnCancel);
-            pnlButtons.Controls.Add(btnOK);
+            FlowLayoutPanel pnlButtons = UIGeneral.CreateButtonStrip(btnCancel, btnOK);
 
             // The list fills what the button strip, docked first, leaves.
             Controls.Add(tabLists);

@@ -71,12 +71,7 @@ namespace BaseForms
             Button btnCancel = new Button();
             btnCancel.Text = "Cancel";
             btnCancel.DialogResult = DialogResult.Cancel;
-            FlowLayoutPanel pnlButtons = new FlowLayoutPanel();
-            pnlButtons.FlowDirection = FlowDirection.RightToLeft;
-            pnlButtons.Dock = DockStyle.Bottom;
-            pnlButtons.Height = 36;
-            pnlButtons.Controls.Add(btnCancel);
-            pnlButtons.Controls.Add(btnSend);
+            FlowLayoutPanel pnlButtons = UIGeneral.CreateButtonStrip(btnCancel, btnSend);
 
             Controls.Add(txtMessage);
             Controls.Add(tblHeader);

@@ -85,14 +85,7 @@ namespace BaseForms
             btnCancel.Text = "Cancel";
             btnCancel.DialogResult = DialogResult.Cancel;
 
-            FlowLayoutPanel pnlButtons = new FlowLayoutPanel();
-            pnlButtons.FlowDirection = FlowDirection.RightToLeft;
-            pnlButtons.Dock = DockStyle.Bottom;
-            pnlButtons.Height = 36;
-            pnlButtons.Controls.Add(btnCancel);
-            pnlButtons.Controls.Add(btnRestore);
-            pnlButtons.Controls.Add(btnSave);
-            pnlButtons.Controls.Add(chkSetAsDefault);
+            FlowLayoutPanel pnlButtons = UIGeneral.CreateButtonStrip(btnCancel, btnRestore, btnSave, chkSetAsDefault);
 
             Controls.Add(dgvColumns);
             Controls.Add(pnlButtons);

@@ -67,12 +67,7 @@ namespace BaseForms
             Button btnCancel = new Button();
             btnCancel.Text = "Cancel";
             btnCancel.Click += (sender, e) => Close();
-            FlowLayoutPanel pnlButtons = new FlowLayoutPanel();
-            pnlButtons.FlowDirection = FlowDirection.RightToLeft;
-            pnlButtons.Dock = DockStyle.Bottom;
-            pnlButtons.Height = 36;
-            pnlButtons.Controls.Add(btnCancel);
-            pnlButtons.Controls.Add(btnOK);
+            FlowLayoutPanel pnlButtons = UIGeneral.CreateButtonStrip(btnCancel, btnOK);
 
             Controls.Add(dgvUniqueID);
             Controls.Add(pnlButtons);

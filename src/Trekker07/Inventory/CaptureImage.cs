@@ -36,13 +36,7 @@ namespace Trekker07.Inventory
             btnCancel.Text = "Cancel";
             btnCancel.DialogResult = DialogResult.Cancel;
 
-            FlowLayoutPanel pnlButtons = new FlowLayoutPanel();
-            pnlButtons.FlowDirection = FlowDirection.RightToLeft;
-            pnlButtons.Dock = DockStyle.Bottom;
-            pnlButtons.Height = 36;
-            pnlButtons.Controls.Add(btnCancel);
-            pnlButtons.Controls.Add(btnOK);
-            pnlButtons.Controls.Add(btnCapture);
+            FlowLayoutPanel pnlButtons = BaseForms.UIGeneral.CreateButtonStrip(btnCancel, btnOK, btnCapture);
 
             // The picture fills what the button strip, docked first, leaves.
             Controls.Add(pictureBox1);
