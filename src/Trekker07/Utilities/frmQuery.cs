@@ -59,7 +59,7 @@ namespace Trekker07.Utilities
         string ServiceName;
         string ServiceMethod;
         dsDynamicFrm dsFormDetails;
-        ArrayList GroupList;
+        ArrayList GroupList = new ArrayList();
         int ValueCount;
         /// <summary>
         /// Tag is read as the dynamic-form ID. SetLoad loads the form definition, the query ID, the
@@ -532,10 +532,8 @@ namespace Trekker07.Utilities
                     // query.
                     if (SwilConvert.ToInt64(DrCheck[0]["FKFormID"]) > 0)
                     {
-                        // The grid row minus the fixed header rows gives the table row. With one
-                        // fixed row, grid row 3 is table row 2. Column 1 of that row is passed as
-                        // the key.
-                        frmDynamic frmDynamic = new frmDynamic(DrCheck[0]["FKFormID"], SwilConvert.ToString(dsReport.Tables[0].Rows[this.fdgRpt.Row - this.fdgRpt.Rows.Fixed][1]), SwilConvert.ToString(dsReport.Tables[0].Rows[this.fdgRpt.Row - this.fdgRpt.Rows.Fixed][1]));
+                        // Column 1 of the clicked row is passed as the key.
+                        frmDynamic frmDynamic = new frmDynamic(DrCheck[0]["FKFormID"], SwilConvert.ToString(drView[1]), SwilConvert.ToString(drView[1]));
                         frmDynamic.ShowDialog(this);
                         // If the form returns a ReturnValue column, its first row is written into
                         // the clicked row's UserDefined column.
@@ -572,7 +570,7 @@ namespace Trekker07.Utilities
                         paramArray[i] = "@ID";
                         // Unlike the top-level query, @ID here carries column 1 of the clicked
                         // row.
-                        valuearray[i] = SwilConvert.ToString(dsReport.Tables[0].Rows[this.fdgRpt.Row - this.fdgRpt.Rows.Fixed][1]);
+                        valuearray[i] = SwilConvert.ToString(drView[1]);
                         i++;
                         paramArray[i] = "@FilterProduct";
                         valuearray[i] = this.strFilterProduct;
@@ -604,7 +602,7 @@ namespace Trekker07.Utilities
                     {
                         // Without a parameter panel, the overload that takes explicit arguments is
                         // used.
-                        dsDriderData = objQuey.wsGetQuery(QueryID, intStepID + 1, SwilConvert.ToDateTime(this.dtpFromDate.Value).Date, SwilConvert.ToDateTime(this.dtpToDate.Value).Date, SwilConvert.ToString(this.dsReport.Tables[0].Rows[this.fdgRpt.Row - this.fdgRpt.Rows.Fixed][1]), this.strFilterProduct, this.strFilterParty, this.strFilterParty, this.strFilterAcc, strFilter1, strFilter2, this.dsReport);
+                        dsDriderData = objQuey.wsGetQuery(QueryID, intStepID + 1, SwilConvert.ToDateTime(this.dtpFromDate.Value).Date, SwilConvert.ToDateTime(this.dtpToDate.Value).Date, SwilConvert.ToString(drView[1]), this.strFilterProduct, this.strFilterParty, this.strFilterParty, this.strFilterAcc, strFilter1, strFilter2, this.dsReport);
                     }
                     
                     // A child window opens only when the next step returns at least one row. An
@@ -760,6 +758,7 @@ namespace Trekker07.Utilities
         /// </summary>
         public void getControlValues()
         {
+            GroupList.Clear();
             if (this.ServiceName == "")
             {
                 paramArray = new string[ValueCount + 14];
