@@ -531,6 +531,7 @@ namespace DynamicForms
                     SrNo = "0";
                     getIDValue = "0";
                     getIDText = "0";
+                    recid = "0";
                     nUID = 0;
                     FKSeriesID = 0;
                     GridView(getIDValue, getIDText);

@@ -1,7 +1,10 @@
 // Stand-in for the combo box of the ComponentOne WPF controls (namespace C1.WPF), which no package
 // registry here serves. Called members only. C1ComboBox is WPF's ComboBox with the events
-// IsDropDownOpenChanged and SelectionCommitted and a drop-down width of its own.
+// IsDropDownOpenChanged and SelectionCommitted, a drop-down width of its own, and a SelectedValue
+// that selects nothing for a value that converts to no item's value.
 using System;
+using System.ComponentModel;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -36,6 +39,30 @@ namespace C1.WPF
                 dropDownWidth = value;
                 ApplyDropDownWidth();
             }
+        }
+
+        /// <summary>
+        /// The value of the selected item. A value is first converted to the type of the items'
+        /// values; one that converts to none (such as "" for whole numbers) selects nothing.
+        /// </summary>
+        public new object SelectedValue
+        {
+            get { return base.SelectedValue; }
+            set { base.SelectedValue = ItemValue(value); }
+        }
+
+        private object ItemValue(object value)
+        {
+            foreach (object item in Items)
+            {
+                object itemValue = string.IsNullOrEmpty(SelectedValuePath) ? item : TypeDescriptor.GetProperties(item).Find(SelectedValuePath, true)?.GetValue(item);
+                if (value != null && itemValue != null && !(itemValue is DBNull) && value.GetType() != itemValue.GetType())
+                {
+                    TypeConverter converter = TypeDescriptor.GetConverter(itemValue.GetType());
+                    return converter.IsValid(value) ? converter.ConvertFrom(null, CultureInfo.InvariantCulture, value) : null;
+                }
+            }
+            return value;
         }
 
         public override void OnApplyTemplate()

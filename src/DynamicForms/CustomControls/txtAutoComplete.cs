@@ -17,9 +17,18 @@ namespace DynamicForms.CustomControls
         public string IDValue;
         public string IDText;
 
+        /// <summary>
+        /// Lists every item of the table within the where clause (@ID from IDValue), so that a
+        /// stored value can be selected.
+        /// </summary>
         public void SetDropDown()
         {
-
+            string strSQL = DisplayField + "`" + ValueField + "`" + TableName + "`" + FilterExp.Replace("@ID", (this.IDValue.Trim() == "" ? "0" : this.IDValue).Replace("'", "''")) + "`" + OrderByExp;
+            DataSet Ds = objwsGlobal.wsGetAutoCompleteData("", int.MaxValue, strSQL);
+            this.ItemsSource = Ds.Tables[0].DefaultView;
+            this.DisplayMemberPath = Ds.Tables[0].Columns[0].ColumnName;
+            this.SelectedValuePath = Ds.Tables[0].Columns[1].ColumnName;
+            this.SelectedIndex = -1;
         }
 
         public txtAutoComplete()

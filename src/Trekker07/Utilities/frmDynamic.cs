@@ -110,7 +110,7 @@ namespace Trekker07.Utilities
                         if (col.Visibility == System.Windows.Visibility.Visible)
                         {
                             string caption = SwilConvert.ToString(col.Header);
-                            dtSheet.Columns[col.Name].ColumnName = caption == "" || dtSheet.Columns.Contains(caption) ? col.Name : caption;
+                            dtSheet.Columns[col.Name].ColumnName = caption == "" || (dtSheet.Columns.Contains(caption) && dtSheet.Columns[caption] != dtSheet.Columns[col.Name]) ? col.Name : caption;
                         }
                         else
                         {
