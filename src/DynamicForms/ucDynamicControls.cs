@@ -41,7 +41,9 @@ namespace DynamicForms
                     // get values by the Table name.
                     if (tableName != "")
                     {
-                        if (dsGetData.Tables[tableName].Rows.Count == 0)
+                        // A grid lists the rows of its table; only a field that edits a row makes
+                        // the first one.
+                        if (dsGetData.Tables[tableName].Rows.Count == 0 && controlType.ToUpper() != "GRID")
                         {
                             DataRow dr = dsGetData.Tables[tableName].NewRow();
                             dsGetData.Tables[tableName].Rows.Add(dr);

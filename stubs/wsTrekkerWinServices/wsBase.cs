@@ -1,7 +1,7 @@
 // Stand-in for the business services of the program's web-service server: the bases wsBase,
 // wsMaster, wsTran, wsSales and wsReports that the real services derive from. The program creates a
 // service by name in this assembly; what it saves through one is kept in the store (table
-// ServiceData, one entry of the service's whole dsMain per record).
+// ServiceData, one entry of the service's whole dsMain per record, in the store's database too).
 using System;
 using System.Data;
 using System.IO;
@@ -69,12 +69,16 @@ namespace wsTrekkerWinServices
         }
 
         /// <summary>
-        /// Keeps dsMain as the record ID of the series, in place of what was stored under it.
+        /// Keeps dsMain as the record ID of the series, in place of what was stored under it; the
+        /// database's ServiceData table gets the entry too, so that the SQL of a saved query can
+        /// list the stored records.
         /// </summary>
         protected void SaveRecord(long FKSeriesID, long ID, string DateModified)
         {
             DeleteRecord(FKSeriesID, ID);
-            Store.Data.Tables["ServiceData"].Rows.Add(GetType().FullName, FKSeriesID, ID, DateModified, dsMain.GetXml());
+            object[] values = { GetType().FullName, FKSeriesID, ID, DateModified, dsMain.GetXml() };
+            Store.Data.Tables["ServiceData"].Rows.Add(values);
+            Store.Execute("Insert Into ServiceData Values (@Service, @FKSeriesID, @ID, @DateModified, @Data)", new string[] { "Service", "FKSeriesID", "ID", "DateModified", "Data" }, values, false);
         }
 
         /// <summary>
@@ -89,6 +93,7 @@ namespace wsTrekkerWinServices
                 found = true;
             }
             Store.Data.Tables["ServiceData"].AcceptChanges();
+            Store.Execute("Delete From ServiceData Where Service = @Service And FKSeriesID = @FKSeriesID And ID = @ID", new string[] { "Service", "FKSeriesID", "ID" }, new object[] { GetType().FullName, FKSeriesID, ID }, false);
             return found;
         }
 
@@ -167,9 +172,16 @@ namespace wsTrekkerWinServices
             dsMain = new BrironexDataControls.DataSets.dsPurchase();
         }
 
+        /// <summary>
+        /// Reads the stored document into dsMain; a document that is not stored gets its header
+        /// row: the series given, today's date, ID 0.
+        /// </summary>
         public void wsGetData(long FKSeriesID, long nUID)
         {
-            LoadRecord(FKSeriesID, nUID);
+            if (!LoadRecord(FKSeriesID, nUID))
+            {
+                ((dsPurchase)dsMain).Transaction.Rows.Add(0, FKSeriesID, DateTime.Today);
+            }
         }
 
         /// <summary>
@@ -220,6 +232,28 @@ namespace wsTrekkerWinServices
         }
 
         /// <summary>
+        /// After the product of a line changed: whether the product carries unique IDs (column
+        /// IsUniqueIDApplied of the stored product) and, for a line of no location, the signed-in
+        /// user's location.
+        /// </summary>
+        public override string wsDetailColumnChanged(BrironexDataControls.DataSets.drDetail row, string column, object value, bool IsFromGrid, bool IsFromLot)
+        {
+            if (column == "FKProdID")
+            {
+                row["IsUniqueIDApplied"] = false;
+                foreach (DataRow dr in Store.Find("Product", "PKID", GeneralClass.SwilConvert.ToInt64(row["FKProdID"])))
+                {
+                    row["IsUniqueIDApplied"] = GeneralClass.SwilConvert.ToBoolean(dr["IsUniqueIDApplied"]);
+                }
+                if (row.IsNull("FKLocationID"))
+                {
+                    row["FKLocationID"] = SystemClass.General.objSystemDef.UserDefLocationID;
+                }
+            }
+            return "";
+        }
+
+        /// <summary>
         /// Fills ds.ProdUniqueMas with the unique IDs (serials) of the product held at the location.
         /// </summary>
         public void wsGetUniqueID(dsProdUnique ds, long FKSeriesID, long FKProdID, long FKLocationID, long nUID, long SrNo, DateTime EntryDate)
@@ -235,10 +269,20 @@ namespace wsTrekkerWinServices
     }
 
     /// <summary>
-    /// Base of the sales services.
+    /// The sales service: documents of the alias SI, whose header holds the customer
+    /// (FKCustomerID) and whose lines hold quantity and rate (Qty, Rate).
     /// </summary>
     public class wsSales : wsTran
     {
+        public wsSales()
+        {
+            dsPurchase ds = (dsPurchase)dsMain;
+            ds.ExtendedProperties["TranAlias"] = "SI";
+            ds.Transaction.Columns.Add("FKCustomerID", typeof(long));
+            ds.Detail.Columns.Add("Qty", typeof(decimal));
+            ds.Detail.Columns.Add("Rate", typeof(decimal));
+        }
+
         /// <summary>
         /// Sets the lot quantities and rates of the detail lines; the base service keeps the lines
         /// as entered.
