@@ -11,8 +11,9 @@ namespace DynamicForms
     /// The modal pop-up that adds (IsAdd) or edits one detail row of the owner's data through a
     /// detail ucDynamicControls of the connected form (control), which it loads each time it is
     /// shown. With a service the row is the one of the service's data whose SrNo is control.SrNo
-    /// (when adding, a new row with the next SrNo), and OK writes the entered values into it;
-    /// without a service the entered data stays in dsGetData. Cancel takes back a row it added.
+    /// (when adding, the next SrNo, given to the empty line a new record starts with or to a new
+    /// row), and OK writes the entered values into it; without a service the entered data stays in
+    /// dsGetData. Cancel takes back a row it added.
     /// </summary>
     public class frmDynamicpopUp : Form
     {
@@ -98,7 +99,8 @@ namespace DynamicForms
             if (IsAdd && dsMain != null)
             {
                 // The row goes to the first table of the detail form's fields that numbers its
-                // rows (SrNo), as the row after the last.
+                // rows (SrNo), as the row after the last: the first row not yet numbered (the
+                // empty line a new record starts with), else a new one.
                 foreach (SwilDataControls.DataSets.drDynamicFrmDtl drField in control.dsFormDetails.DynamicFrmDtl)
                 {
                     DataTable dt = dsMain.Tables[drField.TableName];
@@ -109,9 +111,13 @@ namespace DynamicForms
                         {
                             SrNo = Math.Max(SrNo, SwilConvert.ToInt64(dr["SrNo"]) + 1);
                         }
-                        drAdded = dt.NewRow();
+                        DataRow[] drEmpty = dt.Select("SrNo Is Null");
+                        drAdded = drEmpty.Length > 0 ? drEmpty[0] : dt.NewRow();
                         drAdded["SrNo"] = SrNo;
-                        dt.Rows.Add(drAdded);
+                        if (drEmpty.Length == 0)
+                        {
+                            dt.Rows.Add(drAdded);
+                        }
                         control.SrNo = SrNo.ToString();
                         break;
                     }

@@ -41,9 +41,7 @@ namespace DynamicForms
                     // get values by the Table name.
                     if (tableName != "")
                     {
-                        // A grid lists the rows of its table; only a field that edits a row makes
-                        // the first one.
-                        if (dsGetData.Tables[tableName].Rows.Count == 0 && controlType.ToUpper() != "GRID")
+                        if (dsGetData.Tables[tableName].Rows.Count == 0)
                         {
                             DataRow dr = dsGetData.Tables[tableName].NewRow();
                             dsGetData.Tables[tableName].Rows.Add(dr);
