@@ -1,7 +1,8 @@
 // Stand-in for the business services of the program's web-service server: the bases wsBase,
 // wsMaster, wsTran, wsSales and wsReports that the real services derive from. The program creates a
-// service by name in this assembly; what it saves through one is kept in the store (table
-// ServiceData, one entry of the service's whole dsMain per record).
+// service by name in this assembly; what it saves through a transaction service is kept in the
+// store (table ServiceData, one entry of the service's whole dsMain per record), a master record in
+// the database table of its name.
 using System;
 using System.Data;
 using System.IO;
@@ -106,13 +107,22 @@ namespace wsTrekkerWinServices
     }
 
     /// <summary>
-    /// Base of the master-data services; a record is keyed by the PKID column of the first table.
+    /// Base of the master-data services. A record is the first row of the first table of dsMain,
+    /// kept in the database table of that name (its columns) and keyed by its PKID column, so the
+    /// SQL of the forms and saved queries sees it.
     /// </summary>
     public class wsMaster : wsBase
     {
+        /// <summary>
+        /// Reads record nUID into dsMain; dsMain stays empty when there is none.
+        /// </summary>
         public void wsGetUniqueData(long nUID)
         {
-            LoadRecord(0, nUID);
+            dsMain.Clear();
+            foreach (DataRow dr in Store.Query("Select [" + string.Join("], [", Columns()) + "] From [" + dsMain.Tables[0].TableName + "] Where PKID = @PKID", new string[] { "PKID" }, new object[] { nUID }).Tables[0].Rows)
+            {
+                dsMain.Tables[0].Rows.Add(dr.ItemArray);
+            }
         }
 
         /// <summary>
@@ -124,35 +134,52 @@ namespace wsTrekkerWinServices
         }
 
         /// <summary>
-        /// Saves dsMain and returns the record ID (a new record's ID is written into PKID).
+        /// Saves dsMain and returns the record ID, 0 when the database refuses it (a new record
+        /// gets the next free PKID, written into dsMain).
         /// </summary>
         public long wsSaveData(ref string projectname)
         {
+            string[] columns = Columns();
+            string table = "[" + dsMain.Tables[0].TableName + "]";
             long ID = GeneralClass.SwilConvert.ToInt64(HeaderValue("PKID"));
+            string sql = "Update " + table + " Set " + string.Join(", ", Array.ConvertAll(columns, c => "[" + c + "] = @" + c)) + " Where PKID = @PKID";
             if (ID <= 0)
             {
-                ID = NextID(0);
-                if (HeaderValue("PKID") != null)
-                {
-                    dsMain.Tables[0].Rows[0]["PKID"] = ID;
-                }
+                ID = GeneralClass.SwilConvert.ToInt64(Store.Scalar("Select IfNull(Max(PKID), 0) + 1 From " + table, null, null));
+                dsMain.Tables[0].Rows[0]["PKID"] = ID;
+                sql = "Insert Into " + table + " ([" + string.Join("], [", columns) + "]) Values (@" + string.Join(", @", columns) + ")";
             }
-            SaveRecord(0, ID, "");
-            return ID;
+            return Store.Execute(sql, columns, dsMain.Tables[0].Rows[0].ItemArray, false) ? ID : 0;
         }
 
         /// <summary>
-        /// "" when the record may be deleted: the store keeps no references between records.
+        /// "" when the record may be deleted: the base service checks no references.
         /// </summary>
         public string wsCheckReferences()
         {
             return "";
         }
 
+        /// <summary>
+        /// Deletes the record of dsMain (its PKID) from its table and empties dsMain.
+        /// </summary>
         public void wsDeleteData()
         {
-            DeleteRecord(0, GeneralClass.SwilConvert.ToInt64(HeaderValue("PKID")));
+            Store.Execute("Delete From [" + dsMain.Tables[0].TableName + "] Where PKID = @PKID", new string[] { "PKID" }, new object[] { HeaderValue("PKID") }, false);
             dsMain.Clear();
+        }
+
+        /// <summary>
+        /// The column names of the first table of dsMain.
+        /// </summary>
+        private string[] Columns()
+        {
+            string[] columns = new string[dsMain.Tables[0].Columns.Count];
+            for (int i = 0; i < columns.Length; i++)
+            {
+                columns[i] = dsMain.Tables[0].Columns[i].ColumnName;
+            }
+            return columns;
         }
     }
 
