@@ -1,8 +1,8 @@
 // Stand-in for the business services of the program's web-service server: the bases wsBase,
 // wsMaster, wsTran, wsSales and wsReports that the real services derive from. The program creates a
 // service by name in this assembly; what it saves through a transaction service is kept in the
-// store (table ServiceData, one entry of the service's whole dsMain per record, in the store's
-// database too), a master record in the database table of its name.
+// store's database (table ServiceData, one entry of the service's whole dsMain per record), a
+// master record in the database table of its name.
 using System;
 using System.Data;
 using System.IO;
@@ -48,7 +48,7 @@ namespace wsTrekkerWinServices
         protected bool LoadRecord(long FKSeriesID, long ID)
         {
             dsMain.Clear();
-            foreach (DataRow dr in Store.Find("ServiceData", "Service", GetType().FullName, "FKSeriesID", FKSeriesID, "ID", ID))
+            foreach (DataRow dr in StoredRecord(FKSeriesID, ID))
             {
                 dsMain.ReadXml(new StringReader((string)dr["Data"]));
                 return true;
@@ -57,45 +57,36 @@ namespace wsTrekkerWinServices
         }
 
         /// <summary>
+        /// The stored record ID of the series (its DateModified and Data): one row, or none.
+        /// </summary>
+        protected DataRowCollection StoredRecord(long FKSeriesID, long ID)
+        {
+            return Store.Query("Select DateModified, Data From ServiceData Where Service = @Service And FKSeriesID = @FKSeriesID And ID = @ID", new string[] { "Service", "FKSeriesID", "ID" }, new object[] { GetType().FullName, FKSeriesID, ID }).Tables[0].Rows;
+        }
+
+        /// <summary>
         /// The next free record ID of a series.
         /// </summary>
         protected long NextID(long FKSeriesID)
         {
-            long ID = 0;
-            foreach (DataRow dr in Store.Find("ServiceData", "Service", GetType().FullName, "FKSeriesID", FKSeriesID))
-            {
-                ID = Math.Max(ID, (long)dr["ID"]);
-            }
-            return ID + 1;
+            return GeneralClass.SwilConvert.ToInt64(Store.Scalar("Select IfNull(Max(ID), 0) + 1 From ServiceData Where Service = @Service And FKSeriesID = @FKSeriesID", new string[] { "Service", "FKSeriesID" }, new object[] { GetType().FullName, FKSeriesID }));
         }
 
         /// <summary>
-        /// Keeps dsMain as the record ID of the series, in place of what was stored under it; the
-        /// database's ServiceData table gets the entry too, so that the SQL of a saved query can
-        /// list the stored records.
+        /// Keeps dsMain as the record ID of the series, in place of what was stored under it.
         /// </summary>
         protected void SaveRecord(long FKSeriesID, long ID, string DateModified)
         {
             DeleteRecord(FKSeriesID, ID);
-            object[] values = { GetType().FullName, FKSeriesID, ID, DateModified, dsMain.GetXml() };
-            Store.Data.Tables["ServiceData"].Rows.Add(values);
-            Store.Execute("Insert Into ServiceData Values (@Service, @FKSeriesID, @ID, @DateModified, @Data)", new string[] { "Service", "FKSeriesID", "ID", "DateModified", "Data" }, values, false);
+            Store.Execute("Insert Into ServiceData Values (@Service, @FKSeriesID, @ID, @DateModified, @Data)", new string[] { "Service", "FKSeriesID", "ID", "DateModified", "Data" }, new object[] { GetType().FullName, FKSeriesID, ID, DateModified, dsMain.GetXml() }, false);
         }
 
         /// <summary>
-        /// Removes the stored record; false when there was none.
+        /// Removes the stored record.
         /// </summary>
-        protected bool DeleteRecord(long FKSeriesID, long ID)
+        protected void DeleteRecord(long FKSeriesID, long ID)
         {
-            bool found = false;
-            foreach (DataRow dr in Store.Find("ServiceData", "Service", GetType().FullName, "FKSeriesID", FKSeriesID, "ID", ID))
-            {
-                dr.Delete();
-                found = true;
-            }
-            Store.Data.Tables["ServiceData"].AcceptChanges();
             Store.Execute("Delete From ServiceData Where Service = @Service And FKSeriesID = @FKSeriesID And ID = @ID", new string[] { "Service", "FKSeriesID", "ID" }, new object[] { GetType().FullName, FKSeriesID, ID }, false);
-            return found;
         }
 
         /// <summary>
@@ -246,7 +237,7 @@ namespace wsTrekkerWinServices
         /// </summary>
         public long wsDeleteData(long FKSeriesID, long nUID, string DateModified)
         {
-            foreach (DataRow dr in Store.Find("ServiceData", "Service", GetType().FullName, "FKSeriesID", FKSeriesID, "ID", nUID))
+            foreach (DataRow dr in StoredRecord(FKSeriesID, nUID))
             {
                 if ((string)dr["DateModified"] != DateModified)
                 {
