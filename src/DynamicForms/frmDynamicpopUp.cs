@@ -11,9 +11,9 @@ namespace DynamicForms
     /// The modal pop-up that adds (IsAdd) or edits one detail row of the owner's data through a
     /// detail ucDynamicControls of the connected form (control), which it loads each time it is
     /// shown. With a service the row is the one of the service's data whose SrNo is control.SrNo
-    /// (when adding, the next SrNo, given to the empty line a new record starts with or to a new
-    /// row), and OK writes the entered values into it; without a service the entered data stays in
-    /// dsGetData. Cancel takes back a row it added.
+    /// (when adding, or editing the empty line a new record starts with, the next SrNo, given to
+    /// that line or to a new row), and OK writes the entered values into it; without a service
+    /// the entered data stays in dsGetData. Cancel takes back a row it numbered.
     /// </summary>
     public class frmDynamicpopUp : Form
     {
@@ -96,11 +96,12 @@ namespace DynamicForms
             drAdded = null;
             control.clearcontrols();
             DataSet dsMain = control.objwsBase == null ? null : control.objwsBase.dsMain;
-            if (IsAdd && dsMain != null)
+            if ((IsAdd || SwilConvert.ToInt64(control.SrNo) <= 0) && dsMain != null)
             {
                 // The row goes to the first table of the detail form's fields that numbers its
                 // rows (SrNo), as the row after the last: the first row not yet numbered (the
-                // empty line a new record starts with), else a new one.
+                // empty line a new record starts with, also when it is the row edited, as Add
+                // Detail numbers it), else a new one.
                 foreach (SwilDataControls.DataSets.drDynamicFrmDtl drField in control.dsFormDetails.DynamicFrmDtl)
                 {
                     DataTable dt = dsMain.Tables[drField.TableName];

@@ -359,13 +359,13 @@ namespace DynamicForms
                                     if (cbo.Items.Count > 0)
                                     {
                                         // GetSelectedValue gives null when nothing is selected.
-                                        // The column is then emptied (DBNull), and only the count
-                                        // records that it was missing.
+                                        // The column then gets its default (DBNull where it has
+                                        // none), and only the count records that it was missing.
                                         if (GetSelectedValue(cbo) == null && IsnUll == false)
                                             nullCount++;
 
                                     }
-                                    dr1[SwilConvert.ToString(dr["ColumnName"])] = GetSelectedValue(cbo) ?? DBNull.Value;
+                                    dr1[SwilConvert.ToString(dr["ColumnName"])] = GetSelectedValue(cbo) ?? dr1.Table.Columns[SwilConvert.ToString(dr["ColumnName"])].DefaultValue;
                                     break;
                                 case "CheckBox":
                                 case "SwilCheckBox":
@@ -397,7 +397,7 @@ namespace DynamicForms
                                     break;
                                 case "AutoComplete":
                                     txtAutoComplete txt1 = (txtAutoComplete)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + strSeqVal);
-                                    dr1[SwilConvert.ToString(dr["ColumnName"])] = GetSelectedValue(txt1) ?? DBNull.Value;
+                                    dr1[SwilConvert.ToString(dr["ColumnName"])] = GetSelectedValue(txt1) ?? dr1.Table.Columns[SwilConvert.ToString(dr["ColumnName"])].DefaultValue;
                                     break;
                                 case "ProductAutoComplete":
                                     cboProduct cbo1 = (cboProduct)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + strSeqVal)).Child;

@@ -86,6 +86,7 @@ namespace SwilDataControls.DataSets
 
     /// <summary>
     /// The lines of the document (Detail) or its return lines (ReturnDtl), of the same columns.
+    /// A line with no product holds product 0 and no unique IDs.
     /// Its rows are created under the Brironex name (BrironexDataControls.DataSets.drDetail) so
     /// that they can be read under both names.
     /// </summary>
@@ -99,6 +100,8 @@ namespace SwilDataControls.DataSets
         {
             AddColumns(typeof(long), "SrNo", "FKProdID", "FKLocationID");
             AddColumns(typeof(bool), "IsUniqueIDApplied");
+            Columns["FKProdID"].DefaultValue = 0L;
+            Columns["IsUniqueIDApplied"].DefaultValue = false;
         }
 
         protected override DataRow NewRowFromBuilder(DataRowBuilder builder)
