@@ -4,6 +4,7 @@
 // store's database (table ServiceData, one entry of the service's whole dsMain per record), a
 // master record in the database table of its name.
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using BrironexDataControls;
@@ -149,11 +150,22 @@ namespace wsTrekkerWinServices
         }
 
         /// <summary>
-        /// "" when the record may be deleted: the base service checks no references.
+        /// "" when the record may be deleted, else the tables whose column FK&lt;table&gt;ID holds
+        /// its PKID, with the number of their rows that do.
         /// </summary>
         public string wsCheckReferences()
         {
-            return "";
+            string column = "FK" + dsMain.Tables[0].TableName + "ID";
+            List<string> references = new List<string>();
+            foreach (DataRow dr in Store.Query("Select m.name From sqlite_master m, pragma_table_info(m.name) c Where m.type = 'table' And c.name = @Column", new string[] { "Column" }, new object[] { column }).Tables[0].Rows)
+            {
+                long count = GeneralClass.SwilConvert.ToInt64(Store.Scalar("Select Count(*) From [" + dr[0] + "] Where [" + column + "] = @PKID", new string[] { "PKID" }, new object[] { HeaderValue("PKID") }));
+                if (count > 0)
+                {
+                    references.Add(dr[0] + " (" + count + ")");
+                }
+            }
+            return string.Join(", ", references);
         }
 
         /// <summary>
@@ -251,17 +263,21 @@ namespace wsTrekkerWinServices
 
         /// <summary>
         /// After the product of a line changed: whether the product carries unique IDs (column
-        /// IsUniqueIDApplied of the stored product) and, for a line of no location, the signed-in
-        /// user's location.
+        /// IsUniqueIDApplied of the stored product), its name where the lines have a Product
+        /// column and, for a line of no location, the signed-in user's location.
         /// </summary>
         public override string wsDetailColumnChanged(BrironexDataControls.DataSets.drDetail row, string column, object value, bool IsFromGrid, bool IsFromLot)
         {
             if (column == "FKProdID")
             {
                 row["IsUniqueIDApplied"] = false;
-                foreach (DataRow dr in Store.Find("Product", "PKID", GeneralClass.SwilConvert.ToInt64(row["FKProdID"])))
+                foreach (DataRow dr in Store.Query("Select IsUniqueIDApplied, Name From Product Where PKID = @PKID", new string[] { "PKID" }, new object[] { GeneralClass.SwilConvert.ToInt64(row["FKProdID"]) }).Tables[0].Rows)
                 {
                     row["IsUniqueIDApplied"] = GeneralClass.SwilConvert.ToBoolean(dr["IsUniqueIDApplied"]);
+                    if (row.Table.Columns.Contains("Product"))
+                    {
+                        row["Product"] = dr["Name"];
+                    }
                 }
                 if (row.IsNull("FKLocationID"))
                 {
@@ -272,13 +288,29 @@ namespace wsTrekkerWinServices
         }
 
         /// <summary>
-        /// Fills ds.ProdUniqueMas with the unique IDs (serials) of the product held at the location.
+        /// Fills ds.ProdUniqueMas with the unique IDs (serials) of the product held at the location:
+        /// those of ProdUnique that no other stored document of the service holds (document nUID of
+        /// the series, the one being edited, still sees its own).
         /// </summary>
         public void wsGetUniqueID(dsProdUnique ds, long FKSeriesID, long FKProdID, long FKLocationID, long nUID, long SrNo, DateTime EntryDate)
         {
-            ds.ProdUniqueMas.Clear();
-            foreach (DataRow dr in Store.Find("ProdUnique", "FKProdID", FKProdID, "FKLocationID", FKLocationID))
+            List<string> held = new List<string>();
+            foreach (DataRow dr in Store.Query("Select Data From ServiceData Where Service = @Service And Not (FKSeriesID = @FKSeriesID And ID = @ID)", new string[] { "Service", "FKSeriesID", "ID" }, new object[] { GetType().FullName, FKSeriesID, nUID }).Tables[0].Rows)
             {
+                DataSet stored = new DataSet();
+                stored.ReadXml(new StringReader((string)dr["Data"]));
+                foreach (DataRow drHeld in stored.Tables.Contains("ProdUniqueMas") ? stored.Tables["ProdUniqueMas"].Select() : new DataRow[0])
+                {
+                    held.Add(drHeld["UniqueID"].ToString());
+                }
+            }
+            ds.ProdUniqueMas.Clear();
+            foreach (DataRow dr in Store.Query("Select UniqueID From ProdUnique Where FKProdID = @FKProdID And FKLocationID = @FKLocationID And UniqueID Is Not Null", new string[] { "FKProdID", "FKLocationID" }, new object[] { FKProdID, FKLocationID }).Tables[0].Rows)
+            {
+                if (held.Contains((string)dr["UniqueID"]))
+                {
+                    continue;
+                }
                 DataRow row = ds.ProdUniqueMas.NewRow();
                 row["UniqueID"] = dr["UniqueID"];
                 ds.ProdUniqueMas.Rows.Add(row);
@@ -288,7 +320,8 @@ namespace wsTrekkerWinServices
 
     /// <summary>
     /// The sales service: documents of the alias SI, whose header holds the customer
-    /// (FKCustomerID) and whose lines hold quantity and rate (Qty, Rate).
+    /// (FKCustomerID) and whose lines hold the product's name, quantity and rate (Product, Qty,
+    /// Rate).
     /// </summary>
     public class wsSales : wsTran
     {
@@ -297,6 +330,7 @@ namespace wsTrekkerWinServices
             dsPurchase ds = (dsPurchase)dsMain;
             ds.ExtendedProperties["TranAlias"] = "SI";
             ds.Transaction.Columns.Add("FKCustomerID", typeof(long));
+            ds.Detail.Columns.Add("Product", typeof(string));
             ds.Detail.Columns.Add("Qty", typeof(decimal));
             ds.Detail.Columns.Add("Rate", typeof(decimal));
         }

@@ -11,11 +11,18 @@ namespace wsTrekkerWinServices
     public class wsGeneralService
     {
         /// <summary>
-        /// An id/name list: the value column and the display column of a stored table.
+        /// An id/name list: the value column and the display column of a table of the database (an
+        /// empty list when the store has no such table).
         /// </summary>
         public DataSet wsGetList(string table, string valueColumn, string displayColumn)
         {
-            return Store.Result(table, Store.Find(table), valueColumn, displayColumn);
+            if (Store.Data.Tables[table] == null)
+            {
+                return Store.Result(table, new DataRow[0], valueColumn, displayColumn);
+            }
+            DataSet ds = Store.Query("Select [" + valueColumn + "], [" + displayColumn + "] From [" + table + "]", null, null);
+            ds.Tables[0].TableName = table;
+            return ds;
         }
 
         /// <summary>
