@@ -305,9 +305,9 @@ namespace wsTrekkerWinServices
                 }
             }
             ds.ProdUniqueMas.Clear();
-            foreach (DataRow dr in Store.Query("Select UniqueID From ProdUnique Where FKProdID = @FKProdID And FKLocationID = @FKLocationID And UniqueID Is Not Null", new string[] { "FKProdID", "FKLocationID" }, new object[] { FKProdID, FKLocationID }).Tables[0].Rows)
+            foreach (DataRow dr in Store.Query("Select UniqueID From ProdUnique Where FKProdID = @FKProdID And FKLocationID = @FKLocationID", new string[] { "FKProdID", "FKLocationID" }, new object[] { FKProdID, FKLocationID }).Tables[0].Rows)
             {
-                if (held.Contains((string)dr["UniqueID"]))
+                if (held.Contains(dr["UniqueID"].ToString()))
                 {
                     continue;
                 }
