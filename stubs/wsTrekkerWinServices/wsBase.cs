@@ -289,13 +289,13 @@ namespace wsTrekkerWinServices
 
         /// <summary>
         /// Fills ds.ProdUniqueMas with the unique IDs (serials) of the product held at the location:
-        /// those of ProdUnique that no other stored document of the service holds (document nUID of
-        /// the series, the one being edited, still sees its own).
+        /// those of ProdUnique that no other stored document holds, whichever service asks
+        /// (document nUID of the series, the one being edited, still sees its own).
         /// </summary>
         public void wsGetUniqueID(dsProdUnique ds, long FKSeriesID, long FKProdID, long FKLocationID, long nUID, long SrNo, DateTime EntryDate)
         {
             List<string> held = new List<string>();
-            foreach (DataRow dr in Store.Query("Select Data From ServiceData Where Service = @Service And Not (FKSeriesID = @FKSeriesID And ID = @ID)", new string[] { "Service", "FKSeriesID", "ID" }, new object[] { GetType().FullName, FKSeriesID, nUID }).Tables[0].Rows)
+            foreach (DataRow dr in Store.Query("Select Data From ServiceData Where Not (FKSeriesID = @FKSeriesID And ID = @ID)", new string[] { "FKSeriesID", "ID" }, new object[] { FKSeriesID, nUID }).Tables[0].Rows)
             {
                 DataSet stored = new DataSet();
                 stored.ReadXml(new StringReader((string)dr["Data"]));
