@@ -102,7 +102,7 @@ namespace DynamicForms
                     foreach (System.Data.DataRow dtr in dtColList.Rows)
                     {
                         // A row that throws, for example because its column is of a type that
-                        // fails the cast below, is skipped silently, and the loop goes on.
+                        // fails the cast below, is reported, and the loop goes on.
                         try
                         {
                             if (BrironexConvert.ToBoolean(dtr["Visible"]) == true)
@@ -208,9 +208,9 @@ namespace DynamicForms
                             if (BrironexConvert.ToBoolean(dtr["Print"]) == true && GetName() != "" && dtr["FieldName"].ToString() != "" && dtr["Caption"].ToString() != "")
                                 strPrintColume = strPrintColume + dtr["FieldName"].ToString() + ",";
                         }
-                        catch
+                        catch (Exception ex)
                         {
-                            //do nothing
+                            SystemClass.MessageClass.ErrorHandling(100, ex, true, ex.Message, "ucDynamicControls_SetColumnData");
                         }
                     }
                     // The settings are only saved when GetName() is non-empty, because it forms

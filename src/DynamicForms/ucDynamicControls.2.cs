@@ -219,7 +219,7 @@ namespace DynamicForms
             {
                 SwilTextBox txt = (SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + SeqVal);
 
-                return SwilConvert.ToString(SystemClass.General.Decrypt(txt.Text));
+                return SwilConvert.ToString(SystemClass.General.Encrypt(txt.Text));
             }
             else
                 if (ControlType == "Calendar")

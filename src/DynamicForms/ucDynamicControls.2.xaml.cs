@@ -249,7 +249,10 @@ namespace DynamicForms
                     // The first assignment starts the timer; this one stops it again when the
                     // field is disabled.
                     objTimer.Enabled = !drDetail.AttrChkDisable;
-                    TimerValueSeq = objTimer + SwilConvert.ToString(drDetail.AttrSeqNumber);
+                    // The timer stops while the form is not shown and starts again when it is.
+                    Unloaded += (s, e) => objTimer.Stop();
+                    Loaded += (s, e) => objTimer.Enabled = !drDetail.AttrChkDisable;
+                    TimerValueSeq = "Ctrl" + SwilConvert.ToString(drDetail.AttrSeqNumber);
                     break;
                 case "PictureDialog":
                     ctrl = new btnPictureDialog();
@@ -472,16 +475,16 @@ namespace DynamicForms
             // Sorting on a check-box column header is turned into "toggle all": the sort is
             // cancelled and every row gets the inverse of the first row's value. With mixed
             // values, all rows follow the first row, e.g. first true makes all false.
-            if (dgCtrl.CurrentColumn.GetType().Name == "DataGridCheckBoxColumn" && ((SwilTrueDbGrid)sender).Rows.Count > 0 && dgCtrl.CurrentRow != null)
+            if (e.Column.GetType().Name == "DataGridCheckBoxColumn" && ((SwilTrueDbGrid)sender).Rows.Count > 0 && dgCtrl.CurrentRow != null)
             {
                 System.Data.DataRowView drview = ((System.Data.DataRowView)(dgCtrl.Rows[dgCtrl.CurrentRow.Index].DataItem));
                 DataRow dr = drview.Row;
                 e.Cancel = true;
                 // The source table's first row decides the new value, not the current or displayed
                 // first row.
-                Boolean chkVal = SwilConvert.ToBoolean(dr.Table.Rows[0][dgCtrl.CurrentColumn.Name]);
+                Boolean chkVal = SwilConvert.ToBoolean(dr.Table.Rows[0][e.Column.Name]);
                 for (int i = 0; i < dr.Table.Rows.Count; i++)
-                    dr.Table.Rows[i][dgCtrl.CurrentColumn.Name] = !chkVal;
+                    dr.Table.Rows[i][e.Column.Name] = !chkVal;
 
             }
         }

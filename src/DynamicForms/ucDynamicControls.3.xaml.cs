@@ -188,14 +188,14 @@ namespace DynamicForms
                     }
                     else if (GeneralClass.BrironexConvert.ToString(Value).StartsWith("%"))
                     {
-                        if (GeneralClass.BrironexConvert.ToString(ColumnValue).ToUpper().StartsWith(str))
+                        if (GeneralClass.BrironexConvert.ToString(ColumnValue).ToUpper().EndsWith(str))
                         {
                             return SetColor(dtgrid, ColorExp, n, p, ColumnValue);
                         }
                     }
                     else if (GeneralClass.BrironexConvert.ToString(Value).EndsWith("%"))
                     {
-                        if (GeneralClass.BrironexConvert.ToString(ColumnValue).ToUpper().EndsWith(str))
+                        if (GeneralClass.BrironexConvert.ToString(ColumnValue).ToUpper().StartsWith(str))
                         {
                             return SetColor(dtgrid, ColorExp, n, p, ColumnValue);
                         }
@@ -476,14 +476,14 @@ namespace DynamicForms
                         }
                         else if (GeneralClass.BrironexConvert.ToString(Value).StartsWith("%"))
                         {
-                            if (GeneralClass.BrironexConvert.ToString(ColumnValue).ToUpper().StartsWith(str))
+                            if (GeneralClass.BrironexConvert.ToString(ColumnValue).ToUpper().EndsWith(str))
                             {
                                 SetColor(dgGrid, dtgrid, e, ColorExp, n, p);
                             }
                         }
                         else if (GeneralClass.BrironexConvert.ToString(Value).EndsWith("%"))
                         {
-                            if (GeneralClass.BrironexConvert.ToString(ColumnValue).ToUpper().EndsWith(str))
+                            if (GeneralClass.BrironexConvert.ToString(ColumnValue).ToUpper().StartsWith(str))
                             {
                                 SetColor(dgGrid, dtgrid, e, ColorExp, n, p);
                             }
@@ -582,21 +582,19 @@ namespace DynamicForms
                 ColorExp[ItmCount, 1] = (ColExpression);
                 String[] DataRowArray = new String[2];
 
-                // The test is made on the upper-cased text, so "AND" can be found inside a column
-                // name or value. The split itself looks for the exact "And", so IndexOf can return
-                // -1 and Substring then throws.
-                if (ColExpression.ToUpper().Contains("AND"))
+                // The two conditions are joined by the word "And" or "Or" between spaces, in any
+                // case, so the letters inside a column name or value do not split them.
+                if (ColExpression.ToUpper().Contains(" AND "))
                 {
-                    DataRowArray[0] = ColExpression.Substring(0, ColExpression.IndexOf("And") - 1).Trim();
-                    DataRowArray[1] = ColExpression.Substring(ColExpression.IndexOf("And") + 3).Trim();
+                    DataRowArray[0] = ColExpression.Substring(0, ColExpression.ToUpper().IndexOf(" AND ")).Trim();
+                    DataRowArray[1] = ColExpression.Substring(ColExpression.ToUpper().IndexOf(" AND ") + 5).Trim();
                     SetSubExpr(ColorExp, ItmCount, DataRowArray);
                 }
-                else if (ColExpression.ToUpper().Contains("OR"))
+                else if (ColExpression.ToUpper().Contains(" OR "))
                 {
-                    // The right side starts three characters after "Or", which skips "Or" and one
-                    // space.
-                    DataRowArray[0] = ColExpression.Substring(0, ColExpression.IndexOf("Or") - 1).Trim();
-                    DataRowArray[1] = ColExpression.Substring(ColExpression.IndexOf("Or") + 3).Trim();
+                    // The right side starts after "Or" and the space that follows it.
+                    DataRowArray[0] = ColExpression.Substring(0, ColExpression.ToUpper().IndexOf(" OR ")).Trim();
+                    DataRowArray[1] = ColExpression.Substring(ColExpression.ToUpper().IndexOf(" OR ") + 4).Trim();
                     SetSubExpr(ColorExp, ItmCount, DataRowArray);
                 }
                 else
@@ -742,14 +740,14 @@ namespace DynamicForms
                     }
                     else if (GeneralClass.BrironexConvert.ToString(Value).StartsWith("%"))
                     {
-                        if (GeneralClass.BrironexConvert.ToString(dgGrid[e.Row, dgGrid.Columns[ColColorExp]].Value).ToUpper().StartsWith(str))
+                        if (GeneralClass.BrironexConvert.ToString(dgGrid[e.Row, dgGrid.Columns[ColColorExp]].Value).ToUpper().EndsWith(str))
                         {
                             SetColor(dgGrid, dtgrid, e, ColorExp, n, p);
                         }
                     }
                     else if (GeneralClass.BrironexConvert.ToString(Value).EndsWith("%"))
                     {
-                        if (GeneralClass.BrironexConvert.ToString(dgGrid[e.Row, dgGrid.Columns[ColColorExp]].Value).ToUpper().EndsWith(str))
+                        if (GeneralClass.BrironexConvert.ToString(dgGrid[e.Row, dgGrid.Columns[ColColorExp]].Value).ToUpper().StartsWith(str))
                         {
                             SetColor(dgGrid, dtgrid, e, ColorExp, n, p);
                         }

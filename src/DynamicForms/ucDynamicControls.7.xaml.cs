@@ -606,16 +606,16 @@ namespace DynamicForms
                 dtColList.Rows[j][ColumnName] = false;
             }
 
-            // The parameter value is a comma-terminated list of Name[:AllowFocus:Locked] entries.
+            // The parameter value is a comma-separated list of Name[:AllowFocus:Locked] entries.
             // For example, "QTY:true:false,PRICE," sets QTY to allow focus and not locked, while
             // PRICE gets the defaults of allowing focus and not locked. Every row is first reset
             // to false, so only the listed columns end up set.
             String objRptDefParaStr = dsRptDefParameter.Tables[0].Rows[i]["ParameterValue"].ToString();
+            // A last entry without its comma gets one, so each pass shortens the string.
+            if (objRptDefParaStr.Length > 0 && !objRptDefParaStr.EndsWith(","))
+                objRptDefParaStr = objRptDefParaStr + ",";
             while (objRptDefParaStr.Length > 0)
             {
-                // A missing trailing comma makes Substring throw, and the catch swallows it
-                // without shortening the string. The caller's value therefore has to end in a
-                // comma or the loop never finishes.
                 try
                 {
                     String strColumnAlias = objRptDefParaStr.Substring(0, objRptDefParaStr.IndexOf(","));
@@ -696,8 +696,11 @@ namespace DynamicForms
                         }
                         else
                         {
+                            // The row of the SrNo is added, and the value goes into it.
                             DataRow drbase = this.dsMain.Tables[TableName].NewRow();
+                            drbase["SrNo"] = BrironexConvert.ToInt64(SrNo);
                             this.dsMain.Tables[TableName].Rows.Add(drbase);
+                            drBaseMain = drbase;
                         }
                     }
                     else
@@ -789,9 +792,12 @@ namespace DynamicForms
                     else
                     {
                         // With no row matching SrNo, or SrNo at 0 or below, a new row is appended
-                        // and receives the value. Tables without SrNo always write to row 0, and
-                        // one is created if the table is empty.
+                        // and receives the value; a positive SrNo goes into it, so the next value
+                        // finds it. Tables without SrNo always write to row 0, and one is created
+                        // if the table is empty.
                         DataRow dr1 = dsGetData.Tables[tname].NewRow();
+                        if (BrironexConvert.ToInt64(SrNo) > 0)
+                            dr1["SrNo"] = BrironexConvert.ToInt64(SrNo);
                         dsGetData.Tables[tname].Rows.Add(dr1);
                         currentrowno = dsGetData.Tables[tname].Rows.Count - 1;
                     }

@@ -369,14 +369,13 @@ out SwilComboBox ddlChildControl, object AttrValue)
                     if (tempEncrTextBox.Expression.Trim() == string.Empty && sqlQuery != "")
                     {
                         evaluatedEncrVal = SwilConvert.ToString(wsObjfrm.ExecuteClientQueryReturnObject(sqlQuery, new string[] { "AttrValue" }, new object[] { AttrValue }));
-                        // When the result is empty, the text already shown is encrypted again, so
-                        // every pass changes it further.
-                        tempEncrTextBox.Text = evaluatedEncrVal == "" ? SystemClass.General.Encrypt(tempEncrTextBox.Text) : SystemClass.General.Encrypt(evaluatedEncrVal).ToString();
+                        // An empty result keeps the current text instead of clearing it.
+                        tempEncrTextBox.Text = evaluatedEncrVal == "" ? tempEncrTextBox.Text : SystemClass.General.Encrypt(evaluatedEncrVal).ToString();
                     }
                     else if (tempEncrTextBox.Expression.Trim().Length > 0)
                     {
                         evaluatedEncrVal = GetEvaluatedValue(tempEncrTextBox.Expression);
-                        tempEncrTextBox.Text = evaluatedEncrVal == "" ? SystemClass.General.Encrypt(tempEncrTextBox.Text) : SystemClass.General.Encrypt(evaluatedEncrVal).ToString();
+                        tempEncrTextBox.Text = evaluatedEncrVal == "" ? tempEncrTextBox.Text : SystemClass.General.Encrypt(evaluatedEncrVal).ToString();
                     }
                     if (prevEncrText != tempEncrTextBox.Text)
                     {
@@ -492,11 +491,9 @@ out SwilComboBox ddlChildControl, object AttrValue)
                     if (!string.IsNullOrWhiteSpace(tempEncrTextBox.Expression))
                     {
                         evaluatedEncrVal = GetEvaluatedValue(tempEncrTextBox.Expression);
-                        tempEncrTextBox.Text = evaluatedEncrVal == "" ? SystemClass.General.Encrypt(tempEncrTextBox.Text) : SystemClass.General.Encrypt(evaluatedEncrVal).ToString();
-                        // The text shown here is already encrypted, and it is encrypted once more
-                        // before being stored. So the stored value differs from both the shown
-                        // text and what btnOnClick passes on.
-                        SetDataTods(drSeq["AttrColumn"].ToString(), SystemClass.General.Encrypt(tempEncrTextBox.Text), SwilConvert.ToString(drSeq["TableName"]));
+                        tempEncrTextBox.Text = evaluatedEncrVal == "" ? tempEncrTextBox.Text : SystemClass.General.Encrypt(evaluatedEncrVal).ToString();
+                        // The text shown here is already encrypted, and it is stored as shown.
+                        SetDataTods(drSeq["AttrColumn"].ToString(), tempEncrTextBox.Text, SwilConvert.ToString(drSeq["TableName"]));
                         if (SwilConvert.ToString(drSeq["ValueSeq"]) != "")
                         {
                             foreach (drDynamicFrmDtl drVSeq in dsFormDetails.DynamicFrmDtl.GetSelectedRows("AttrSeqNumber='" + drSeq["ValueSeq"] + "'"))

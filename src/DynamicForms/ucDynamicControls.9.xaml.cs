@@ -674,14 +674,12 @@ namespace DynamicForms
                         CompanyMobileNo = SystemClass.General.objSystemDef.Contact2;
                         CompanyAddress = SystemClass.General.objSystemDef.CompanyAdd;
                         CompanyName = SystemClass.General.objSystemDef.CompanyName;
-                        // The "Trn.<name>" placeholder is located but never replaced. If one is
-                        // present, the loop below finds the same name on every pass and does not
-                        // end. The first ">" in the message must come after the placeholder, or
-                        // Substring throws.
+                        // Each "Trn.<name>" placeholder is replaced by the value of the field
+                        // of that name, as an expression "&name&" of the form gets it.
                         if (messageDetail.Contains("Trn.<"))
                         {
                             StrIndex = messageDetail.IndexOf("Trn.<") + 5;
-                            EndIndex = messageDetail.IndexOf(">");
+                            EndIndex = messageDetail.IndexOf(">", StrIndex);
                             PKIDName = messageDetail.Substring(StrIndex, EndIndex - StrIndex);
                         }
                         else
@@ -690,10 +688,11 @@ namespace DynamicForms
                         }
                         while (PKIDName != "")
                         {
+                            messageDetail = messageDetail.Replace("Trn.<" + PKIDName + ">", GetEvaluatedValue("&" + PKIDName + "&"));
                             if (messageDetail.Contains("Trn.<"))
                             {
                                 StrIndex = messageDetail.IndexOf("Trn.<") + 5;
-                                EndIndex = messageDetail.IndexOf(">");
+                                EndIndex = messageDetail.IndexOf(">", StrIndex);
                                 PKIDName = messageDetail.Substring(StrIndex, EndIndex - StrIndex);
                             }
                             else
@@ -784,9 +783,9 @@ namespace DynamicForms
             catch (Exception exc)
             {
                 MessageClass.ErrorHandling("NtConReqField", exc, true, "Format not Contain Required Fields", "SetPrint");
-                // This assumes objReport was created. If creating it threw, objReport may still be
-                // null here.
-                objReport.Close();
+                // If creating the report threw, there is none to close.
+                if (objReport != null)
+                    objReport.Close();
             }
 
         }

@@ -67,7 +67,9 @@ namespace DynamicForms
                                         ctlDr = dr1[0];
                                     else
                                     {
+                                        // The row added carries the SrNo, so the later passes find it.
                                         DataRow dr = dsGetData.Tables[tableName].NewRow();
+                                        dr["SrNo"] = GeneralClass.BrironexConvert.ToInt64(SrNo);
                                         dsGetData.Tables[tableName].Rows.Add(dr);
                                         ctlDr = dsGetData.Tables[tableName].Rows[dsGetData.Tables[tableName].Rows.Count - 1];
                                     }
@@ -79,7 +81,7 @@ namespace DynamicForms
                                 switch (controlType.ToUpper())
                                 {
                                     case "UNIQUEIDDROPDOWN":
-                                        CustomControls.cboUniqueID udll = new CustomControls.cboUniqueID();
+                                        CustomControls.cboUniqueID udll = (CustomControls.cboUniqueID)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo);
                                         var d = (BrironexDataControls.DataSets.dsPurchase)objwsBase.dsMain;
                                         udll.SetDropDown(d, 0, nUID);
                                         string ValSeqPostBack = dsFormDetails.DynamicFrmDtl[i].ValueSeq;

@@ -98,6 +98,7 @@ namespace DynamicForms
         public string SrNo;
         string XML;
         public DataSet dsGetData;
+        DataSet dsSupplied;
         int TotalOccupiedHeight;
         bool IsFrmMaster;
         public ucDynamicControls ucfordataGridView;
@@ -229,7 +230,7 @@ namespace DynamicForms
         {
             InitializeComponent();
             this.ParentForm = ParentForm;
-            this.dsGetData = dsGetData;
+            this.dsGetData = this.dsSupplied = dsGetData;
             SetucDynamicControl(FormID, rbnBaseHeight, IsFromRpt, getIDValue, getIDText, objwsBase, SrNo);
         }
 
@@ -381,8 +382,8 @@ namespace DynamicForms
         /// </summary>
         public void GetControlValues(string OriginalID, string OriginalText, bool IsInit)
         {
-            // A fresh dataset is created on every call, so a dataset passed to the constructor is
-            // replaced here before it is used.
+            // A fresh dataset is created on every call; a new record of a form with no init query
+            // starts from the dataset passed to the constructor, if one was.
             dsGetData = new DataSet();
             string getQuery = "";
             if (this.dsFormDetails.DynamicFrmTrn.Rows.Count > 0)
@@ -391,9 +392,9 @@ namespace DynamicForms
                 {
                     if (GeneralClass.SwilConvert.ToString(XML).Trim().Length > 0)
                     {
-                        // The XML is encoded as ASCII, so non-ASCII characters in the supplied
-                        // text become '?' before parsing.
-                        System.IO.MemoryStream xmlstream = new MemoryStream(System.Text.Encoding.ASCII.GetBytes(XML));
+                        // The XML is encoded as UTF-8, so every character of the supplied text is
+                        // kept.
+                        System.IO.MemoryStream xmlstream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(XML));
                         xmlstream.Position = 0;
                         dsGetData.ReadXml(xmlstream);
                     }
@@ -407,7 +408,7 @@ namespace DynamicForms
                 {
                     // The init query gets extra parameters built from the stored getIDValue and
                     // getIDText, not from the OriginalID arguments.
-                    dsGetData = wsObjfrm.GetDataSetByQuery(AddExtraParams(this.dsFormDetails.DynamicFrmTrn[0].InitQuery, true, getIDValue, getIDText));
+                    dsGetData = dsSupplied != null && this.dsFormDetails.DynamicFrmTrn[0].InitQuery == "" ? dsSupplied : wsObjfrm.GetDataSetByQuery(AddExtraParams(this.dsFormDetails.DynamicFrmTrn[0].InitQuery, true, getIDValue, getIDText));
                 }
             }
             if (this.dsFormDetails.DynamicFrmDtl.Rows.Count > 0)

@@ -141,16 +141,11 @@ namespace C1.WPF.DataGrid
         }
 
         /// <summary>
-        /// Raises SortChanging with the clicked column as the current column; a cancelled sort is
-        /// not done.
+        /// Raises SortChanging with the clicked column; a cancelled sort is not done.
         /// </summary>
         protected override void OnSorting(DataGridSortingEventArgs eventArgs)
         {
-            if (CurrentItem != null)
-            {
-                base.CurrentColumn = eventArgs.Column;
-            }
-            DataGridSortChangingEventArgs args = new DataGridSortChangingEventArgs();
+            DataGridSortChangingEventArgs args = new DataGridSortChangingEventArgs { Column = DataGridColumn.OwnerOf(eventArgs.Column) };
             SortChanging?.Invoke(this, args);
             if (args.Cancel)
             {
@@ -721,5 +716,8 @@ namespace C1.WPF.DataGrid
     {
         /// <summary>True stops the sort.</summary>
         public bool Cancel { get; set; }
+
+        /// <summary>The column to sort by.</summary>
+        public DataGridColumn Column { get; set; }
     }
 }

@@ -173,7 +173,8 @@ namespace DynamicForms.CustomControls
                 else
                 {
                     this.SelectedValue = PKID;
-                    Text = BrironexConvert.ToString(SelectedValue);
+                    // The box shows the name of the product selected, not its id.
+                    Text = SelectedItem is DataRowView drProduct ? BrironexConvert.ToString(drProduct[DisplayMem]) : Text;
                 }
             }
         }
