@@ -23,6 +23,8 @@ namespace Trekker07.User_Controls
 
         Button btnOriginal;
         public Button WPFButton;
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
         public SwilDesktop()
         {
             InitializeComponent();
@@ -107,10 +109,20 @@ namespace Trekker07.User_Controls
 
             //Image Content @ Row1
             System.Windows.Controls.Image btnImage = new System.Windows.Controls.Image();
-            // The bitmap is converted to a WPF source at its own pixel width and height.
-            var bitmapSource = Imaging.CreateBitmapSourceFromHBitmap(Image.GetHbitmap(),
+            // The bitmap is converted to a WPF source at its own pixel width and height; the GDI
+            // bitmap made for the conversion is deleted after it.
+            IntPtr hBitmap = Image.GetHbitmap();
+            BitmapSource bitmapSource;
+            try
+            {
+                bitmapSource = Imaging.CreateBitmapSourceFromHBitmap(hBitmap,
                        System.IntPtr.Zero, Int32Rect.Empty,
                        BitmapSizeOptions.FromWidthAndHeight(Image.Width, Image.Height));
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
+            }
             btnImage.Source = bitmapSource;
             btnImage.VerticalAlignment = VerticalAlignment.Top;
             Grid.SetRow(btnImage, 1);
@@ -258,8 +270,8 @@ namespace Trekker07.User_Controls
                 // Finding Row of mouse point over grid.
                 int row = 0;
                 // Rows are found by summing actual heights. With heights 90 and 90 and a mouse Y
-                // of 120, the loop stops at row 1. Past the last row, row ends equal to Count.
-                while (row < grid.RowDefinitions.Count)
+                // of 120, the loop stops at row 1. Past the last row, row stays at the last row.
+                while (row < grid.RowDefinitions.Count - 1)
                 {
                     refButtonPoint.Y += grid.RowDefinitions[row].ActualHeight;
                     if (refButtonPoint.Y > mousePos.Y)
@@ -272,7 +284,7 @@ namespace Trekker07.User_Controls
                 // Finding Column of mouse point over grid.
                 int col = 0;
                 // Columns follow the same rule as rows, using actual widths against the mouse X.
-                while (col < grid.ColumnDefinitions.Count)
+                while (col < grid.ColumnDefinitions.Count - 1)
                 {
                     refButtonPoint.X += grid.ColumnDefinitions[col].ActualWidth;
                     if (refButtonPoint.X > mousePos.X)

@@ -31,7 +31,7 @@ namespace Trekker07.Utilities
         wsQueryDesigner objQuey = new wsQueryDesigner();
         DateTime FromDate, ToDate;
         public string QueryName = "";
-        public string strFilterProduct, strFilterParty, strFilterAcc;
+        public string strFilterProduct, strFilterParty, strFilterVendor, strFilterAcc;
         string strFilter1 = "", strFilter2 = "";
         string[] paramArray = new string[0];
         object[] valuearray = new object[0];
@@ -88,14 +88,15 @@ namespace Trekker07.Utilities
             this.SetLoad(Tag);
         }
         /// <summary>
-        /// Query chosen by name only. SetLoad is not called, so no form definition, timer or
-        /// service object is loaded on this path.
+        /// Query chosen by name only. SetLoad is not called, so the form definition is left empty
+        /// and no timer or service object is loaded on this path.
         /// </summary>
         public frmQuery(string ReportName)
         {
             this.InitializeComponent();
             this.ViewType = 'R';
             this.QueryName = ReportName;
+            this.dsFormDetails = new dsDynamicFrm();
         }
         /// <summary>
         /// DynamicFrmTrn[0] is indexed directly, so the form definition must return at least one
@@ -135,7 +136,7 @@ namespace Trekker07.Utilities
             this.ToDate = DateUpto;
             this.strFilterProduct = ProdFilter;
             this.strFilterParty = CustFiler;
-            this.strFilterParty = VendFilter;
+            this.strFilterVendor = VendFilter;
             this.strFilterAcc = AccFilter;
             wsDynamic objDynamic = new wsDynamic();
             dsFormDetails = objDynamic.dsFrmDef;
@@ -282,6 +283,11 @@ namespace Trekker07.Utilities
                 object objChildClass = Assembly.GetAssembly(typeof(wsBase)).CreateInstance(ServiceName, true, BindingFlags.Default, null, null, null, null);
                 objwsBase = (wsTrekkerWinServices.wsBase)objChildClass;
             }
+            // Without a service object the form runs as one with no service configured.
+            if (objwsBase == null)
+            {
+                ServiceName = "";
+            }
         }
         private void SetRefreshTime(int RefreshTime)
         {
@@ -377,7 +383,7 @@ namespace Trekker07.Utilities
             }
             if (btnVendor != null)
             {
-                this.strFilterParty = this.btnVendor.strFilterVendor;
+                this.strFilterVendor = this.btnVendor.strFilterVendor;
             }
             if (btnProduct != null)
             {
@@ -438,7 +444,7 @@ namespace Trekker07.Utilities
                 valuearray[i] = this.strFilterParty;
                 i++;
                 paramArray[i] = "@FilterVendor";
-                valuearray[i] = this.strFilterParty;
+                valuearray[i] = this.strFilterVendor;
                 i++;
                 paramArray[i] = "@FilterAccount";
                 valuearray[i] = this.strFilterAcc;
@@ -515,9 +521,9 @@ namespace Trekker07.Utilities
         /// </summary>
         public override void OnDoubleClick()
         {
-            // Guards: there is bound data, at least one non-header row, and the cursor is on a
-            // data row rather than a fixed header row.
-            if ((this.fdgRpt.DataSource != null) && (this.fdgRpt.Rows.Count - this.fdgRpt.Rows.Fixed > 0) && (this.fdgRpt.Row > this.fdgRpt.Rows.Fixed - 1))
+            // Guards: a saved query is loaded, there is bound data, at least one non-header row,
+            // and the cursor is on a data row rather than a fixed header row.
+            if ((this.dsQueryList != null) && (this.fdgRpt.DataSource != null) && (this.fdgRpt.Rows.Count - this.fdgRpt.Rows.Fixed > 0) && (this.fdgRpt.Row > this.fdgRpt.Rows.Fixed - 1))
             {
                 // The grid row is mapped back to its DataRow through the bound DataRowView, so
                 // values can be written back to the source row.
@@ -535,9 +541,9 @@ namespace Trekker07.Utilities
                         // Column 1 of the clicked row is passed as the key.
                         frmDynamic frmDynamic = new frmDynamic(DrCheck[0]["FKFormID"], SwilConvert.ToString(drView[1]), SwilConvert.ToString(drView[1]));
                         frmDynamic.ShowDialog(this);
-                        // If the form returns a ReturnValue column, its first row is written into
-                        // the clicked row's UserDefined column.
-                        if (frmDynamic.control.dsGetData != null && frmDynamic.control.dsGetData.Tables.Count > 0 && frmDynamic.control.dsGetData.Tables[0].Columns.Contains("ReturnValue") == true)
+                        // If the form returns a ReturnValue column with a row, its first row is
+                        // written into the clicked row's UserDefined column.
+                        if (frmDynamic.control.dsGetData != null && frmDynamic.control.dsGetData.Tables.Count > 0 && frmDynamic.control.dsGetData.Tables[0].Columns.Contains("ReturnValue") == true && frmDynamic.control.dsGetData.Tables[0].Rows.Count > 0)
                             drView["UserDefined"] = frmDynamic.control.dsGetData.Tables[0].Rows[0]["ReturnValue"];
                         frmDynamic.Dispose();
                         return;
@@ -579,7 +585,7 @@ namespace Trekker07.Utilities
                         valuearray[i] = this.strFilterParty;
                         i++;
                         paramArray[i] = "@FilterVendor";
-                        valuearray[i] = this.strFilterParty;
+                        valuearray[i] = this.strFilterVendor;
                         i++;
                         paramArray[i] = "@FilterAccount";
                         valuearray[i] = this.strFilterAcc;
@@ -602,14 +608,14 @@ namespace Trekker07.Utilities
                     {
                         // Without a parameter panel, the overload that takes explicit arguments is
                         // used.
-                        dsDriderData = objQuey.wsGetQuery(QueryID, intStepID + 1, SwilConvert.ToDateTime(this.dtpFromDate.Value).Date, SwilConvert.ToDateTime(this.dtpToDate.Value).Date, SwilConvert.ToString(drView[1]), this.strFilterProduct, this.strFilterParty, this.strFilterParty, this.strFilterAcc, strFilter1, strFilter2, this.dsReport);
+                        dsDriderData = objQuey.wsGetQuery(QueryID, intStepID + 1, SwilConvert.ToDateTime(this.dtpFromDate.Value).Date, SwilConvert.ToDateTime(this.dtpToDate.Value).Date, SwilConvert.ToString(drView[1]), this.strFilterProduct, this.strFilterParty, this.strFilterVendor, this.strFilterAcc, strFilter1, strFilter2, this.dsReport);
                     }
                     
                     // A child window opens only when the next step returns at least one row. An
                     // empty result does nothing.
                     if (dsDriderData.Tables.Count > 0 && dsDriderData.Tables[0].Rows.Count > 0)
                     {
-                        frmQuery oChild = new frmQuery(SwilConvert.ToInt64(this.Tag), dsDriderData, QueryID, this.dtpFromDate.Value, this.dtpToDate.Value, this.strFilterProduct, this.strFilterParty, this.strFilterParty, this.strFilterAcc, true);
+                        frmQuery oChild = new frmQuery(SwilConvert.ToInt64(this.Tag), dsDriderData, QueryID, this.dtpFromDate.Value, this.dtpToDate.Value, this.strFilterProduct, this.strFilterParty, this.strFilterVendor, this.strFilterAcc, true);
                         oChild.MdiParent = this.MdiParent;
                         oChild.ParamID = this.ParamID;
                         // The child is 10 px shorter and placed at the top-left of the MDI area.
