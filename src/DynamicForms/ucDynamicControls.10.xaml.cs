@@ -34,9 +34,10 @@ namespace DynamicForms
                 for (int a = 1; a < dgDtl.Columns.Count; a++)
                 {
                     C1.WPF.DataGrid.DataGridColumn col = (C1.WPF.DataGrid.DataGridColumn)dgDtl.Columns[a];
-                    // Each entry is "Name:DisplayIndex:Width," with "&" taken out of the name. For
-                    // example, a column named "Qty" at position 2 and 80 wide gives "Qty:2:80,".
-                    strColSeq = strColSeq + dgDtl.Columns[a].Name.ToString().Replace("&", "") + ":" + dgDtl.Columns[a].DisplayIndex.ToString() + ":" + dgDtl.Columns[a].ActualWidth.ToString() + ",";
+                    // Each entry is "Name:DisplayIndex:Width," with "&" taken out of the name and
+                    // the width in whole pixels. For example, a column named "Qty" at position 2
+                    // and 80 wide gives "Qty:2:80,".
+                    strColSeq = strColSeq + dgDtl.Columns[a].Name.ToString().Replace("&", "") + ":" + dgDtl.Columns[a].DisplayIndex.ToString() + ":" + dgDtl.Columns[a].ActualWidth.ToString("0") + ",";
                 }
                 // The row height is added after a "~" only when there is at least one row. With no
                 // rows the string ends at the last column entry.

@@ -464,6 +464,7 @@ namespace DynamicForms
                         ((System.Reflection.FieldInfo)objVForm.GetType().GetMember("getIDValue")[0]).SetValue(objVForm, strXML);
                     }
                     ((System.Windows.Forms.Form)objVForm).ShowDialog(ParentForm);
+                    ((System.Windows.Forms.Form)objVForm).Dispose();
                 }
             }
         }

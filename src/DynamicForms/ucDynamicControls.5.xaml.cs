@@ -98,7 +98,7 @@ namespace DynamicForms
                         {
 
                             Retval = SystemClass.General.Encrypt(GetEvaluatedValue(txtControl.Expression));
-                            getIDText = SystemClass.General.Encrypt(Retval.ToString()); 
+                            getIDText = Retval.ToString();
                         }
                         break;
                     }

@@ -450,8 +450,9 @@ namespace DynamicForms
                 AddFilterDataTogrid(1, dsGridQuery.Tables[0].Rows.Count);
                 if (dsFormDetails.DynamicFrmTrn[0].GridColorExp != string.Empty && dsFormDetails.DynamicFrmTrn[0].GridColorExp.Contains("Cell"))
                 {
-                    // This handler is attached each time data is loaded while the grid is reused,
-                    // so every reload adds another subscription.
+                    // The grid is reused on each load, so the handler is taken off before it is
+                    // attached again, and it runs once per cell.
+                    gvParentgrid.LoadedCellPresenter -= new EventHandler<C1.WPF.DataGrid.DataGridCellEventArgs>(gvParentgrid_LoadedCellPresenter);
                     gvParentgrid.LoadedCellPresenter += new EventHandler<C1.WPF.DataGrid.DataGridCellEventArgs>(gvParentgrid_LoadedCellPresenter);
                     string SearchExp = dsFormDetails.DynamicFrmTrn[0].GridColorExp;
                     // The expression text between the first and last '$' is taken out. With no

@@ -324,11 +324,12 @@ namespace DynamicForms
                     }
 
                     // A failure part-way through leaves the grid with only the columns added so
-                    // far, and SetColumn is then skipped because of the empty catch.
+                    // far, and SetColumn is then skipped; the error is reported.
                     SetColumn(c1grid);
                 }
-                catch
+                catch (Exception ex)
                 {
+                    SystemClass.MessageClass.ErrorHandling(100, ex, true, ex.Message, "ucDynamicControls_GenerateColumns");
                 }
             }
 
@@ -864,9 +865,7 @@ namespace DynamicForms
                     }
                 case "bigint":
                     {
-                        // bigint is converted to Int32 here, so values outside the Int32 range do
-                        // not keep their size.
-                        return BrironexConvert.ToInt32(Value);
+                        return BrironexConvert.ToInt64(Value);
                     }
                 case "decimal":
                     {

@@ -456,6 +456,9 @@ namespace DynamicForms
         /// </summary>
         private void SetFontStyle(System.Windows.Controls.Control objControl, string Attrfontdisplay)
         {
+            // A font with no style part is regular.
+            objControl.FontWeight = System.Windows.FontWeights.Normal;
+            objControl.FontStyle = System.Windows.FontStyles.Normal;
             string[] words = Attrfontdisplay.Split(',');
             int i = 0;
             foreach (string word in words)
@@ -473,7 +476,7 @@ namespace DynamicForms
                     // and Remove throws. For "10pt" the text kept is "10".
                     int pos = words[1].IndexOf('p');
                     string fr = words[1].Remove(pos);
-                    objControl.FontSize = Convert.ToDouble(fr);
+                    objControl.FontSize = Convert.ToDouble(fr, System.Globalization.CultureInfo.InvariantCulture);
                 }
                 else if (i == 2)
                 {
@@ -499,16 +502,11 @@ namespace DynamicForms
                 else if (i == 3)
                 {
                     string str = words[3];
+                    // A fourth part that is not italic (underline, strikeout) keeps the weight
+                    // and style of part 2.
                     if (str.StartsWith("I") | str.StartsWith(" I"))
                     {
                         objControl.FontStyle = System.Windows.FontStyles.Italic;
-                    }
-                    else
-                    {
-                        // A fourth part that is not italic resets weight as well, so a bold set
-                        // from part 2 is lost.
-                        objControl.FontWeight = System.Windows.FontWeights.Normal;
-                        objControl.FontStyle = System.Windows.FontStyles.Normal;
                     }
                 }
                 i++;

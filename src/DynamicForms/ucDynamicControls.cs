@@ -430,7 +430,7 @@ namespace DynamicForms
                                 if (dg.ItemsSource != null)
                                 {
                                     ((DataView)dg.ItemsSource).Table.Clear();
-                                    DataTable dt = ((DataView)dg.ItemsSource).ToTable();
+                                    DataTable dt = ((DataView)dg.ItemsSource).Table;
                                     if (dt.Columns.Contains("SrNo"))
                                         dt.Columns["SrNo"].AutoIncrementSeed = 1;
                                 }

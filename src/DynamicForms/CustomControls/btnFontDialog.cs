@@ -28,14 +28,17 @@ namespace DynamicForms.CustomControls
             // The earlier font is fed back into the dialog so it opens showing the current choice.
             if (SetFont != string.Empty)
             {
-                dlgFntDialog.Font = (System.Drawing.Font)fConvert.ConvertFromString(SetFont);
+                dlgFntDialog.Font = (System.Drawing.Font)fConvert.ConvertFromInvariantString(SetFont);
             }
             // The dialog result is not checked, so after a cancel the font it already had is
             // applied again.
             dlgFntDialog.ShowDialog();
-            SetFont = fConvert.ConvertToString(dlgFntDialog.Font);
-            // The string is split on ","; the first part is the family name, the second the size
-            // in points, and any further parts hold the style.
+            // The string is written in the invariant culture and split on ","; the first part is
+            // the family name, the second the size in points, and any further parts hold the
+            // style. A font with no style part is regular.
+            SetFont = fConvert.ConvertToInvariantString(dlgFntDialog.Font);
+            this.FontWeight = System.Windows.FontWeights.Normal;
+            this.FontStyle = System.Windows.FontStyles.Normal;
             string[] strSplitFontstr = SetFont.Split(',');
             int splitCounter = 0;
             foreach (string s in strSplitFontstr)
@@ -51,10 +54,9 @@ namespace DynamicForms.CustomControls
                 else if (splitCounter == 1)
                 {
                     int index = strSplitFontstr[1].IndexOf('p');
-                    // Cuts the text from the first 'p' onward, so "12pt" becomes "12". Parsing
-                    // depends on the current culture.
+                    // Cuts the text from the first 'p' onward, so "12pt" becomes "12".
                     string OnlyValue = strSplitFontstr[1].Remove(index);
-                    this.FontSize = Convert.ToDouble(OnlyValue);
+                    this.FontSize = Convert.ToDouble(OnlyValue, System.Globalization.CultureInfo.InvariantCulture);
                 }
                 else if (splitCounter == 2)
                 {
@@ -75,17 +77,12 @@ namespace DynamicForms.CustomControls
                 }
                 else if (splitCounter == 3)
                 {
-                    // The fourth part is checked only for italic. Anything else resets both the
-                    // weight and style, which clears bold set by the third part.
+                    // The fourth part is checked only for italic. Anything else (underline,
+                    // strikeout) keeps the weight and style of the third part.
                     string setFontValue = strSplitFontstr[3];
                     if (setFontValue.StartsWith("I") || setFontValue.StartsWith(" I"))
                     {
                         this.FontStyle = System.Windows.FontStyles.Italic;
-                    }
-                    else
-                    {
-                        this.FontWeight = System.Windows.FontWeights.Normal;
-                        this.FontStyle = System.Windows.FontStyles.Normal;
                     }
                 }
                 else if (splitCounter == 4)

@@ -48,7 +48,7 @@ namespace DynamicForms.CustomControls
             if (this.IDValue.Trim() == "")
                 this.IDValue = "0";
             string strSQL = DisplayField + "`" + ValueField + "`" + TableName + "`" + FilterExp.Replace("@ID", this.IDValue.Replace("'", "''")) + "`" + OrderByExp;
-            DataSet Ds = objwsGlobal.wsGetAutoCompleteData(Prefix, 50, strSQL);
+            DataSet Ds = objwsGlobal.wsGetAutoCompleteData(Prefix, RecordCount, strSQL);
             this.ItemsSource = Ds.Tables[0].DefaultView;
             this.DisplayMemberPath = Ds.Tables[0].Columns[0].ColumnName;
             this.SelectedValuePath = Ds.Tables[0].Columns[1].ColumnName;
