@@ -24,11 +24,11 @@ namespace DynamicForms.CustomControls
 
         private void btnFontDialog_Click(object sender, RoutedEventArgs e)
         {
-            System.Drawing.FontConverter fConvert = new System.Drawing.FontConverter();
+            System.Drawing.FontConverter fontConverter = new System.Drawing.FontConverter();
             // The earlier font is fed back into the dialog so it opens showing the current choice.
             if (SetFont != string.Empty)
             {
-                dlgFntDialog.Font = (System.Drawing.Font)fConvert.ConvertFromInvariantString(SetFont);
+                dlgFntDialog.Font = (System.Drawing.Font)fontConverter.ConvertFromInvariantString(SetFont);
             }
             // The dialog result is not checked, so after a cancel the font it already had is
             // applied again.
@@ -36,7 +36,7 @@ namespace DynamicForms.CustomControls
             // The string is written in the invariant culture and split on ","; the first part is
             // the family name, the second the size in points, and any further parts hold the
             // style. A font with no style part is regular.
-            SetFont = fConvert.ConvertToInvariantString(dlgFntDialog.Font);
+            SetFont = fontConverter.ConvertToInvariantString(dlgFntDialog.Font);
             this.FontWeight = System.Windows.FontWeights.Normal;
             this.FontStyle = System.Windows.FontStyles.Normal;
             string[] strSplitFontstr = SetFont.Split(',');
@@ -47,8 +47,8 @@ namespace DynamicForms.CustomControls
                 {
 
                     string fNameConvert = strSplitFontstr[0];
-                    System.Windows.Media.FontFamilyConverter fC = new System.Windows.Media.FontFamilyConverter();
-                    System.Windows.Media.FontFamily fFam = (System.Windows.Media.FontFamily)fC.ConvertFromString(fNameConvert);
+                    System.Windows.Media.FontFamilyConverter fontFamilyConverter = new System.Windows.Media.FontFamilyConverter();
+                    System.Windows.Media.FontFamily fFam = (System.Windows.Media.FontFamily)fontFamilyConverter.ConvertFromString(fNameConvert);
                     this.FontFamily = fFam;
                 }
                 else if (splitCounter == 1)
@@ -84,10 +84,6 @@ namespace DynamicForms.CustomControls
                     {
                         this.FontStyle = System.Windows.FontStyles.Italic;
                     }
-                }
-                else if (splitCounter == 4)
-                {
-                    string Value = strSplitFontstr[4];
                 }
                 ++splitCounter;
             }

@@ -28,8 +28,8 @@ namespace DynamicForms.CustomControls
 
         void cboSeries_IsDropDownOpenChanged(object sender, C1.WPF.PropertyChangedEventArgs<bool> e)
         {
-            C1.WPF.C1ComboBox C = (C1.WPF.C1ComboBox)sender;
-            if (C.IsDropDownOpen == true)
+            C1.WPF.C1ComboBox combo = (C1.WPF.C1ComboBox)sender;
+            if (combo.IsDropDownOpen == true)
             {
                 SetDropDown(SwilConvert.ToString(this.FormTag), this.Transaction, DevMode, this.refTran, this.FKCustomerID, TranAlias);
             }
@@ -79,7 +79,7 @@ namespace DynamicForms.CustomControls
             this.refTran = refTran;
             this.FKCustomerID = FKCustomerID;
             this.TagName = TagName;
-            DataSet objDs = new DataSet();
+            DataSet objDs;
             if (1 == this.DevMode)
                 objDs = objwsGeneral.wsGetSeriesList(TranAlias, strFilterLocation
                     , this.FilterGenerateNo, this.FKCustomerID, DocType, SystemClass.General.objSystemDef.RestrictedSeries);
