@@ -21,7 +21,7 @@ namespace Trekker07.User_Controls
     public partial class SwilDesktop : UserControl
     {
 
-        Button btnOriginal;
+        Button btnHoverTemplate;
         public Button WPFButton;
         [System.Runtime.InteropServices.DllImport("gdi32.dll")]
         private static extern bool DeleteObject(IntPtr hObject);
@@ -33,13 +33,13 @@ namespace Trekker07.User_Controls
             this.Background = Brushes.Transparent;
 
             //Template for hover start
-            var StringReader = new StringReader("<Button IsDefault=\"False\" BorderBrush=\"#FF707070\" BorderThickness=\"1,1,1,1\" Background=\"#00000000\" FontFamily=\"Shruti\" FontStretch=\"ExtraExpanded\" FontStyle=\"Italic\" FontWeight=\"ExtraBold\" IsTabStop=\"False\" Name=\"btn2\" Width=\"75\" Height=\"80\" Margin=\"230,135,0,0\" HorizontalAlignment=\"Left\" VerticalAlignment=\"Top\" ForceCursor=\"False\" IsManipulationEnabled=\"False\" Panel.ZIndex=\"3\" xmlns=\"http://schemas.microsoft.com/winfx/2006/xaml/presentation\">Button</Button>");
-            var xmlReader = XmlReader.Create(StringReader);
+            var stringReader = new StringReader("<Button IsDefault=\"False\" BorderBrush=\"#FF707070\" BorderThickness=\"1,1,1,1\" Background=\"#00000000\" FontFamily=\"Shruti\" FontStretch=\"ExtraExpanded\" FontStyle=\"Italic\" FontWeight=\"ExtraBold\" IsTabStop=\"False\" Name=\"btn2\" Width=\"75\" Height=\"80\" Margin=\"230,135,0,0\" HorizontalAlignment=\"Left\" VerticalAlignment=\"Top\" ForceCursor=\"False\" IsManipulationEnabled=\"False\" Panel.ZIndex=\"3\" xmlns=\"http://schemas.microsoft.com/winfx/2006/xaml/presentation\">Button</Button>");
+            var xmlReader = XmlReader.Create(stringReader);
             // Only the Template of this parsed button is used, and only as the hover look applied
             // in WPFButton_MouseEnter.
-            btnOriginal = (Button)XamlReader.Load(xmlReader);
+            btnHoverTemplate = (Button)XamlReader.Load(xmlReader);
             //Template for hover end
-            grid.Children.Remove(btnOriginal);
+            grid.Children.Remove(btnHoverTemplate);
 
 
 
@@ -173,7 +173,7 @@ namespace Trekker07.User_Controls
                         x => Grid.GetRow(x) == refrow && Grid.GetColumn(x) == refcol);
                 }
                 //Excepetion to Get Null
-                catch (InvalidOperationException ex) { refButton = null; }
+                catch (InvalidOperationException) { refButton = null; }
 
                 if (refButton == null)
                 {
@@ -190,7 +190,7 @@ namespace Trekker07.User_Controls
                         x => Grid.GetRow(x) == refrow && Grid.GetColumn(x) == refcol);
                     }
                     //Exception to get null
-                    catch (InvalidOperationException ex) { refButton = null; }
+                    catch (InvalidOperationException) { refButton = null; }
 
                     while (refButton != null) // Element exist
                     {
@@ -212,7 +212,7 @@ namespace Trekker07.User_Controls
                             x => Grid.GetRow(x) == refrow && Grid.GetColumn(x) == refcol);
                         }
                         //Exception to get null
-                        catch (InvalidOperationException ex) { refButton = null; }
+                        catch (InvalidOperationException) { refButton = null; }
 
                        
                         if (refButton == null)
@@ -243,8 +243,8 @@ namespace Trekker07.User_Controls
         //To Overwrite Trekker Button Hover Effect
         private void WPFButton_MouseEnter(object sender, MouseEventArgs e)
         {
-            //Replacing default Trekker button template with our custom template (btnOriginal loaded from markup)
-            ((Button)sender).Template = btnOriginal.Template;
+            //Replacing default Trekker button template with our custom template (btnHoverTemplate loaded from markup)
+            ((Button)sender).Template = btnHoverTemplate.Template;
         }
 
         /// <summary>
@@ -304,7 +304,7 @@ namespace Trekker07.User_Controls
                         x => Grid.GetRow(x) == row && Grid.GetColumn(x) == col);
                 }
                 //No element at mouse position
-                catch (InvalidOperationException ex)
+                catch (InvalidOperationException)
                 {
                     ((Button)sender).SetValue(Grid.RowProperty, row);
                     ((Button)sender).SetValue(Grid.ColumnProperty, col);

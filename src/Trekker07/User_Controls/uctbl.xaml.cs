@@ -1,9 +1,4 @@
-using WinFormsCont = System.Windows.Forms;
-using C1.WPF.DataGrid;
-using SwilControls;
-using System.Windows;
 using System.Windows.Controls;
-using static System.Windows.Forms.LinkLabel;
 
 namespace Trekker07.User_Controls
 {
