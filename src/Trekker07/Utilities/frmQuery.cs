@@ -194,7 +194,7 @@ namespace Trekker07.Utilities
                 Ucontrol = new DynamicForms.ucDynamicControls();
                 Ucontrol.objwsService = new wsGeneralService();
             }
-            return ((BaseForms.frmFilter)Ucontrol.SetDynamicFilter(dsFilters)).strFilterParty;
+            return Ucontrol.SetDynamicFilter(dsFilters).strFilterParty;
 
         }
 
