@@ -238,9 +238,8 @@ namespace Trekker07.Utilities
                 // column and at least one row.
                 String StepID = SwilConvert.ToString(dsReport.Tables[0].Rows[0]["StepID"]);
                 this.ReportName = this.RptName + " " + this.Text + " " + StepID + " ";
-                int intValueExist = 0;
                 this.ColumnList = new List<SystemClass.General.ColumnStr>();
-                base.SetColumnList(intValueExist, 0);
+                base.SetColumnList(0, 0);
                 if (this.IsShowFooter)
                 {
                     foreach (SystemClass.General.ColumnStr oRow in this.ColumnList)
