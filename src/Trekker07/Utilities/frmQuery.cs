@@ -242,11 +242,11 @@ namespace Trekker07.Utilities
                 base.SetColumnList(0, 0);
                 if (this.IsShowFooter)
                 {
-                    foreach (SystemClass.General.ColumnStr oRow in this.ColumnList)
+                    foreach (SystemClass.General.ColumnStr oColumn in this.ColumnList)
                     {
-                        if (oRow.DataType == "System.Decimal")
+                        if (oColumn.DataType == "System.Decimal")
                         {
-                            oRow.ShowGrandTotal = true;
+                            oColumn.ShowGrandTotal = true;
                         }
                     }
 
@@ -474,11 +474,11 @@ namespace Trekker07.Utilities
             base.PostSetColumnList();
             if (this.IsShowFooter)
             {
-                foreach (SystemClass.General.ColumnStr oRow in this.ColumnList)
+                foreach (SystemClass.General.ColumnStr oColumn in this.ColumnList)
                 {
-                    if (oRow.DataType == "System.Decimal")
+                    if (oColumn.DataType == "System.Decimal")
                     {
-                        oRow.ShowGrandTotal = true;
+                        oColumn.ShowGrandTotal = true;
                     }
                 }
 
