@@ -553,7 +553,7 @@ namespace Trekker07.Utilities
                     object[] valuearray = new object[0];
 
                     int i = 0;
-                    DataSet dsDriderData;
+                    DataSet dsDrillDownData;
                     if (this.ParamID > 0)
                     {
                         if (Ucontrol != null)
@@ -601,20 +601,20 @@ namespace Trekker07.Utilities
                         paramArray[i] = "@FKLocationID";
                         valuearray[i] = SystemClass.General.objSystemDef.UserDefLocationID;
                         i++;
-                        dsDriderData = objQuey.wsGetQuery(paramArray, valuearray, i, QueryID, intStepID + 1, this.dsReport);
+                        dsDrillDownData = objQuey.wsGetQuery(paramArray, valuearray, i, QueryID, intStepID + 1, this.dsReport);
                     }
                     else
                     {
                         // Without a parameter panel, the overload that takes explicit arguments is
                         // used.
-                        dsDriderData = objQuey.wsGetQuery(QueryID, intStepID + 1, SwilConvert.ToDateTime(this.dtpFromDate.Value).Date, SwilConvert.ToDateTime(this.dtpToDate.Value).Date, SwilConvert.ToString(drView[1]), this.strFilterProduct, this.strFilterParty, this.strFilterVendor, this.strFilterAcc, strFilter1, strFilter2, this.dsReport);
+                        dsDrillDownData = objQuey.wsGetQuery(QueryID, intStepID + 1, SwilConvert.ToDateTime(this.dtpFromDate.Value).Date, SwilConvert.ToDateTime(this.dtpToDate.Value).Date, SwilConvert.ToString(drView[1]), this.strFilterProduct, this.strFilterParty, this.strFilterVendor, this.strFilterAcc, strFilter1, strFilter2, this.dsReport);
                     }
                     
                     // A child window opens only when the next step returns at least one row. An
                     // empty result does nothing.
-                    if (dsDriderData.Tables.Count > 0 && dsDriderData.Tables[0].Rows.Count > 0)
+                    if (dsDrillDownData.Tables.Count > 0 && dsDrillDownData.Tables[0].Rows.Count > 0)
                     {
-                        frmQuery oChild = new frmQuery(SwilConvert.ToInt64(this.Tag), dsDriderData, QueryID, this.dtpFromDate.Value, this.dtpToDate.Value, this.strFilterProduct, this.strFilterParty, this.strFilterVendor, this.strFilterAcc, true);
+                        frmQuery oChild = new frmQuery(SwilConvert.ToInt64(this.Tag), dsDrillDownData, QueryID, this.dtpFromDate.Value, this.dtpToDate.Value, this.strFilterProduct, this.strFilterParty, this.strFilterVendor, this.strFilterAcc, true);
                         oChild.MdiParent = this.MdiParent;
                         oChild.ParamID = this.ParamID;
                         // The child is 10 px shorter and placed at the top-left of the MDI area.
