@@ -194,7 +194,7 @@ namespace Trekker07.Utilities
                 Ucontrol = new DynamicForms.ucDynamicControls();
                 Ucontrol.objwsService = new wsGeneralService();
             }
-            return ((BaseForms.frmFilter)Ucontrol.SetDynamicFilter(dsFilters)).strFilterParty;
+            return Ucontrol.SetDynamicFilter(dsFilters).strFilterParty;
 
         }
 
@@ -238,16 +238,15 @@ namespace Trekker07.Utilities
                 // column and at least one row.
                 String StepID = SwilConvert.ToString(dsReport.Tables[0].Rows[0]["StepID"]);
                 this.ReportName = this.RptName + " " + this.Text + " " + StepID + " ";
-                int intValueExist = 0;
                 this.ColumnList = new List<SystemClass.General.ColumnStr>();
-                base.SetColumnList(intValueExist, 0);
+                base.SetColumnList(0, 0);
                 if (this.IsShowFooter)
                 {
-                    foreach (SystemClass.General.ColumnStr oRow in this.ColumnList)
+                    foreach (SystemClass.General.ColumnStr oColumn in this.ColumnList)
                     {
-                        if (oRow.DataType == "System.Decimal")
+                        if (oColumn.DataType == "System.Decimal")
                         {
-                            oRow.ShowGrandTotal = true;
+                            oColumn.ShowGrandTotal = true;
                         }
                     }
 
@@ -475,11 +474,11 @@ namespace Trekker07.Utilities
             base.PostSetColumnList();
             if (this.IsShowFooter)
             {
-                foreach (SystemClass.General.ColumnStr oRow in this.ColumnList)
+                foreach (SystemClass.General.ColumnStr oColumn in this.ColumnList)
                 {
-                    if (oRow.DataType == "System.Decimal")
+                    if (oColumn.DataType == "System.Decimal")
                     {
-                        oRow.ShowGrandTotal = true;
+                        oColumn.ShowGrandTotal = true;
                     }
                 }
 
@@ -554,7 +553,7 @@ namespace Trekker07.Utilities
                     object[] valuearray = new object[0];
 
                     int i = 0;
-                    DataSet dsDriderData;
+                    DataSet dsDrillDownData;
                     if (this.ParamID > 0)
                     {
                         if (Ucontrol != null)
@@ -602,20 +601,20 @@ namespace Trekker07.Utilities
                         paramArray[i] = "@FKLocationID";
                         valuearray[i] = SystemClass.General.objSystemDef.UserDefLocationID;
                         i++;
-                        dsDriderData = objQuey.wsGetQuery(paramArray, valuearray, i, QueryID, intStepID + 1, this.dsReport);
+                        dsDrillDownData = objQuey.wsGetQuery(paramArray, valuearray, i, QueryID, intStepID + 1, this.dsReport);
                     }
                     else
                     {
                         // Without a parameter panel, the overload that takes explicit arguments is
                         // used.
-                        dsDriderData = objQuey.wsGetQuery(QueryID, intStepID + 1, SwilConvert.ToDateTime(this.dtpFromDate.Value).Date, SwilConvert.ToDateTime(this.dtpToDate.Value).Date, SwilConvert.ToString(drView[1]), this.strFilterProduct, this.strFilterParty, this.strFilterVendor, this.strFilterAcc, strFilter1, strFilter2, this.dsReport);
+                        dsDrillDownData = objQuey.wsGetQuery(QueryID, intStepID + 1, SwilConvert.ToDateTime(this.dtpFromDate.Value).Date, SwilConvert.ToDateTime(this.dtpToDate.Value).Date, SwilConvert.ToString(drView[1]), this.strFilterProduct, this.strFilterParty, this.strFilterVendor, this.strFilterAcc, strFilter1, strFilter2, this.dsReport);
                     }
                     
                     // A child window opens only when the next step returns at least one row. An
                     // empty result does nothing.
-                    if (dsDriderData.Tables.Count > 0 && dsDriderData.Tables[0].Rows.Count > 0)
+                    if (dsDrillDownData.Tables.Count > 0 && dsDrillDownData.Tables[0].Rows.Count > 0)
                     {
-                        frmQuery oChild = new frmQuery(SwilConvert.ToInt64(this.Tag), dsDriderData, QueryID, this.dtpFromDate.Value, this.dtpToDate.Value, this.strFilterProduct, this.strFilterParty, this.strFilterVendor, this.strFilterAcc, true);
+                        frmQuery oChild = new frmQuery(SwilConvert.ToInt64(this.Tag), dsDrillDownData, QueryID, this.dtpFromDate.Value, this.dtpToDate.Value, this.strFilterProduct, this.strFilterParty, this.strFilterVendor, this.strFilterAcc, true);
                         oChild.MdiParent = this.MdiParent;
                         oChild.ParamID = this.ParamID;
                         // The child is 10 px shorter and placed at the top-left of the MDI area.
