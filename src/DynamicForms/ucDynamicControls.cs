@@ -117,19 +117,19 @@ namespace DynamicForms
                                     case "TEXTBOX":
                                     case "BARCODETEXTBOX":
                                         var txt = (BrironexTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo);
-                                        string SalesFormate = GeneralClass.BrironexConvert.ToString(txt.Text);
+                                        string oldText = GeneralClass.BrironexConvert.ToString(txt.Text);
                                         txt.Text = (ctlDr[attrName].ToString());
                                         if (txt.Expression.Trim().Length > 0)
                                             txt.Text = GetEvaluatedValue(txt.Expression);
 
-                                        if (SalesFormate != txt.Text && AutoPostbck == true)
+                                        if (oldText != txt.Text && AutoPostbck == true)
                                             ValueChangeClick(txt);
                                         PPvalue[i] = ctlDr[attrName].ToString();
                                         break;
 
                                     case "ENCRYPTEDTEXTBOX":
                                         var txtenc = (BrironexTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo);
-                                        string SalesFormate1 = GeneralClass.BrironexConvert.ToString(txtenc.Text);
+                                        string oldEncText = GeneralClass.BrironexConvert.ToString(txtenc.Text);
                                         txtenc.Text = (SystemClass.General.Decrypt(ctlDr[attrName].ToString()));
                                         if (txtenc.Expression.Trim().Length > 0)
                                         {
@@ -137,18 +137,18 @@ namespace DynamicForms
                                             ValueChangeClick(txtenc);
                                         }
 
-                                        if (SalesFormate1 != txtenc.Text && AutoPostbck == true)
+                                        if (oldEncText != txtenc.Text && AutoPostbck == true)
                                             ValueChangeClick(txtenc);
                                         PPvalue[i] = SystemClass.General.Decrypt(ctlDr[attrName].ToString());
                                         break;
 
                                     case "CALENDAR":
-                                        var SalesFormate2 = "";
+                                        var oldDate = "";
                                         var c1Date = (BrironexDatePicker)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo);
                                         if (c1Date.AllowNull)
-                                            SalesFormate2 = GeneralClass.BrironexConvert.ToString(c1Date.SelectedDate);
+                                            oldDate = GeneralClass.BrironexConvert.ToString(c1Date.SelectedDate);
                                         else
-                                            SalesFormate2 = GeneralClass.BrironexConvert.ToString(GeneralClass.BrironexConvert.ToDateTime(c1Date.SelectedDate));
+                                            oldDate = GeneralClass.BrironexConvert.ToString(GeneralClass.BrironexConvert.ToDateTime(c1Date.SelectedDate));
 
                                         if (c1Date.AllowNull)
                                         {
@@ -162,7 +162,7 @@ namespace DynamicForms
                                             c1Date.SelectedDate = GeneralClass.BrironexConvert.ToDateTime(ctlDr[attrName].ToString());
                                         }
 
-                                        if (SalesFormate2 != GeneralClass.BrironexConvert.ToString(c1Date.SelectedDate) && AutoPostbck == true)
+                                        if (oldDate != GeneralClass.BrironexConvert.ToString(c1Date.SelectedDate) && AutoPostbck == true)
                                             ValueChangeClick(c1Date);
                                         break;
                                     case "AUTOCOMPLETE":
@@ -195,17 +195,17 @@ namespace DynamicForms
                                         }
 
                                         autoCombo.SetDropDown();
-                                        string autoComboSalesFormate = GeneralClass.BrironexConvert.ToString(ctlDr[attrName].ToString());
-                                        autoCombo.SelectedValue = autoComboSalesFormate;
-                                        autoCombo.SetSelectedValueOnValueChange(autoComboSalesFormate);
+                                        string autoComboValue = GeneralClass.BrironexConvert.ToString(ctlDr[attrName].ToString());
+                                        autoCombo.SelectedValue = autoComboValue;
+                                        autoCombo.SetSelectedValueOnValueChange(autoComboValue);
                                         break;
                                     case "PRODUCTAUTOCOMPLETE":
                                         {
                                             cboProduct cboprd = ((cboProduct)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo)).Child);
                                             cboprd.SetDropDown(ctlDr[attrValue].ToString());
-                                            string cboprdSalesFormate = GeneralClass.BrironexConvert.ToString(ctlDr[attrName].ToString());
-                                            cboprd.SelectedValue = GeneralClass.BrironexConvert.ToString(cboprdSalesFormate);
-                                            cboprd.SetSelectedValueOnValueChange(cboprdSalesFormate);
+                                            string cboprdValue = GeneralClass.BrironexConvert.ToString(ctlDr[attrName].ToString());
+                                            cboprd.SelectedValue = GeneralClass.BrironexConvert.ToString(cboprdValue);
+                                            cboprd.SetSelectedValueOnValueChange(cboprdValue);
                                             cboprd.Text = ctlDr[attrValue].ToString();
                                             break;
                                         }
@@ -214,9 +214,9 @@ namespace DynamicForms
                                         {
                                             cboCustomer cbocust = (cboCustomer)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo)).Child;
                                             cbocust.SetDropDown(ctlDr[attrName].ToString());
-                                            string cbocustSalesFormate = GeneralClass.BrironexConvert.ToString(ctlDr[attrName].ToString());
-                                            cbocust.SelectedValue = GeneralClass.BrironexConvert.ToString(cbocustSalesFormate);
-                                            cbocust.SetSelectedValueOnValueChange(cbocustSalesFormate);
+                                            string cbocustValue = GeneralClass.BrironexConvert.ToString(ctlDr[attrName].ToString());
+                                            cbocust.SelectedValue = GeneralClass.BrironexConvert.ToString(cbocustValue);
+                                            cbocust.SetSelectedValueOnValueChange(cbocustValue);
                                             cbocust.Text = ctlDr[attrValue].ToString();
                                             break;
                                         }
@@ -225,9 +225,9 @@ namespace DynamicForms
                                         {
                                             cboVendor cboven = (cboVendor)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo)).Child;
                                             cboven.SetDropDown(ctlDr[attrValue].ToString());
-                                            string cbovenSalesFormate = GeneralClass.BrironexConvert.ToString(ctlDr[attrName].ToString());
-                                            cboven.SelectedValue = GeneralClass.BrironexConvert.ToString(cbovenSalesFormate);
-                                            cboven.SetSelectedValueOnValueChange(cbovenSalesFormate);
+                                            string cbovenValue = GeneralClass.BrironexConvert.ToString(ctlDr[attrName].ToString());
+                                            cboven.SelectedValue = GeneralClass.BrironexConvert.ToString(cbovenValue);
+                                            cboven.SetSelectedValueOnValueChange(cbovenValue);
                                             cboven.Text = ctlDr[attrValue].ToString();
                                             break;
                                         }
