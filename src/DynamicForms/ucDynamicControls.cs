@@ -34,7 +34,7 @@ namespace DynamicForms
                     var controlNo = drFormDtl.AttrSeqNumber.ToString();
                     var controlType = drFormDtl.AttrControlType;
                     var attrName = drFormDtl.AttrColumn;
-                    var attrValue = drFormDtl.AttrDataTxtField; //on IsID Fields
+                    var attrTextField = drFormDtl.AttrDataTxtField; //on IsID Fields
                     var isPassWordField = drFormDtl.IsPassword;
                     var tableName = drFormDtl.TableName;
                     var AutoPostbck = drFormDtl.AttrAutoPostbck;
@@ -202,11 +202,11 @@ namespace DynamicForms
                                     case "PRODUCTAUTOCOMPLETE":
                                         {
                                             cboProduct cboprd = ((cboProduct)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo)).Child);
-                                            cboprd.SetDropDown(ctlDr[attrValue].ToString());
+                                            cboprd.SetDropDown(ctlDr[attrTextField].ToString());
                                             string cboprdValue = GeneralClass.BrironexConvert.ToString(ctlDr[attrName].ToString());
                                             cboprd.SelectedValue = GeneralClass.BrironexConvert.ToString(cboprdValue);
                                             cboprd.SetSelectedValueOnValueChange(cboprdValue);
-                                            cboprd.Text = ctlDr[attrValue].ToString();
+                                            cboprd.Text = ctlDr[attrTextField].ToString();
                                             break;
                                         }
 
@@ -217,18 +217,18 @@ namespace DynamicForms
                                             string cbocustValue = GeneralClass.BrironexConvert.ToString(ctlDr[attrName].ToString());
                                             cbocust.SelectedValue = GeneralClass.BrironexConvert.ToString(cbocustValue);
                                             cbocust.SetSelectedValueOnValueChange(cbocustValue);
-                                            cbocust.Text = ctlDr[attrValue].ToString();
+                                            cbocust.Text = ctlDr[attrTextField].ToString();
                                             break;
                                         }
 
                                     case "VENDORAUTOCOMPLETE":
                                         {
                                             cboVendor cboven = (cboVendor)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo)).Child;
-                                            cboven.SetDropDown(ctlDr[attrValue].ToString());
+                                            cboven.SetDropDown(ctlDr[attrTextField].ToString());
                                             string cbovenValue = GeneralClass.BrironexConvert.ToString(ctlDr[attrName].ToString());
                                             cboven.SelectedValue = GeneralClass.BrironexConvert.ToString(cbovenValue);
                                             cboven.SetSelectedValueOnValueChange(cbovenValue);
-                                            cboven.Text = ctlDr[attrValue].ToString();
+                                            cboven.Text = ctlDr[attrTextField].ToString();
                                             break;
                                         }
 
