@@ -20,7 +20,7 @@ namespace DynamicForms
     /// </summary>
     public partial class ucDynamicControls
     {
-        public void GetDataByWsUniqueGet(DataSet dsGetData)
+        public void GetDataByWsUniqueGet(DataSet dsServiceData)
         {
             PPvalue = new string[dsFormDetails.DynamicFrmDtl.Rows.Count];
             PtPVal = new string[dsFormDetails.DynamicFrmDtl.Rows.Count];
@@ -41,42 +41,42 @@ namespace DynamicForms
                     // get values by the Table name.
                     if (tableName != "")
                     {
-                        if (dsGetData.Tables[tableName].Rows.Count == 0)
+                        if (dsServiceData.Tables[tableName].Rows.Count == 0)
                         {
-                            DataRow dr = dsGetData.Tables[tableName].NewRow();
-                            dsGetData.Tables[tableName].Rows.Add(dr);
-                            if (dsGetData.Tables[tableName].Columns.Contains("FKUserID"))
+                            DataRow dr = dsServiceData.Tables[tableName].NewRow();
+                            dsServiceData.Tables[tableName].Rows.Add(dr);
+                            if (dsServiceData.Tables[tableName].Columns.Contains("FKUserID"))
                                 dr["FKUserID"] = SystemClass.General.objSystemDef.UserID;
-                            if (dsGetData.Tables[tableName].Columns.Contains("FKLocationID"))
+                            if (dsServiceData.Tables[tableName].Columns.Contains("FKLocationID"))
                                 dr["FKLocationID"] = SystemClass.General.objSystemDef.UserDefLocationID;
                         }
 
-                        for (var n = 0; n < dsGetData.Tables[tableName].Rows.Count; n++)
+                        for (var n = 0; n < dsServiceData.Tables[tableName].Rows.Count; n++)
                         {
-                            if (tableName != null && tableName != "" && dsGetData.Tables[tableName].Columns.Contains(attrName))
+                            if (tableName != null && tableName != "" && dsServiceData.Tables[tableName].Columns.Contains(attrName))
                             {
                                 DataRow ctlDr = null;
-                                if (GeneralClass.BrironexConvert.ToInt64(SrNo) > 0 && dsGetData.Tables[tableName].Columns.Contains("SrNo"))// for If Add To Grid Functions are Called
+                                if (GeneralClass.BrironexConvert.ToInt64(SrNo) > 0 && dsServiceData.Tables[tableName].Columns.Contains("SrNo"))// for If Add To Grid Functions are Called
                                 {
                                     if (GeneralClass.BrironexConvert.ToInt64(SrNo)>=1000000 && tableName=="Detail")
                                     {
                                         tableName="ReturnDtl";
                                     }
-                                    var dr1 = dsGetData.Tables[tableName].Select("SrNo=" + SrNo);
+                                    var dr1 = dsServiceData.Tables[tableName].Select("SrNo=" + SrNo);
                                     if (dr1.Length > 0)
                                         ctlDr = dr1[0];
                                     else
                                     {
                                         // The row added carries the SrNo, so the later passes find it.
-                                        DataRow dr = dsGetData.Tables[tableName].NewRow();
+                                        DataRow dr = dsServiceData.Tables[tableName].NewRow();
                                         dr["SrNo"] = GeneralClass.BrironexConvert.ToInt64(SrNo);
-                                        dsGetData.Tables[tableName].Rows.Add(dr);
-                                        ctlDr = dsGetData.Tables[tableName].Rows[dsGetData.Tables[tableName].Rows.Count - 1];
+                                        dsServiceData.Tables[tableName].Rows.Add(dr);
+                                        ctlDr = dsServiceData.Tables[tableName].Rows[dsServiceData.Tables[tableName].Rows.Count - 1];
                                     }
                                 }
                                 else // for Initial Functions on Get and Insert Functions
                                 {
-                                    ctlDr = dsGetData.Tables[tableName].Rows[n];
+                                    ctlDr = dsServiceData.Tables[tableName].Rows[n];
                                 }
                                 switch (controlType.ToUpper())
                                 {
