@@ -82,8 +82,8 @@ namespace DynamicForms
                                 {
                                     case "UNIQUEIDDROPDOWN":
                                         CustomControls.cboUniqueID udll = (CustomControls.cboUniqueID)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo);
-                                        var d = (BrironexDataControls.DataSets.dsPurchase)objwsBase.dsMain;
-                                        udll.SetDropDown(d, 0, nUID);
+                                        var dsPurchaseMain = (BrironexDataControls.DataSets.dsPurchase)objwsBase.dsMain;
+                                        udll.SetDropDown(dsPurchaseMain, 0, nUID);
                                         string ValSeqPostBack = dsFormDetails.DynamicFrmDtl[i].ValueSeq;
                                         SetSelectedValueOfCtrl(attrName, i, ctlDr, udll, ValSeqPostBack);
                                         break;
@@ -257,8 +257,8 @@ namespace DynamicForms
                                         break;
 
                                     case "FOLDERDIALOG":
-                                        var txtpath = (CustomControls.btnFolderDialog)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo);
-                                        txtpath.Path = GeneralClass.BrironexConvert.ToString(ctlDr[attrName]);
+                                        var FolderDiag = (CustomControls.btnFolderDialog)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo);
+                                        FolderDiag.Path = GeneralClass.BrironexConvert.ToString(ctlDr[attrName]);
                                         PPvalue[i] = ctlDr[attrName].ToString();
                                         break;
 
