@@ -532,10 +532,10 @@ namespace DynamicForms
             {
                 AddRow();
             }
-            var flag = true;
+            var createControls = true;
             if (AutoUpdate == true && tblControls != null && tblControls.Children.Count > 0)
             {
-                flag = false;
+                createControls = false;
             }
             foreach (SwilDataControls.DataSets.drDynamicFrmDtl r in dsFormDetails.DynamicFrmDtl.Rows)
             {
@@ -547,7 +547,7 @@ namespace DynamicForms
                         if (objwsBase == null)
                             InitDynamicObj(ServiceName);
                     }
-                    if (flag == true)
+                    if (createControls == true)
                         CreateControl(r);
                 }
             }
