@@ -555,16 +555,16 @@ namespace DynamicForms
 
         private void AddColumn()
         {
-            var colum = new ColumnDefinition();
-            colum.Width = new GridLength(500, GridUnitType.Star);
-            tblControls.ColumnDefinitions.Add(colum);
+            var column = new ColumnDefinition();
+            column.Width = new GridLength(500, GridUnitType.Star);
+            tblControls.ColumnDefinitions.Add(column);
         }
 
         private void AddColumn(Grid tbl)
         {
-            var colum = new ColumnDefinition();
-            colum.Width = new GridLength(500, GridUnitType.Star);
-            tbl.ColumnDefinitions.Add(colum);
+            var column = new ColumnDefinition();
+            column.Width = new GridLength(500, GridUnitType.Star);
+            tbl.ColumnDefinitions.Add(column);
         }
 
         private void AddRow(Grid tbl)
