@@ -468,9 +468,9 @@ namespace DynamicForms
                 {
                     foreach (BrironexDataControls.DataSets.drDynamicFrmDtl drControl in dsFormDetails.DynamicFrmDtl.Rows)
                     {
-                        if (dsFormDetails.FormAttrUser_Rights.GetSelectedRows("FKAttrID = " + ((DataRow)drControl)["PkAttrID"]).Length > 0)
+                        if (dsFormDetails.FormAttrUser_Rights.GetSelectedRows("FKAttrID = " + drControl["PkAttrID"]).Length > 0)
                         {
-                            if (dsFormDetails.FormAttrUser_Rights.GetSelectedRows("FKAttrID = " + ((DataRow)drControl)["PkAttrID"] + "and FKUserID =" + SystemClass.General.objSystemDef.UserID).Length == 0)
+                            if (dsFormDetails.FormAttrUser_Rights.GetSelectedRows("FKAttrID = " + drControl["PkAttrID"] + "and FKUserID =" + SystemClass.General.objSystemDef.UserID).Length == 0)
                                 drControl.IsVisible = false;
                         }
                     }
@@ -519,8 +519,8 @@ namespace DynamicForms
             var drFormTrn = dsFormDetails.DynamicFrmTrn[0];
             FormName = drFormTrn.AttrFormName;
 
-            var intClientHeight = GeneralClass.BrironexConvert.ToInt16(((BrironexDataControls.BrironexDataSet)dsFormDetails).Tables[0].Rows[0]["FormRows"]);
-            var intClientWidth = GeneralClass.BrironexConvert.ToInt16(((BrironexDataControls.BrironexDataSet)dsFormDetails).Tables[0].Rows[0]["FormColumns"]);
+            var intClientHeight = GeneralClass.BrironexConvert.ToInt16(dsFormDetails.Tables[0].Rows[0]["FormRows"]);
+            var intClientWidth = GeneralClass.BrironexConvert.ToInt16(dsFormDetails.Tables[0].Rows[0]["FormColumns"]);
             Grid.SetRow(tblControls, intClientHeight);
             Grid.SetColumn(tblControls, intClientWidth);
 
