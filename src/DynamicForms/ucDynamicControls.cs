@@ -195,7 +195,7 @@ namespace DynamicForms
                                         }
 
                                         autoCombo.SetDropDown();
-                                        string autoComboValue = GeneralClass.BrironexConvert.ToString(ctlDr[attrName].ToString());
+                                        string autoComboValue = ctlDr[attrName].ToString();
                                         autoCombo.SelectedValue = autoComboValue;
                                         autoCombo.SetSelectedValueOnValueChange(autoComboValue);
                                         break;
@@ -203,8 +203,8 @@ namespace DynamicForms
                                         {
                                             cboProduct cboprd = ((cboProduct)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo)).Child);
                                             cboprd.SetDropDown(ctlDr[attrTextField].ToString());
-                                            string cboprdValue = GeneralClass.BrironexConvert.ToString(ctlDr[attrName].ToString());
-                                            cboprd.SelectedValue = GeneralClass.BrironexConvert.ToString(cboprdValue);
+                                            string cboprdValue = ctlDr[attrName].ToString();
+                                            cboprd.SelectedValue = cboprdValue;
                                             cboprd.SetSelectedValueOnValueChange(cboprdValue);
                                             cboprd.Text = ctlDr[attrTextField].ToString();
                                             break;
@@ -214,8 +214,8 @@ namespace DynamicForms
                                         {
                                             cboCustomer cbocust = (cboCustomer)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo)).Child;
                                             cbocust.SetDropDown(ctlDr[attrName].ToString());
-                                            string cbocustValue = GeneralClass.BrironexConvert.ToString(ctlDr[attrName].ToString());
-                                            cbocust.SelectedValue = GeneralClass.BrironexConvert.ToString(cbocustValue);
+                                            string cbocustValue = ctlDr[attrName].ToString();
+                                            cbocust.SelectedValue = cbocustValue;
                                             cbocust.SetSelectedValueOnValueChange(cbocustValue);
                                             cbocust.Text = ctlDr[attrTextField].ToString();
                                             break;
@@ -225,8 +225,8 @@ namespace DynamicForms
                                         {
                                             cboVendor cboven = (cboVendor)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo)).Child;
                                             cboven.SetDropDown(ctlDr[attrTextField].ToString());
-                                            string cbovenValue = GeneralClass.BrironexConvert.ToString(ctlDr[attrName].ToString());
-                                            cboven.SelectedValue = GeneralClass.BrironexConvert.ToString(cbovenValue);
+                                            string cbovenValue = ctlDr[attrName].ToString();
+                                            cboven.SelectedValue = cbovenValue;
                                             cboven.SetSelectedValueOnValueChange(cbovenValue);
                                             cboven.Text = ctlDr[attrTextField].ToString();
                                             break;
@@ -306,7 +306,7 @@ namespace DynamicForms
                     string colval = GeneralClass.BrironexConvert.ToString(drUpdate[GeneralClass.BrironexConvert.ToString(row["AttrColumn"])]);
                     if (((BrironexComboBox)ddlControl).Items.Count > 0)
                     {
-                        ((BrironexComboBox)ddlControl).SelectedValue = GeneralClass.BrironexConvert.ToString(colval);
+                        ((BrironexComboBox)ddlControl).SelectedValue = colval;
                         ((BrironexComboBox)ddlControl).SetSelectedValueOnValueChange(colval);
                         PPvalue[ControlCount] = colval;
                     }
@@ -318,8 +318,8 @@ namespace DynamicForms
             }
             else if (((BrironexComboBox)ddlControl).Items.Count > 0)
             {
-                string colval = GeneralClass.BrironexConvert.ToString(drUpdate[AttrColumn].ToString());
-                ((BrironexComboBox)ddlControl).SelectedValue = GeneralClass.BrironexConvert.ToString(colval);
+                string colval = drUpdate[AttrColumn].ToString();
+                ((BrironexComboBox)ddlControl).SelectedValue = colval;
                 ((BrironexComboBox)ddlControl).SetSelectedValueOnValueChange(colval);
                 PPvalue[ControlCount] = colval;
             }
