@@ -293,7 +293,7 @@ namespace DynamicForms
                 {
                     // An init query takes priority for a new record and is run with IsInit true,
                     // so it receives the current ID as extra parameters.
-                    if (((SwilDataControls.SwilDataTable)this.dsFormDetails.DynamicFrmTrn).Count > 0 && this.dsFormDetails.DynamicFrmTrn[0].InitQuery != "")
+                    if (this.dsFormDetails.DynamicFrmTrn.Count > 0 && this.dsFormDetails.DynamicFrmTrn[0].InitQuery != "")
                     {
                         GetControlValues(getIDValue, getIDText, true);
                     }
@@ -439,7 +439,7 @@ namespace DynamicForms
                                 nUID = GeneralClass.SwilConvert.ToInt64(OriginalID);
                             }
 
-                            ((wsMaster)objwsBase).wsGetUniqueData(GeneralClass.SwilConvert.ToInt64(nUID));
+                            ((wsMaster)objwsBase).wsGetUniqueData(nUID);
                             // ID "1" marks an existing record and "0" a new one, depending on
                             // whether a positive unique ID was found.
                             if (nUID > 0)
@@ -470,7 +470,7 @@ namespace DynamicForms
                                 ID = "0";
                             }
                         }
-                        ((wsTran)objwsBase).wsGetData(FKSeriesID, GeneralClass.SwilConvert.ToInt64(nUID));
+                        ((wsTran)objwsBase).wsGetData(FKSeriesID, nUID);
                     }
                     // Runs after the service call so the controls are filled from dsMain as the
                     // service left it; a transaction form skips both branches and uses dsMain
