@@ -339,9 +339,9 @@ namespace DynamicForms
                     // The other direction: data fetched by the named method is sent as XML in the
                     // AddData parameter to the configured save query.
                     DataSet dsData = wsObjfrm.wsGetExtraData(ExtraGetMethod);
-                    string[] data = { "id", "IDText", "AddData" };
+                    string[] paramNames = { "id", "IDText", "AddData" };
                     object[] values = new object[] { getIDValue, getIDText, dsData.GetXml() };
-                    wsObjfrm.wsSaveData(ExtraSaveQuery, data, values, '0', FormID, BeginTran, RetValReq);
+                    wsObjfrm.wsSaveData(ExtraSaveQuery, paramNames, values, '0', FormID, BeginTran, RetValReq);
                 }
             }
             catch (Exception ex)
