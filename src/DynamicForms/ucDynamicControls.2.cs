@@ -347,7 +347,7 @@ namespace DynamicForms
                             }
                             // AttrChkNull true means the field may be left empty. Only rows where
                             // it is false add to nullCount.
-                            string strSeqVal = dr["AttrSeqNumber"].ToString(); string ControlType = dr["AttrControlType"].ToString(); bool IsnUll = SwilConvert.ToBoolean(dr["AttrChkNull"].ToString());
+                            string strSeqVal = dr["AttrSeqNumber"].ToString(); string ControlType = dr["AttrControlType"].ToString(); bool IsNullable = SwilConvert.ToBoolean(dr["AttrChkNull"].ToString());
                             switch (ControlType)
                             {
                                 case "DropDownList":
@@ -361,7 +361,7 @@ namespace DynamicForms
                                         // GetSelectedValue gives null when nothing is selected.
                                         // The column then gets its default (DBNull where it has
                                         // none), and only the count records that it was missing.
-                                        if (GetSelectedValue(cbo) == null && IsnUll == false)
+                                        if (GetSelectedValue(cbo) == null && IsNullable == false)
                                             nullCount++;
 
                                     }
@@ -375,7 +375,7 @@ namespace DynamicForms
                                 case "TextBox":
                                 case "BarcodeTextBox":
                                     SwilTextBox txt = (SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + strSeqVal);
-                                    if (txt.Text == "" && IsnUll == false)
+                                    if (txt.Text == "" && IsNullable == false)
                                         nullCount++;
                                     // The text is converted to the column's declared AttrDataType
                                     // before it is stored.
@@ -383,7 +383,7 @@ namespace DynamicForms
                                     break;
                                 case "EncryptedTextBox":
                                     SwilTextBox txtEncrypted = (SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + strSeqVal);
-                                    if (txtEncrypted.Text == "" && IsnUll == false)
+                                    if (txtEncrypted.Text == "" && IsNullable == false)
                                         nullCount++;
                                     // The stored value is the encrypted text. The emptiness check
                                     // above uses the plain text the user typed.
