@@ -138,44 +138,44 @@ namespace DynamicForms
                     }
                     else if (ControlType == "FontDialog")
                     {
-                        btnFontDialog Pic = (btnFontDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ("Ctrl" + strSeqVal));
+                        btnFontDialog fnt = (btnFontDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ("Ctrl" + strSeqVal));
                         paramArray[i] = "@Value" + strSeqVal + "";
-                        valuearray[i] = SwilConvert.ToString(Pic.SetFont);
+                        valuearray[i] = SwilConvert.ToString(fnt.SetFont);
                         i++;
                     }
                     else if (ControlType == "ColorDialog")
                     {
-                        btnColorDialog Pic = (btnColorDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ("Ctrl" + strSeqVal));
+                        btnColorDialog clr = (btnColorDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ("Ctrl" + strSeqVal));
                         paramArray[i] = "@Value" + strSeqVal + "";
-                        valuearray[i] = SwilConvert.ToString(Pic.strColor);
+                        valuearray[i] = SwilConvert.ToString(clr.strColor);
                         i++;
                     }
                     else if (ControlType == "FolderDialog")
                     {
-                        btnFolderDialog Pic = (btnFolderDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ("Ctrl" + strSeqVal));
+                        btnFolderDialog fldr = (btnFolderDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ("Ctrl" + strSeqVal));
                         paramArray[i] = "@Value" + strSeqVal + "";
-                        valuearray[i] = SwilConvert.ToString(Pic.Path);
+                        valuearray[i] = SwilConvert.ToString(fldr.Path);
                         i++;
                     }
                     else if (ControlType == "FilePathDialog")
                     {
-                        btnFilePathDialog Pic = (btnFilePathDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ("Ctrl" + strSeqVal));
+                        btnFilePathDialog file = (btnFilePathDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ("Ctrl" + strSeqVal));
                         paramArray[i] = "@Value" + strSeqVal + "";
-                        valuearray[i] = SwilConvert.ToString(Pic.Path);
+                        valuearray[i] = SwilConvert.ToString(file.Path);
                         i++;
                     }
                     else if (ControlType == "FileDataDialog")
                     {
-                        btnFileDataDialog Pic = (btnFileDataDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ("Ctrl" + strSeqVal));
+                        btnFileDataDialog fd = (btnFileDataDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ("Ctrl" + strSeqVal));
                         paramArray[i] = "@Value" + strSeqVal + "";
-                        valuearray[i] = SwilConvert.ToString(Pic.Data);
+                        valuearray[i] = SwilConvert.ToString(fd.Data);
                         i++;
                     }
                     else if (ControlType == "ExcelFileDataDialog")
                     {
-                        btnExcelFileDataDialog Pic = (btnExcelFileDataDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ("Ctrl" + strSeqVal));
+                        btnExcelFileDataDialog fdEx = (btnExcelFileDataDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ("Ctrl" + strSeqVal));
                         paramArray[i] = "@Value" + strSeqVal + "";
-                        valuearray[i] = SwilConvert.ToString(Pic.Data);
+                        valuearray[i] = SwilConvert.ToString(fdEx.Data);
                         i++;
                     }
                 }
