@@ -470,19 +470,19 @@ namespace DynamicForms
             {
                 // The AttrSeqNumber is recovered from the digits in the control name. For example,
                 // "Ctrl12" gives 12, which locates the control's metadata row.
-                string value = SystemClass.General.GetNumber(Cmb.Name).ToString();
-                drDynamicFrmDtl[] drValue = dsFormDetails.DynamicFrmDtl.GetSelectedRows("AttrSeqNumber='" + value + "'");
+                string seqNumber = SystemClass.General.GetNumber(Cmb.Name).ToString();
+                drDynamicFrmDtl[] drValue = dsFormDetails.DynamicFrmDtl.GetSelectedRows("AttrSeqNumber='" + seqNumber + "'");
                 if (drValue.Length > 0)
                 {
                     string DataValueField = SwilConvert.ToString(drValue[0]["AttrDataValField"]);
                     // This path assumes ItemsSource is a DataView. Any other source type throws at
                     // this cast.
-                    DataView dr = (DataView)Cmb.ItemsSource;
+                    DataView dv = (DataView)Cmb.ItemsSource;
 
-                    if (DataValueField != "" && dr.Table.Columns.Contains(DataValueField))
+                    if (DataValueField != "" && dv.Table.Columns.Contains(DataValueField))
                     {
                         // The row is taken from the DataView's underlying table by SelectedIndex.
-                        return dr.Table.Rows[Cmb.SelectedIndex][DataValueField];
+                        return dv.Table.Rows[Cmb.SelectedIndex][DataValueField];
                     }
                     else
                     {
