@@ -574,15 +574,15 @@ namespace DynamicForms
                                     // FKSeriesID and nUID keep whatever values they already held.
                                     if (SwilConvert.ToString(gvParentgrid.DataKeyField) != "")
                                     {
-                                        string strSeriesID = gvParentgrid.Columns[gvParentgrid.DataKeyField].GetCellText(gvParentgrid.CurrentRow).ToString();
-                                        if (strSeriesID != "" && strSeriesID != "0")
+                                        string strRecordKey = gvParentgrid.Columns[gvParentgrid.DataKeyField].GetCellText(gvParentgrid.CurrentRow).ToString();
+                                        if (strRecordKey != "" && strRecordKey != "0")
                                         {
                                             // The key text is read as two 12-character numbers:
                                             // characters 0 to 11 are the series ID and characters
                                             // 12 to 23 are the UID. A key shorter than 24
                                             // characters makes Substring throw.
-                                            FKSeriesID = SwilConvert.ToInt64(strSeriesID.Substring(0, 12));
-                                            nUID = SwilConvert.ToInt64(strSeriesID.Substring(12, 12));
+                                            FKSeriesID = SwilConvert.ToInt64(strRecordKey.Substring(0, 12));
+                                            nUID = SwilConvert.ToInt64(strRecordKey.Substring(12, 12));
                                         }
                                         else
                                         {
@@ -601,12 +601,12 @@ namespace DynamicForms
                                 // The modified date is passed so the service can detect concurrent
                                 // edits. A return of 0 means the delete failed, and -1 means the
                                 // record was changed since it was loaded.
-                                long b = ((wsTrekkerWinServices.wsTran)objwsBase).wsDeleteData(FKSeriesID, nUID, objwsBase.dsMain.Tables[0].Rows[0]["DATE_MODIFIED"].ToString());
-                                if (b == 0)
+                                long deleteResult = ((wsTrekkerWinServices.wsTran)objwsBase).wsDeleteData(FKSeriesID, nUID, objwsBase.dsMain.Tables[0].Rows[0]["DATE_MODIFIED"].ToString());
+                                if (deleteResult == 0)
                                 {
                                     SystemClass.MessageClass.Show("ProbDeleteData");
                                 }
-                                else if (b == -1)
+                                else if (deleteResult == -1)
                                 {
                                     SystemClass.MessageClass.Show("AlreadyUpd");
                                 }
