@@ -138,44 +138,44 @@ namespace DynamicForms
                     }
                     else if (ControlType == "FontDialog")
                     {
-                        btnFontDialog Pic = (btnFontDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ("Ctrl" + strSeqVal));
+                        btnFontDialog fnt = (btnFontDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ("Ctrl" + strSeqVal));
                         paramArray[i] = "@Value" + strSeqVal + "";
-                        valuearray[i] = SwilConvert.ToString(Pic.SetFont);
+                        valuearray[i] = SwilConvert.ToString(fnt.SetFont);
                         i++;
                     }
                     else if (ControlType == "ColorDialog")
                     {
-                        btnColorDialog Pic = (btnColorDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ("Ctrl" + strSeqVal));
+                        btnColorDialog clr = (btnColorDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ("Ctrl" + strSeqVal));
                         paramArray[i] = "@Value" + strSeqVal + "";
-                        valuearray[i] = SwilConvert.ToString(Pic.strColor);
+                        valuearray[i] = SwilConvert.ToString(clr.strColor);
                         i++;
                     }
                     else if (ControlType == "FolderDialog")
                     {
-                        btnFolderDialog Pic = (btnFolderDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ("Ctrl" + strSeqVal));
+                        btnFolderDialog fldr = (btnFolderDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ("Ctrl" + strSeqVal));
                         paramArray[i] = "@Value" + strSeqVal + "";
-                        valuearray[i] = SwilConvert.ToString(Pic.Path);
+                        valuearray[i] = SwilConvert.ToString(fldr.Path);
                         i++;
                     }
                     else if (ControlType == "FilePathDialog")
                     {
-                        btnFilePathDialog Pic = (btnFilePathDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ("Ctrl" + strSeqVal));
+                        btnFilePathDialog file = (btnFilePathDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ("Ctrl" + strSeqVal));
                         paramArray[i] = "@Value" + strSeqVal + "";
-                        valuearray[i] = SwilConvert.ToString(Pic.Path);
+                        valuearray[i] = SwilConvert.ToString(file.Path);
                         i++;
                     }
                     else if (ControlType == "FileDataDialog")
                     {
-                        btnFileDataDialog Pic = (btnFileDataDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ("Ctrl" + strSeqVal));
+                        btnFileDataDialog fd = (btnFileDataDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ("Ctrl" + strSeqVal));
                         paramArray[i] = "@Value" + strSeqVal + "";
-                        valuearray[i] = SwilConvert.ToString(Pic.Data);
+                        valuearray[i] = SwilConvert.ToString(fd.Data);
                         i++;
                     }
                     else if (ControlType == "ExcelFileDataDialog")
                     {
-                        btnExcelFileDataDialog Pic = (btnExcelFileDataDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ("Ctrl" + strSeqVal));
+                        btnExcelFileDataDialog fdEx = (btnExcelFileDataDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ("Ctrl" + strSeqVal));
                         paramArray[i] = "@Value" + strSeqVal + "";
-                        valuearray[i] = SwilConvert.ToString(Pic.Data);
+                        valuearray[i] = SwilConvert.ToString(fdEx.Data);
                         i++;
                     }
                 }
@@ -347,7 +347,7 @@ namespace DynamicForms
                             }
                             // AttrChkNull true means the field may be left empty. Only rows where
                             // it is false add to nullCount.
-                            string strSeqVal = dr["AttrSeqNumber"].ToString(); string ControlType = dr["AttrControlType"].ToString(); bool IsnUll = SwilConvert.ToBoolean(dr["AttrChkNull"].ToString());
+                            string strSeqVal = dr["AttrSeqNumber"].ToString(); string ControlType = dr["AttrControlType"].ToString(); bool IsNullable = SwilConvert.ToBoolean(dr["AttrChkNull"].ToString());
                             switch (ControlType)
                             {
                                 case "DropDownList":
@@ -361,7 +361,7 @@ namespace DynamicForms
                                         // GetSelectedValue gives null when nothing is selected.
                                         // The column then gets its default (DBNull where it has
                                         // none), and only the count records that it was missing.
-                                        if (GetSelectedValue(cbo) == null && IsnUll == false)
+                                        if (GetSelectedValue(cbo) == null && IsNullable == false)
                                             nullCount++;
 
                                     }
@@ -375,7 +375,7 @@ namespace DynamicForms
                                 case "TextBox":
                                 case "BarcodeTextBox":
                                     SwilTextBox txt = (SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + strSeqVal);
-                                    if (txt.Text == "" && IsnUll == false)
+                                    if (txt.Text == "" && IsNullable == false)
                                         nullCount++;
                                     // The text is converted to the column's declared AttrDataType
                                     // before it is stored.
@@ -383,7 +383,7 @@ namespace DynamicForms
                                     break;
                                 case "EncryptedTextBox":
                                     SwilTextBox txtEncrypted = (SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + strSeqVal);
-                                    if (txtEncrypted.Text == "" && IsnUll == false)
+                                    if (txtEncrypted.Text == "" && IsNullable == false)
                                         nullCount++;
                                     // The stored value is the encrypted text. The emptiness check
                                     // above uses the plain text the user typed.
@@ -470,19 +470,19 @@ namespace DynamicForms
             {
                 // The AttrSeqNumber is recovered from the digits in the control name. For example,
                 // "Ctrl12" gives 12, which locates the control's metadata row.
-                string value = SystemClass.General.GetNumber(Cmb.Name).ToString();
-                drDynamicFrmDtl[] drValue = dsFormDetails.DynamicFrmDtl.GetSelectedRows("AttrSeqNumber='" + value + "'");
+                string seqNumber = SystemClass.General.GetNumber(Cmb.Name).ToString();
+                drDynamicFrmDtl[] drValue = dsFormDetails.DynamicFrmDtl.GetSelectedRows("AttrSeqNumber='" + seqNumber + "'");
                 if (drValue.Length > 0)
                 {
                     string DataValueField = SwilConvert.ToString(drValue[0]["AttrDataValField"]);
                     // This path assumes ItemsSource is a DataView. Any other source type throws at
                     // this cast.
-                    DataView dr = (DataView)Cmb.ItemsSource;
+                    DataView dv = (DataView)Cmb.ItemsSource;
 
-                    if (DataValueField != "" && dr.Table.Columns.Contains(DataValueField))
+                    if (DataValueField != "" && dv.Table.Columns.Contains(DataValueField))
                     {
                         // The row is taken from the DataView's underlying table by SelectedIndex.
-                        return dr.Table.Rows[Cmb.SelectedIndex][DataValueField];
+                        return dv.Table.Rows[Cmb.SelectedIndex][DataValueField];
                     }
                     else
                     {
@@ -574,15 +574,15 @@ namespace DynamicForms
                                     // FKSeriesID and nUID keep whatever values they already held.
                                     if (SwilConvert.ToString(gvParentgrid.DataKeyField) != "")
                                     {
-                                        string strSeriesID = gvParentgrid.Columns[gvParentgrid.DataKeyField].GetCellText(gvParentgrid.CurrentRow).ToString();
-                                        if (strSeriesID != "" && strSeriesID != "0")
+                                        string strRecordKey = gvParentgrid.Columns[gvParentgrid.DataKeyField].GetCellText(gvParentgrid.CurrentRow).ToString();
+                                        if (strRecordKey != "" && strRecordKey != "0")
                                         {
                                             // The key text is read as two 12-character numbers:
                                             // characters 0 to 11 are the series ID and characters
                                             // 12 to 23 are the UID. A key shorter than 24
                                             // characters makes Substring throw.
-                                            FKSeriesID = SwilConvert.ToInt64(strSeriesID.Substring(0, 12));
-                                            nUID = SwilConvert.ToInt64(strSeriesID.Substring(12, 12));
+                                            FKSeriesID = SwilConvert.ToInt64(strRecordKey.Substring(0, 12));
+                                            nUID = SwilConvert.ToInt64(strRecordKey.Substring(12, 12));
                                         }
                                         else
                                         {
@@ -601,12 +601,12 @@ namespace DynamicForms
                                 // The modified date is passed so the service can detect concurrent
                                 // edits. A return of 0 means the delete failed, and -1 means the
                                 // record was changed since it was loaded.
-                                long b = ((wsTrekkerWinServices.wsTran)objwsBase).wsDeleteData(FKSeriesID, nUID, objwsBase.dsMain.Tables[0].Rows[0]["DATE_MODIFIED"].ToString());
-                                if (b == 0)
+                                long deleteResult = ((wsTrekkerWinServices.wsTran)objwsBase).wsDeleteData(FKSeriesID, nUID, objwsBase.dsMain.Tables[0].Rows[0]["DATE_MODIFIED"].ToString());
+                                if (deleteResult == 0)
                                 {
                                     SystemClass.MessageClass.Show("ProbDeleteData");
                                 }
-                                else if (b == -1)
+                                else if (deleteResult == -1)
                                 {
                                     SystemClass.MessageClass.Show("AlreadyUpd");
                                 }

@@ -20,7 +20,7 @@ namespace DynamicForms
     /// </summary>
     public partial class ucDynamicControls
     {
-        public void GetDataByWsUniqueGet(DataSet dsGetData)
+        public void GetDataByWsUniqueGet(DataSet dsServiceData)
         {
             PPvalue = new string[dsFormDetails.DynamicFrmDtl.Rows.Count];
             PtPVal = new string[dsFormDetails.DynamicFrmDtl.Rows.Count];
@@ -34,56 +34,56 @@ namespace DynamicForms
                     var controlNo = drFormDtl.AttrSeqNumber.ToString();
                     var controlType = drFormDtl.AttrControlType;
                     var attrName = drFormDtl.AttrColumn;
-                    var attrValue = drFormDtl.AttrDataTxtField; //on IsID Fields
+                    var attrTextField = drFormDtl.AttrDataTxtField; //on IsID Fields
                     var isPassWordField = drFormDtl.IsPassword;
                     var tableName = drFormDtl.TableName;
                     var AutoPostbck = drFormDtl.AttrAutoPostbck;
                     // get values by the Table name.
                     if (tableName != "")
                     {
-                        if (dsGetData.Tables[tableName].Rows.Count == 0)
+                        if (dsServiceData.Tables[tableName].Rows.Count == 0)
                         {
-                            DataRow dr = dsGetData.Tables[tableName].NewRow();
-                            dsGetData.Tables[tableName].Rows.Add(dr);
-                            if (dsGetData.Tables[tableName].Columns.Contains("FKUserID"))
+                            DataRow dr = dsServiceData.Tables[tableName].NewRow();
+                            dsServiceData.Tables[tableName].Rows.Add(dr);
+                            if (dsServiceData.Tables[tableName].Columns.Contains("FKUserID"))
                                 dr["FKUserID"] = SystemClass.General.objSystemDef.UserID;
-                            if (dsGetData.Tables[tableName].Columns.Contains("FKLocationID"))
+                            if (dsServiceData.Tables[tableName].Columns.Contains("FKLocationID"))
                                 dr["FKLocationID"] = SystemClass.General.objSystemDef.UserDefLocationID;
                         }
 
-                        for (var n = 0; n < dsGetData.Tables[tableName].Rows.Count; n++)
+                        for (var n = 0; n < dsServiceData.Tables[tableName].Rows.Count; n++)
                         {
-                            if (tableName != null && tableName != "" && dsGetData.Tables[tableName].Columns.Contains(attrName))
+                            if (tableName != null && tableName != "" && dsServiceData.Tables[tableName].Columns.Contains(attrName))
                             {
                                 DataRow ctlDr = null;
-                                if (GeneralClass.BrironexConvert.ToInt64(SrNo) > 0 && dsGetData.Tables[tableName].Columns.Contains("SrNo"))// for If Add To Grid Functions are Called
+                                if (GeneralClass.BrironexConvert.ToInt64(SrNo) > 0 && dsServiceData.Tables[tableName].Columns.Contains("SrNo"))// for If Add To Grid Functions are Called
                                 {
                                     if (GeneralClass.BrironexConvert.ToInt64(SrNo)>=1000000 && tableName=="Detail")
                                     {
                                         tableName="ReturnDtl";
                                     }
-                                    var dr1 = dsGetData.Tables[tableName].Select("SrNo=" + SrNo);
+                                    var dr1 = dsServiceData.Tables[tableName].Select("SrNo=" + SrNo);
                                     if (dr1.Length > 0)
                                         ctlDr = dr1[0];
                                     else
                                     {
                                         // The row added carries the SrNo, so the later passes find it.
-                                        DataRow dr = dsGetData.Tables[tableName].NewRow();
+                                        DataRow dr = dsServiceData.Tables[tableName].NewRow();
                                         dr["SrNo"] = GeneralClass.BrironexConvert.ToInt64(SrNo);
-                                        dsGetData.Tables[tableName].Rows.Add(dr);
-                                        ctlDr = dsGetData.Tables[tableName].Rows[dsGetData.Tables[tableName].Rows.Count - 1];
+                                        dsServiceData.Tables[tableName].Rows.Add(dr);
+                                        ctlDr = dsServiceData.Tables[tableName].Rows[dsServiceData.Tables[tableName].Rows.Count - 1];
                                     }
                                 }
                                 else // for Initial Functions on Get and Insert Functions
                                 {
-                                    ctlDr = dsGetData.Tables[tableName].Rows[n];
+                                    ctlDr = dsServiceData.Tables[tableName].Rows[n];
                                 }
                                 switch (controlType.ToUpper())
                                 {
                                     case "UNIQUEIDDROPDOWN":
                                         CustomControls.cboUniqueID udll = (CustomControls.cboUniqueID)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo);
-                                        var d = (BrironexDataControls.DataSets.dsPurchase)objwsBase.dsMain;
-                                        udll.SetDropDown(d, 0, nUID);
+                                        var dsPurchaseMain = (BrironexDataControls.DataSets.dsPurchase)objwsBase.dsMain;
+                                        udll.SetDropDown(dsPurchaseMain, 0, nUID);
                                         string ValSeqPostBack = dsFormDetails.DynamicFrmDtl[i].ValueSeq;
                                         SetSelectedValueOfCtrl(attrName, i, ctlDr, udll, ValSeqPostBack);
                                         break;
@@ -117,19 +117,19 @@ namespace DynamicForms
                                     case "TEXTBOX":
                                     case "BARCODETEXTBOX":
                                         var txt = (BrironexTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo);
-                                        string SalesFormate = GeneralClass.BrironexConvert.ToString(txt.Text);
+                                        string oldText = GeneralClass.BrironexConvert.ToString(txt.Text);
                                         txt.Text = (ctlDr[attrName].ToString());
                                         if (txt.Expression.Trim().Length > 0)
                                             txt.Text = GetEvaluatedValue(txt.Expression);
 
-                                        if (SalesFormate != txt.Text && AutoPostbck == true)
+                                        if (oldText != txt.Text && AutoPostbck == true)
                                             ValueChangeClick(txt);
                                         PPvalue[i] = ctlDr[attrName].ToString();
                                         break;
 
                                     case "ENCRYPTEDTEXTBOX":
                                         var txtenc = (BrironexTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo);
-                                        string SalesFormate1 = GeneralClass.BrironexConvert.ToString(txtenc.Text);
+                                        string oldEncText = GeneralClass.BrironexConvert.ToString(txtenc.Text);
                                         txtenc.Text = (SystemClass.General.Decrypt(ctlDr[attrName].ToString()));
                                         if (txtenc.Expression.Trim().Length > 0)
                                         {
@@ -137,18 +137,18 @@ namespace DynamicForms
                                             ValueChangeClick(txtenc);
                                         }
 
-                                        if (SalesFormate1 != txtenc.Text && AutoPostbck == true)
+                                        if (oldEncText != txtenc.Text && AutoPostbck == true)
                                             ValueChangeClick(txtenc);
                                         PPvalue[i] = SystemClass.General.Decrypt(ctlDr[attrName].ToString());
                                         break;
 
                                     case "CALENDAR":
-                                        var SalesFormate2 = "";
+                                        var oldDate = "";
                                         var c1Date = (BrironexDatePicker)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo);
                                         if (c1Date.AllowNull)
-                                            SalesFormate2 = GeneralClass.BrironexConvert.ToString(c1Date.SelectedDate);
+                                            oldDate = GeneralClass.BrironexConvert.ToString(c1Date.SelectedDate);
                                         else
-                                            SalesFormate2 = GeneralClass.BrironexConvert.ToString(GeneralClass.BrironexConvert.ToDateTime(c1Date.SelectedDate));
+                                            oldDate = GeneralClass.BrironexConvert.ToString(GeneralClass.BrironexConvert.ToDateTime(c1Date.SelectedDate));
 
                                         if (c1Date.AllowNull)
                                         {
@@ -162,7 +162,7 @@ namespace DynamicForms
                                             c1Date.SelectedDate = GeneralClass.BrironexConvert.ToDateTime(ctlDr[attrName].ToString());
                                         }
 
-                                        if (SalesFormate2 != GeneralClass.BrironexConvert.ToString(c1Date.SelectedDate) && AutoPostbck == true)
+                                        if (oldDate != GeneralClass.BrironexConvert.ToString(c1Date.SelectedDate) && AutoPostbck == true)
                                             ValueChangeClick(c1Date);
                                         break;
                                     case "AUTOCOMPLETE":
@@ -195,18 +195,18 @@ namespace DynamicForms
                                         }
 
                                         autoCombo.SetDropDown();
-                                        string autoComboSalesFormate = GeneralClass.BrironexConvert.ToString(ctlDr[attrName].ToString());
-                                        autoCombo.SelectedValue = autoComboSalesFormate;
-                                        autoCombo.SetSelectedValueOnValueChange(autoComboSalesFormate);
+                                        string autoComboValue = ctlDr[attrName].ToString();
+                                        autoCombo.SelectedValue = autoComboValue;
+                                        autoCombo.SetSelectedValueOnValueChange(autoComboValue);
                                         break;
                                     case "PRODUCTAUTOCOMPLETE":
                                         {
                                             cboProduct cboprd = ((cboProduct)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo)).Child);
-                                            cboprd.SetDropDown(ctlDr[attrValue].ToString());
-                                            string cboprdSalesFormate = GeneralClass.BrironexConvert.ToString(ctlDr[attrName].ToString());
-                                            cboprd.SelectedValue = GeneralClass.BrironexConvert.ToString(cboprdSalesFormate);
-                                            cboprd.SetSelectedValueOnValueChange(cboprdSalesFormate);
-                                            cboprd.Text = ctlDr[attrValue].ToString();
+                                            cboprd.SetDropDown(ctlDr[attrTextField].ToString());
+                                            string cboprdValue = ctlDr[attrName].ToString();
+                                            cboprd.SelectedValue = cboprdValue;
+                                            cboprd.SetSelectedValueOnValueChange(cboprdValue);
+                                            cboprd.Text = ctlDr[attrTextField].ToString();
                                             break;
                                         }
 
@@ -214,21 +214,21 @@ namespace DynamicForms
                                         {
                                             cboCustomer cbocust = (cboCustomer)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo)).Child;
                                             cbocust.SetDropDown(ctlDr[attrName].ToString());
-                                            string cbocustSalesFormate = GeneralClass.BrironexConvert.ToString(ctlDr[attrName].ToString());
-                                            cbocust.SelectedValue = GeneralClass.BrironexConvert.ToString(cbocustSalesFormate);
-                                            cbocust.SetSelectedValueOnValueChange(cbocustSalesFormate);
-                                            cbocust.Text = ctlDr[attrValue].ToString();
+                                            string cbocustValue = ctlDr[attrName].ToString();
+                                            cbocust.SelectedValue = cbocustValue;
+                                            cbocust.SetSelectedValueOnValueChange(cbocustValue);
+                                            cbocust.Text = ctlDr[attrTextField].ToString();
                                             break;
                                         }
 
                                     case "VENDORAUTOCOMPLETE":
                                         {
                                             cboVendor cboven = (cboVendor)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo)).Child;
-                                            cboven.SetDropDown(ctlDr[attrValue].ToString());
-                                            string cbovenSalesFormate = GeneralClass.BrironexConvert.ToString(ctlDr[attrName].ToString());
-                                            cboven.SelectedValue = GeneralClass.BrironexConvert.ToString(cbovenSalesFormate);
-                                            cboven.SetSelectedValueOnValueChange(cbovenSalesFormate);
-                                            cboven.Text = ctlDr[attrValue].ToString();
+                                            cboven.SetDropDown(ctlDr[attrTextField].ToString());
+                                            string cbovenValue = ctlDr[attrName].ToString();
+                                            cboven.SelectedValue = cbovenValue;
+                                            cboven.SetSelectedValueOnValueChange(cbovenValue);
+                                            cboven.Text = ctlDr[attrTextField].ToString();
                                             break;
                                         }
 
@@ -257,8 +257,8 @@ namespace DynamicForms
                                         break;
 
                                     case "FOLDERDIALOG":
-                                        var txtpath = (CustomControls.btnFolderDialog)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo);
-                                        txtpath.Path = GeneralClass.BrironexConvert.ToString(ctlDr[attrName]);
+                                        var FolderDiag = (CustomControls.btnFolderDialog)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + controlNo);
+                                        FolderDiag.Path = GeneralClass.BrironexConvert.ToString(ctlDr[attrName]);
                                         PPvalue[i] = ctlDr[attrName].ToString();
                                         break;
 
@@ -306,7 +306,7 @@ namespace DynamicForms
                     string colval = GeneralClass.BrironexConvert.ToString(drUpdate[GeneralClass.BrironexConvert.ToString(row["AttrColumn"])]);
                     if (((BrironexComboBox)ddlControl).Items.Count > 0)
                     {
-                        ((BrironexComboBox)ddlControl).SelectedValue = GeneralClass.BrironexConvert.ToString(colval);
+                        ((BrironexComboBox)ddlControl).SelectedValue = colval;
                         ((BrironexComboBox)ddlControl).SetSelectedValueOnValueChange(colval);
                         PPvalue[ControlCount] = colval;
                     }
@@ -318,8 +318,8 @@ namespace DynamicForms
             }
             else if (((BrironexComboBox)ddlControl).Items.Count > 0)
             {
-                string colval = GeneralClass.BrironexConvert.ToString(drUpdate[AttrColumn].ToString());
-                ((BrironexComboBox)ddlControl).SelectedValue = GeneralClass.BrironexConvert.ToString(colval);
+                string colval = drUpdate[AttrColumn].ToString();
+                ((BrironexComboBox)ddlControl).SelectedValue = colval;
                 ((BrironexComboBox)ddlControl).SetSelectedValueOnValueChange(colval);
                 PPvalue[ControlCount] = colval;
             }
@@ -468,9 +468,9 @@ namespace DynamicForms
                 {
                     foreach (BrironexDataControls.DataSets.drDynamicFrmDtl drControl in dsFormDetails.DynamicFrmDtl.Rows)
                     {
-                        if (dsFormDetails.FormAttrUser_Rights.GetSelectedRows("FKAttrID = " + ((DataRow)drControl)["PkAttrID"]).Length > 0)
+                        if (dsFormDetails.FormAttrUser_Rights.GetSelectedRows("FKAttrID = " + drControl["PkAttrID"]).Length > 0)
                         {
-                            if (dsFormDetails.FormAttrUser_Rights.GetSelectedRows("FKAttrID = " + ((DataRow)drControl)["PkAttrID"] + "and FKUserID =" + SystemClass.General.objSystemDef.UserID).Length == 0)
+                            if (dsFormDetails.FormAttrUser_Rights.GetSelectedRows("FKAttrID = " + drControl["PkAttrID"] + "and FKUserID =" + SystemClass.General.objSystemDef.UserID).Length == 0)
                                 drControl.IsVisible = false;
                         }
                     }
@@ -519,8 +519,8 @@ namespace DynamicForms
             var drFormTrn = dsFormDetails.DynamicFrmTrn[0];
             FormName = drFormTrn.AttrFormName;
 
-            var intClientHeight = GeneralClass.BrironexConvert.ToInt16(((BrironexDataControls.BrironexDataSet)dsFormDetails).Tables[0].Rows[0]["FormRows"]);
-            var intClientWidth = GeneralClass.BrironexConvert.ToInt16(((BrironexDataControls.BrironexDataSet)dsFormDetails).Tables[0].Rows[0]["FormColumns"]);
+            var intClientHeight = GeneralClass.BrironexConvert.ToInt16(dsFormDetails.Tables[0].Rows[0]["FormRows"]);
+            var intClientWidth = GeneralClass.BrironexConvert.ToInt16(dsFormDetails.Tables[0].Rows[0]["FormColumns"]);
             Grid.SetRow(tblControls, intClientHeight);
             Grid.SetColumn(tblControls, intClientWidth);
 
@@ -532,10 +532,10 @@ namespace DynamicForms
             {
                 AddRow();
             }
-            var flag = true;
+            var createControls = true;
             if (AutoUpdate == true && tblControls != null && tblControls.Children.Count > 0)
             {
-                flag = false;
+                createControls = false;
             }
             foreach (SwilDataControls.DataSets.drDynamicFrmDtl r in dsFormDetails.DynamicFrmDtl.Rows)
             {
@@ -547,7 +547,7 @@ namespace DynamicForms
                         if (objwsBase == null)
                             InitDynamicObj(ServiceName);
                     }
-                    if (flag == true)
+                    if (createControls == true)
                         CreateControl(r);
                 }
             }
@@ -555,16 +555,16 @@ namespace DynamicForms
 
         private void AddColumn()
         {
-            var colum = new ColumnDefinition();
-            colum.Width = new GridLength(500, GridUnitType.Star);
-            tblControls.ColumnDefinitions.Add(colum);
+            var column = new ColumnDefinition();
+            column.Width = new GridLength(500, GridUnitType.Star);
+            tblControls.ColumnDefinitions.Add(column);
         }
 
         private void AddColumn(Grid tbl)
         {
-            var colum = new ColumnDefinition();
-            colum.Width = new GridLength(500, GridUnitType.Star);
-            tbl.ColumnDefinitions.Add(colum);
+            var column = new ColumnDefinition();
+            column.Width = new GridLength(500, GridUnitType.Star);
+            tbl.ColumnDefinitions.Add(column);
         }
 
         private void AddRow(Grid tbl)
