@@ -33,7 +33,6 @@ namespace DynamicForms
                 // Starts at 1, so column 0's order and width are never saved.
                 for (int a = 1; a < dgDtl.Columns.Count; a++)
                 {
-                    C1.WPF.DataGrid.DataGridColumn col = (C1.WPF.DataGrid.DataGridColumn)dgDtl.Columns[a];
                     // Each entry is "Name:DisplayIndex:Width," with "&" taken out of the name and
                     // the width in whole pixels. For example, a column named "Qty" at position 2
                     // and 80 wide gives "Qty:2:80,".
@@ -44,9 +43,7 @@ namespace DynamicForms
                 if (dgDtl.Rows.Count > 0)
                     strColSeq = strColSeq + "~" + dgDtl.Rows[0].ActualHeight.ToString();
                 
-                 System.IO.StringReader xmlSR = new System.IO.StringReader(strColSeq);
-                System.String myXmlString = xmlSR.ReadToEnd();
-                objRpt1.wsSaveGridProperties(myXmlString, dgDtl.Name + GetName(), false);
+                objRpt1.wsSaveGridProperties(strColSeq, dgDtl.Name + GetName(), false);
             }
             catch (Exception ex)
             {
