@@ -25,7 +25,7 @@ namespace DynamicForms
         {
             try
             {
-                wsTrekkerWinServices.wsGeneralService objRpt1 = new wsTrekkerWinServices.wsGeneralService();
+                wsTrekkerWinServices.wsGeneralService objService = new wsTrekkerWinServices.wsGeneralService();
                 string strColSeq = "";
                
               
@@ -43,7 +43,7 @@ namespace DynamicForms
                 if (dgDtl.Rows.Count > 0)
                     strColSeq = strColSeq + "~" + dgDtl.Rows[0].ActualHeight.ToString();
                 
-                objRpt1.wsSaveGridProperties(strColSeq, dgDtl.Name + GetName(), false);
+                objService.wsSaveGridProperties(strColSeq, dgDtl.Name + GetName(), false);
             }
             catch (Exception ex)
             {
@@ -60,8 +60,8 @@ namespace DynamicForms
             {
                 if (ctl is BrironexTrueDbGrid)
                 {
-                    BrironexTrueDbGrid dtl1 = (BrironexTrueDbGrid)ctl;
-                    BaseSetColumns(dtl1);
+                    BrironexTrueDbGrid dgDtl = (BrironexTrueDbGrid)ctl;
+                    BaseSetColumns(dgDtl);
 
                 }
             }
@@ -86,9 +86,9 @@ namespace DynamicForms
             // The dialog opens only when the list holds two or more rows.
             if (dtColList.Rows.Count > 1)
             {
-                wsTrekkerWinServices.wsGeneralService objRpt1 = new wsTrekkerWinServices.wsGeneralService();
-                string strPrintColume = "";
-                string strVisibleColume = "";
+                wsTrekkerWinServices.wsGeneralService objService = new wsTrekkerWinServices.wsGeneralService();
+                string strPrintColumns = "";
+                string strVisibleColumns = "";
                 dtColList.DefaultView.RowFilter = "";
                 frmPrintOptionWindow objFrmPrintOption = new frmPrintOptionWindow(dtColList, true, false, false);
                 objFrmPrintOption.ShowDialog();
@@ -193,7 +193,7 @@ namespace DynamicForms
                                     // added when GetName() and the row's FieldName and Caption are
                                     // all non-empty, which keeps them in step with the save below.
                                     if (GetName() != "" && dtr["FieldName"].ToString() != "" && dtr["Caption"].ToString() != "")
-                                        strVisibleColume = strVisibleColume + BrironexConvert.ToString(dtr["FieldName"]) + ":" + BrironexConvert.ToString(dtr["AllowFocus"]) + ":" + BrironexConvert.ToString(dtr["Locked"]) + ",";
+                                        strVisibleColumns = strVisibleColumns + BrironexConvert.ToString(dtr["FieldName"]) + ":" + BrironexConvert.ToString(dtr["AllowFocus"]) + ":" + BrironexConvert.ToString(dtr["Locked"]) + ",";
                                 }
                             }
                             else
@@ -204,7 +204,7 @@ namespace DynamicForms
                             // The print list also takes hidden columns marked Print, unlike the
                             // visible list.
                             if (BrironexConvert.ToBoolean(dtr["Print"]) == true && GetName() != "" && dtr["FieldName"].ToString() != "" && dtr["Caption"].ToString() != "")
-                                strPrintColume = strPrintColume + dtr["FieldName"].ToString() + ",";
+                                strPrintColumns = strPrintColumns + dtr["FieldName"].ToString() + ",";
                         }
                         catch (Exception ex)
                         {
@@ -215,16 +215,16 @@ namespace DynamicForms
                     // part of the storage key.
                     if (GetName() != "")
                     {
-                        objRpt1.wsSetRptParameter(new string[] { "VisibleColumn" }, new object[] { strVisibleColume }, dgDtl.Name + GetName(), objFrmPrintOption.SetAsDefault);
-                        objRpt1.wsSetRptParameter(new string[] { "PrintColumn" }, new object[] { strPrintColume }, dgDtl.Name + GetName(), objFrmPrintOption.SetAsDefault);
+                        objService.wsSetRptParameter(new string[] { "VisibleColumn" }, new object[] { strVisibleColumns }, dgDtl.Name + GetName(), objFrmPrintOption.SetAsDefault);
+                        objService.wsSetRptParameter(new string[] { "PrintColumn" }, new object[] { strPrintColumns }, dgDtl.Name + GetName(), objFrmPrintOption.SetAsDefault);
                    }
                 }
                 else if (objFrmPrintOption.IsRestore == true)
                 {
                     // Restore removes both the saved file and the saved parameters for this grid
                     // key. The grid itself is not changed here.
-                    objRpt1.wsDeleteRecentDocFile(dgDtl.Name + GetName());
-                    objRpt1.wsDeleteRptParameter(dgDtl.Name + GetName(), SystemClass.General.objSystemDef.UserID);
+                    objService.wsDeleteRecentDocFile(dgDtl.Name + GetName());
+                    objService.wsDeleteRptParameter(dgDtl.Name + GetName(), SystemClass.General.objSystemDef.UserID);
                 }
                 objFrmPrintOption.Dispose();
             }
