@@ -75,9 +75,7 @@ namespace DynamicForms
                 case "TextBox":
                 case "EncryptedTextBox":
                 case "BarcodeTextBox":
-                    // Kept as an object so the bool check below can tell a real bool from any
-                    // other result.
-                    object isMultiLine = SwilConvert.ToBoolean(drDetail["AttrChkMultiLineTextbox"].ToString());
+                    bool isMultiLine = SwilConvert.ToBoolean(drDetail["AttrChkMultiLineTextbox"].ToString());
                     bool isPassword = SwilConvert.ToBoolean(drDetail["IsPassword"]);
                     string strExp = SwilConvert.ToString(drDetail["Expression"]);
                     {
@@ -93,7 +91,7 @@ namespace DynamicForms
                             break;
                         }
                     }
-                    if (isMultiLine is bool && (bool)isMultiLine)
+                    if (isMultiLine)
                     {
                         SwilTextBox txt = new SwilTextBox();
                         txt.HorizontalAlignment = System.Windows.HorizontalAlignment.Stretch;
