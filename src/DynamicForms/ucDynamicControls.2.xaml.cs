@@ -40,7 +40,7 @@ namespace DynamicForms
         {
             Control ctrl = null;
             string strControlType = drDetail.AttrControlType;
-            string strColum = drDetail.AttrColumn.ToString();
+            string strColumn = drDetail.AttrColumn.ToString();
             bool chkBlank = drDetail.AttrChkNull;
             string strValueSeq = drDetail["ValueSeq"].ToString();
 
@@ -50,14 +50,14 @@ namespace DynamicForms
                     SwilComboBox objCombo = new SwilComboBox();
                     ctrl = objCombo;
                     SetCommonPartToCtrl(ctrl, drDetail);
-                    AddDataToSwilComboBox(strColum, drDetail, objCombo, strValueSeq);
+                    AddDataToSwilComboBox(strColumn, drDetail, objCombo, strValueSeq);
                     objCombo.SelectionCommitted += new EventHandler<C1.WPF.PropertyChangedEventArgs<object>>(ComboCtrl_SelectionCommitted);
                     break;
                 case "UniqueIDDropDown":
                     cboUniqueID objUniqueID = new cboUniqueID();
                     ctrl = objUniqueID;
                     SetCommonPartToCtrl(ctrl, drDetail);
-                    AddDataToSwilComboBox(strColum, drDetail, objUniqueID, strValueSeq);
+                    AddDataToSwilComboBox(strColumn, drDetail, objUniqueID, strValueSeq);
                     objUniqueID.IsDropDownOpenChanged += new EventHandler<PropertyChangedEventArgs<bool>>(objUniqueID_IsDropDownOpenChanged);
                     break;
                 case "SwilWebcmbEntryNo":
