@@ -517,16 +517,16 @@ namespace DynamicForms
             // a recycled row would keep the colour of the row it last showed.
             if (dtData != null && dtData != null && dtData.Rows.Count > rowIndex)
             {
-                string[,] gblvaluearr; int rows; string[] strchgval;
+                string[,] colorExp; int ruleCount; string[] columnNames;
                 //Execute Expressions
-                ExecuteExprRowInArray(GridColorExp, dtData, out gblvaluearr, out rows, out strchgval);
-                object[] docscolvalue = SetColumnValue(strchgval, dtData, rowIndex);
+                ExecuteExprRowInArray(GridColorExp, dtData, out colorExp, out ruleCount, out columnNames);
+                object[] columnValues = SetColumnValue(columnNames, dtData, rowIndex);
             
                 // Every rule is tested in order and each match overwrites the background, so when
                 // several rules match a row the last one in the expression wins.
-                for (int i = 0; i < rows; i++)
+                for (int i = 0; i < ruleCount; i++)
                 {
-                    string clr = SetColorOfRow(dtData, rowIndex, gblvaluearr, docscolvalue, i);
+                    string clr = SetColorOfRow(dtData, rowIndex, colorExp, columnValues, i);
                     // An empty string from SetColorOfRow means the rule did not match, so the
                     // cleared background stays.
                     if (clr != "")
