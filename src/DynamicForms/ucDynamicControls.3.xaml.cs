@@ -308,7 +308,7 @@ namespace DynamicForms
         /// <returns></returns>
         private String GetCellExpInArray(String Expression, out String[,] ColorExp, out int ItmCount)
         {
-            var ColumnName = "";
+            var ColorName = "";
             var ColExpression = "";
             // The array holds at most five rules, so a sixth segment throws
             // IndexOutOfRangeException. Columns 0 to 5 are the colour, the raw text, the column,
@@ -318,10 +318,10 @@ namespace DynamicForms
 
             while (Expression.Length > 0)
             {
-                // The column name starts after the first "!" and its length is taken as the index
+                // The colour name starts after the first "!" and its length is taken as the index
                 // of the first ":" minus 2, so the name is read correctly only when the "!" sits
                 // one character before the name and the segment opens the remaining text.
-                ColumnName = ColumnName = Expression.Substring(Expression.IndexOf("!") + 1, Expression.IndexOf((":")) - 2);
+                ColorName = Expression.Substring(Expression.IndexOf("!") + 1, Expression.IndexOf((":")) - 2);
                 // The remaining text is cut to start at the ":", so every later IndexOf(":") in
                 // this pass returns 0.
                 Expression = Expression.Substring(Expression.IndexOf(":"));
@@ -341,7 +341,7 @@ namespace DynamicForms
                     Expression = Expression.Substring(Expression.LastIndexOf(":") + 1);
                 }
 
-                ColorExp[ItmCount, 0] = ColumnName;
+                ColorExp[ItmCount, 0] = ColorName;
                 ColorExp[ItmCount, 1] = (ColExpression);
 
                 // This takes the column name between the "&" markers. Because the length is
@@ -554,7 +554,7 @@ namespace DynamicForms
         /// <returns></returns>
         private String GetExpInArray(String Expression, out String[,] ColorExp, out int ItmCount)
         {
-            String ColumnName = "";
+            String ColorName = "";
             String ColExpression = "";
             // The row form uses eight columns. Columns 2 to 4 hold the first condition and columns
             // 5 to 7 hold the second condition of an And/Or pair. The limit is five rules.
@@ -565,7 +565,7 @@ namespace DynamicForms
             {
                 // This is the same positional parsing as GetCellExpInArray. The colour name sits
                 // between "!" and ":", and each segment has to start at "!".
-                ColumnName = ColumnName = Expression.Substring(Expression.IndexOf("!") + 1, Expression.IndexOf((":")) - 2);
+                ColorName = Expression.Substring(Expression.IndexOf("!") + 1, Expression.IndexOf((":")) - 2);
                 Expression = Expression.Substring(Expression.IndexOf(":"));
                 if (Expression.Contains("!"))
                 {
@@ -578,7 +578,7 @@ namespace DynamicForms
                     Expression = Expression.Substring(Expression.LastIndexOf(":") + 1);
                 }
 
-                ColorExp[ItmCount, 0] = ColumnName;
+                ColorExp[ItmCount, 0] = ColorName;
                 ColorExp[ItmCount, 1] = (ColExpression);
                 String[] DataRowArray = new String[2];
 
