@@ -29,7 +29,7 @@ namespace DynamicForms
         /// <param name="dtgrid"></param>
         /// <param name="ColorExp"></param>
         /// <returns></returns>
-        public void ExecuteExprRowInArray(String Expression, DataTable dtgrid, out String[,] ColorExp, out int i, out string[] ColumnName)
+        public void ExecuteExprRowInArray(String Expression, DataTable dtgrid, out String[,] ColorExp, out int RuleCount, out string[] ColumnName)
         {
             // Any cell rules after "Cell" are removed first, so that only the row rules that
             // follow "Row" are parsed.
@@ -39,10 +39,10 @@ namespace DynamicForms
             }
             // If "Row" is absent, IndexOf returns -1 and the text is kept from index 2.
             Expression = Expression.Substring(Expression.IndexOf("Row") + 3);
-            Expression = GetExpInArray(Expression, out ColorExp, out i);
+            Expression = GetExpInArray(Expression, out ColorExp, out RuleCount);
 
-            ColumnName = new String[i];
-            for (int k = 0; k < i; k++)
+            ColumnName = new String[RuleCount];
+            for (int k = 0; k < RuleCount; k++)
             {
                 // The names are upper-cased to match the DataTable column lookup used in
                 // SetRowColorCondition. DataTable column lookup ignores case unless two names
@@ -284,9 +284,9 @@ namespace DynamicForms
             if (dtgrid != null)
             {
                 String[,] ColorExp;
-                int i;
-                Expression = GetCellExpInArray(Expression, out ColorExp, out i);
-                for (int n = 0; n < i; n++)
+                int ruleCount;
+                Expression = GetCellExpInArray(Expression, out ColorExp, out ruleCount);
+                for (int n = 0; n < ruleCount; n++)
                 {
                     // The test is made against the raw name, while the lookup in
                     // SetCellColorCondition uses the upper-cased name. Matching relies on
@@ -533,9 +533,9 @@ namespace DynamicForms
             if (dtgrid != null && dtgrid != null && dtgrid.Rows.Count > e.Row.Index)
             {
                 String[,] ColorExp;
-                int i;
-                Expression = GetExpInArray(Expression, out ColorExp, out i);
-                for (int n = 0; n < i; n++)
+                int ruleCount;
+                Expression = GetExpInArray(Expression, out ColorExp, out ruleCount);
+                for (int n = 0; n < ruleCount; n++)
                 {
                     if (dtgrid.Columns.Contains(ColorExp[n, 2]))
                     {
