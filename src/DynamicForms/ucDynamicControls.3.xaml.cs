@@ -642,8 +642,8 @@ namespace DynamicForms
             Object Value = ColorExp[n, p + 2];
             string Datatype = dtgrid.Columns[ColColorExp].DataType.FullName.ToString();
 
-            string s = ColorExp[n, p + 1].Trim();
-            switch (s)
+            string Operator = ColorExp[n, p + 1].Trim();
+            switch (Operator)
             {
                 case "=":
                     if (Datatype == "System.String" || Datatype == "System.DateTime")
