@@ -580,22 +580,22 @@ namespace DynamicForms
 
                 ColorExp[ItmCount, 0] = ColorName;
                 ColorExp[ItmCount, 1] = (ColExpression);
-                String[] DataRowArray = new String[2];
+                String[] Conditions = new String[2];
 
                 // The two conditions are joined by the word "And" or "Or" between spaces, in any
                 // case, so the letters inside a column name or value do not split them.
                 if (ColExpression.ToUpper().Contains(" AND "))
                 {
-                    DataRowArray[0] = ColExpression.Substring(0, ColExpression.ToUpper().IndexOf(" AND ")).Trim();
-                    DataRowArray[1] = ColExpression.Substring(ColExpression.ToUpper().IndexOf(" AND ") + 5).Trim();
-                    SetSubExpr(ColorExp, ItmCount, DataRowArray);
+                    Conditions[0] = ColExpression.Substring(0, ColExpression.ToUpper().IndexOf(" AND ")).Trim();
+                    Conditions[1] = ColExpression.Substring(ColExpression.ToUpper().IndexOf(" AND ") + 5).Trim();
+                    SetSubExpr(ColorExp, ItmCount, Conditions);
                 }
                 else if (ColExpression.ToUpper().Contains(" OR "))
                 {
                     // The right side starts after "Or" and the space that follows it.
-                    DataRowArray[0] = ColExpression.Substring(0, ColExpression.ToUpper().IndexOf(" OR ")).Trim();
-                    DataRowArray[1] = ColExpression.Substring(ColExpression.ToUpper().IndexOf(" OR ") + 4).Trim();
-                    SetSubExpr(ColorExp, ItmCount, DataRowArray);
+                    Conditions[0] = ColExpression.Substring(0, ColExpression.ToUpper().IndexOf(" OR ")).Trim();
+                    Conditions[1] = ColExpression.Substring(ColExpression.ToUpper().IndexOf(" OR ") + 4).Trim();
+                    SetSubExpr(ColorExp, ItmCount, Conditions);
                 }
                 else
                 {
@@ -615,16 +615,16 @@ namespace DynamicForms
         /// This fills columns 2 to 4 from the first condition and columns 5 to 7 from the second,
         /// because p is pre-incremented from 1 on each assignment.
         /// </summary>
-        private void SetSubExpr(String[,] ColorExp, int n, string[] DataRowArray)
+        private void SetSubExpr(String[,] ColorExp, int n, string[] Conditions)
         {
             int p = 1;
-            for (int j = 0; j < DataRowArray.Length; j++)
+            for (int j = 0; j < Conditions.Length; j++)
             {
                 // The length is LastIndexOf("&") minus 1, so it is correct only after Trim has
                 // left "&" as the first character.
-                ColorExp[n, p = p + 1] = DataRowArray[j].Substring(DataRowArray[j].IndexOf("&") + 1, DataRowArray[j].LastIndexOf("&") - 1);
-                ColorExp[n, p = p + 1] = DataRowArray[j].Substring(DataRowArray[j].IndexOf("@") + 1, DataRowArray[j].LastIndexOf("@") - DataRowArray[j].IndexOf("@") - 1);
-                ColorExp[n, p = p + 1] = DataRowArray[j].Substring(DataRowArray[j].LastIndexOf("@") + 1);
+                ColorExp[n, p = p + 1] = Conditions[j].Substring(Conditions[j].IndexOf("&") + 1, Conditions[j].LastIndexOf("&") - 1);
+                ColorExp[n, p = p + 1] = Conditions[j].Substring(Conditions[j].IndexOf("@") + 1, Conditions[j].LastIndexOf("@") - Conditions[j].IndexOf("@") - 1);
+                ColorExp[n, p = p + 1] = Conditions[j].Substring(Conditions[j].LastIndexOf("@") + 1);
             }
         }
 
