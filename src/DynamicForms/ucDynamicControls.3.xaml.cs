@@ -262,10 +262,9 @@ namespace DynamicForms
 
         private void gvParentgrid_FetchCellStyle(object sender, C1.WPF.DataGrid.DataGridCellEventArgs e)
         {
-            System.Data.DataTable dtGrid = new System.Data.DataTable();
             // A new table copy of the bound view is made for every styled cell, so the cost of
             // styling grows with both the row count and the number of visible cells.
-            dtGrid = ((DataView)((BrironexControlsWPF.BrironexTrueDbGrid)sender).ItemsSource).ToTable();
+            System.Data.DataTable dtGrid = ((DataView)((BrironexControlsWPF.BrironexTrueDbGrid)sender).ItemsSource).ToTable();
             SetColorOfCell(dsFormDetails.DynamicFrmTrn[0].GridColorExp, (BrironexControlsWPF.BrironexTrueDbGrid)sender, dtGrid, e);
         }
 
