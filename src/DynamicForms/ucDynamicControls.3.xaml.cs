@@ -509,8 +509,7 @@ namespace DynamicForms
         /// <param name="p"></param>
         private void SetColor(BrironexControlsWPF.BrironexTrueDbGrid dgGrid, DataTable dtgrid, C1.WPF.DataGrid.DataGridCellEventArgs e, string[,] ColorExp, int n, int p)
         {
-            var str = ColorExp[n, 0];
-            e.Cell.Presenter.Background = SetColor(str);
+            e.Cell.Presenter.Background = SetColor(ColorExp[n, 0]);
         }
 
         /// <summary>
@@ -779,8 +778,7 @@ namespace DynamicForms
             }
             else
             {
-                // The cast must succeed, so the colour name must resolve to a WPF Brush.
-                e.Row.Presenter.Background = (System.Windows.Media.Brush)SetColor(ColorExp[n, 0]);
+                e.Row.Presenter.Background = SetColor(ColorExp[n, 0]);
             }
         }
 
