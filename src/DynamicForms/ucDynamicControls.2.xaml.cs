@@ -40,7 +40,7 @@ namespace DynamicForms
         {
             Control ctrl = null;
             string strControlType = drDetail.AttrControlType;
-            string strColum = drDetail.AttrColumn.ToString();
+            string strColumn = drDetail.AttrColumn.ToString();
             bool chkBlank = drDetail.AttrChkNull;
             string strValueSeq = drDetail["ValueSeq"].ToString();
 
@@ -50,14 +50,14 @@ namespace DynamicForms
                     SwilComboBox objCombo = new SwilComboBox();
                     ctrl = objCombo;
                     SetCommonPartToCtrl(ctrl, drDetail);
-                    AddDataToSwilComboBox(strColum, drDetail, objCombo, strValueSeq);
+                    AddDataToSwilComboBox(strColumn, drDetail, objCombo, strValueSeq);
                     objCombo.SelectionCommitted += new EventHandler<C1.WPF.PropertyChangedEventArgs<object>>(ComboCtrl_SelectionCommitted);
                     break;
                 case "UniqueIDDropDown":
                     cboUniqueID objUniqueID = new cboUniqueID();
                     ctrl = objUniqueID;
                     SetCommonPartToCtrl(ctrl, drDetail);
-                    AddDataToSwilComboBox(strColum, drDetail, objUniqueID, strValueSeq);
+                    AddDataToSwilComboBox(strColumn, drDetail, objUniqueID, strValueSeq);
                     objUniqueID.IsDropDownOpenChanged += new EventHandler<PropertyChangedEventArgs<bool>>(objUniqueID_IsDropDownOpenChanged);
                     break;
                 case "SwilWebcmbEntryNo":
@@ -75,9 +75,7 @@ namespace DynamicForms
                 case "TextBox":
                 case "EncryptedTextBox":
                 case "BarcodeTextBox":
-                    // Kept as an object so the bool check below can tell a real bool from any
-                    // other result.
-                    object isMultiLine = SwilConvert.ToBoolean(drDetail["AttrChkMultiLineTextbox"].ToString());
+                    bool isMultiLine = SwilConvert.ToBoolean(drDetail["AttrChkMultiLineTextbox"].ToString());
                     bool isPassword = SwilConvert.ToBoolean(drDetail["IsPassword"]);
                     string strExp = SwilConvert.ToString(drDetail["Expression"]);
                     {
@@ -93,7 +91,7 @@ namespace DynamicForms
                             break;
                         }
                     }
-                    if (isMultiLine is bool && (bool)isMultiLine)
+                    if (isMultiLine)
                     {
                         SwilTextBox txt = new SwilTextBox();
                         txt.HorizontalAlignment = System.Windows.HorizontalAlignment.Stretch;
@@ -519,16 +517,16 @@ namespace DynamicForms
             // a recycled row would keep the colour of the row it last showed.
             if (dtData != null && dtData != null && dtData.Rows.Count > rowIndex)
             {
-                string[,] gblvaluearr; int rows; string[] strchgval;
+                string[,] colorExp; int ruleCount; string[] columnNames;
                 //Execute Expressions
-                ExecuteExprRowInArray(GridColorExp, dtData, out gblvaluearr, out rows, out strchgval);
-                object[] docscolvalue = SetColumnValue(strchgval, dtData, rowIndex);
+                ExecuteExprRowInArray(GridColorExp, dtData, out colorExp, out ruleCount, out columnNames);
+                object[] columnValues = SetColumnValue(columnNames, dtData, rowIndex);
             
                 // Every rule is tested in order and each match overwrites the background, so when
                 // several rules match a row the last one in the expression wins.
-                for (int i = 0; i < rows; i++)
+                for (int i = 0; i < ruleCount; i++)
                 {
-                    string clr = SetColorOfRow(dtData, rowIndex, gblvaluearr, docscolvalue, i);
+                    string clr = SetColorOfRow(dtData, rowIndex, colorExp, columnValues, i);
                     // An empty string from SetColorOfRow means the rule did not match, so the
                     // cleared background stays.
                     if (clr != "")

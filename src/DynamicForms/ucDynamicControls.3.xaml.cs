@@ -29,7 +29,7 @@ namespace DynamicForms
         /// <param name="dtgrid"></param>
         /// <param name="ColorExp"></param>
         /// <returns></returns>
-        public void ExecuteExprRowInArray(String Expression, DataTable dtgrid, out String[,] ColorExp, out int i, out string[] ColumnName)
+        public void ExecuteExprRowInArray(String Expression, DataTable dtgrid, out String[,] ColorExp, out int RuleCount, out string[] ColumnName)
         {
             // Any cell rules after "Cell" are removed first, so that only the row rules that
             // follow "Row" are parsed.
@@ -39,10 +39,10 @@ namespace DynamicForms
             }
             // If "Row" is absent, IndexOf returns -1 and the text is kept from index 2.
             Expression = Expression.Substring(Expression.IndexOf("Row") + 3);
-            Expression = GetExpInArray(Expression, out ColorExp, out i);
+            Expression = GetExpInArray(Expression, out ColorExp, out RuleCount);
 
-            ColumnName = new String[i];
-            for (int k = 0; k < i; k++)
+            ColumnName = new String[RuleCount];
+            for (int k = 0; k < RuleCount; k++)
             {
                 // The names are upper-cased to match the DataTable column lookup used in
                 // SetRowColorCondition. DataTable column lookup ignores case unless two names
@@ -262,10 +262,9 @@ namespace DynamicForms
 
         private void gvParentgrid_FetchCellStyle(object sender, C1.WPF.DataGrid.DataGridCellEventArgs e)
         {
-            System.Data.DataTable dtGrid = new System.Data.DataTable();
             // A new table copy of the bound view is made for every styled cell, so the cost of
             // styling grows with both the row count and the number of visible cells.
-            dtGrid = ((DataView)((BrironexControlsWPF.BrironexTrueDbGrid)sender).ItemsSource).ToTable();
+            System.Data.DataTable dtGrid = ((DataView)((BrironexControlsWPF.BrironexTrueDbGrid)sender).ItemsSource).ToTable();
             SetColorOfCell(dsFormDetails.DynamicFrmTrn[0].GridColorExp, (BrironexControlsWPF.BrironexTrueDbGrid)sender, dtGrid, e);
         }
 
@@ -284,9 +283,9 @@ namespace DynamicForms
             if (dtgrid != null)
             {
                 String[,] ColorExp;
-                int i;
-                Expression = GetCellExpInArray(Expression, out ColorExp, out i);
-                for (int n = 0; n < i; n++)
+                int ruleCount;
+                Expression = GetCellExpInArray(Expression, out ColorExp, out ruleCount);
+                for (int n = 0; n < ruleCount; n++)
                 {
                     // The test is made against the raw name, while the lookup in
                     // SetCellColorCondition uses the upper-cased name. Matching relies on
@@ -308,7 +307,7 @@ namespace DynamicForms
         /// <returns></returns>
         private String GetCellExpInArray(String Expression, out String[,] ColorExp, out int ItmCount)
         {
-            var ColumnName = "";
+            var ColorName = "";
             var ColExpression = "";
             // The array holds at most five rules, so a sixth segment throws
             // IndexOutOfRangeException. Columns 0 to 5 are the colour, the raw text, the column,
@@ -318,10 +317,10 @@ namespace DynamicForms
 
             while (Expression.Length > 0)
             {
-                // The column name starts after the first "!" and its length is taken as the index
+                // The colour name starts after the first "!" and its length is taken as the index
                 // of the first ":" minus 2, so the name is read correctly only when the "!" sits
                 // one character before the name and the segment opens the remaining text.
-                ColumnName = ColumnName = Expression.Substring(Expression.IndexOf("!") + 1, Expression.IndexOf((":")) - 2);
+                ColorName = Expression.Substring(Expression.IndexOf("!") + 1, Expression.IndexOf((":")) - 2);
                 // The remaining text is cut to start at the ":", so every later IndexOf(":") in
                 // this pass returns 0.
                 Expression = Expression.Substring(Expression.IndexOf(":"));
@@ -341,7 +340,7 @@ namespace DynamicForms
                     Expression = Expression.Substring(Expression.LastIndexOf(":") + 1);
                 }
 
-                ColorExp[ItmCount, 0] = ColumnName;
+                ColorExp[ItmCount, 0] = ColorName;
                 ColorExp[ItmCount, 1] = (ColExpression);
 
                 // This takes the column name between the "&" markers. Because the length is
@@ -510,8 +509,7 @@ namespace DynamicForms
         /// <param name="p"></param>
         private void SetColor(BrironexControlsWPF.BrironexTrueDbGrid dgGrid, DataTable dtgrid, C1.WPF.DataGrid.DataGridCellEventArgs e, string[,] ColorExp, int n, int p)
         {
-            var str = ColorExp[n, 0];
-            e.Cell.Presenter.Background = SetColor(str);
+            e.Cell.Presenter.Background = SetColor(ColorExp[n, 0]);
         }
 
         /// <summary>
@@ -533,9 +531,9 @@ namespace DynamicForms
             if (dtgrid != null && dtgrid != null && dtgrid.Rows.Count > e.Row.Index)
             {
                 String[,] ColorExp;
-                int i;
-                Expression = GetExpInArray(Expression, out ColorExp, out i);
-                for (int n = 0; n < i; n++)
+                int ruleCount;
+                Expression = GetExpInArray(Expression, out ColorExp, out ruleCount);
+                for (int n = 0; n < ruleCount; n++)
                 {
                     if (dtgrid.Columns.Contains(ColorExp[n, 2]))
                     {
@@ -554,7 +552,7 @@ namespace DynamicForms
         /// <returns></returns>
         private String GetExpInArray(String Expression, out String[,] ColorExp, out int ItmCount)
         {
-            String ColumnName = "";
+            String ColorName = "";
             String ColExpression = "";
             // The row form uses eight columns. Columns 2 to 4 hold the first condition and columns
             // 5 to 7 hold the second condition of an And/Or pair. The limit is five rules.
@@ -565,7 +563,7 @@ namespace DynamicForms
             {
                 // This is the same positional parsing as GetCellExpInArray. The colour name sits
                 // between "!" and ":", and each segment has to start at "!".
-                ColumnName = ColumnName = Expression.Substring(Expression.IndexOf("!") + 1, Expression.IndexOf((":")) - 2);
+                ColorName = Expression.Substring(Expression.IndexOf("!") + 1, Expression.IndexOf((":")) - 2);
                 Expression = Expression.Substring(Expression.IndexOf(":"));
                 if (Expression.Contains("!"))
                 {
@@ -578,24 +576,24 @@ namespace DynamicForms
                     Expression = Expression.Substring(Expression.LastIndexOf(":") + 1);
                 }
 
-                ColorExp[ItmCount, 0] = ColumnName;
+                ColorExp[ItmCount, 0] = ColorName;
                 ColorExp[ItmCount, 1] = (ColExpression);
-                String[] DataRowArray = new String[2];
+                String[] Conditions = new String[2];
 
                 // The two conditions are joined by the word "And" or "Or" between spaces, in any
                 // case, so the letters inside a column name or value do not split them.
                 if (ColExpression.ToUpper().Contains(" AND "))
                 {
-                    DataRowArray[0] = ColExpression.Substring(0, ColExpression.ToUpper().IndexOf(" AND ")).Trim();
-                    DataRowArray[1] = ColExpression.Substring(ColExpression.ToUpper().IndexOf(" AND ") + 5).Trim();
-                    SetSubExpr(ColorExp, ItmCount, DataRowArray);
+                    Conditions[0] = ColExpression.Substring(0, ColExpression.ToUpper().IndexOf(" AND ")).Trim();
+                    Conditions[1] = ColExpression.Substring(ColExpression.ToUpper().IndexOf(" AND ") + 5).Trim();
+                    SetSubExpr(ColorExp, ItmCount, Conditions);
                 }
                 else if (ColExpression.ToUpper().Contains(" OR "))
                 {
                     // The right side starts after "Or" and the space that follows it.
-                    DataRowArray[0] = ColExpression.Substring(0, ColExpression.ToUpper().IndexOf(" OR ")).Trim();
-                    DataRowArray[1] = ColExpression.Substring(ColExpression.ToUpper().IndexOf(" OR ") + 4).Trim();
-                    SetSubExpr(ColorExp, ItmCount, DataRowArray);
+                    Conditions[0] = ColExpression.Substring(0, ColExpression.ToUpper().IndexOf(" OR ")).Trim();
+                    Conditions[1] = ColExpression.Substring(ColExpression.ToUpper().IndexOf(" OR ") + 4).Trim();
+                    SetSubExpr(ColorExp, ItmCount, Conditions);
                 }
                 else
                 {
@@ -615,16 +613,16 @@ namespace DynamicForms
         /// This fills columns 2 to 4 from the first condition and columns 5 to 7 from the second,
         /// because p is pre-incremented from 1 on each assignment.
         /// </summary>
-        private void SetSubExpr(String[,] ColorExp, int n, string[] DataRowArray)
+        private void SetSubExpr(String[,] ColorExp, int n, string[] Conditions)
         {
             int p = 1;
-            for (int j = 0; j < DataRowArray.Length; j++)
+            for (int j = 0; j < Conditions.Length; j++)
             {
                 // The length is LastIndexOf("&") minus 1, so it is correct only after Trim has
                 // left "&" as the first character.
-                ColorExp[n, p = p + 1] = DataRowArray[j].Substring(DataRowArray[j].IndexOf("&") + 1, DataRowArray[j].LastIndexOf("&") - 1);
-                ColorExp[n, p = p + 1] = DataRowArray[j].Substring(DataRowArray[j].IndexOf("@") + 1, DataRowArray[j].LastIndexOf("@") - DataRowArray[j].IndexOf("@") - 1);
-                ColorExp[n, p = p + 1] = DataRowArray[j].Substring(DataRowArray[j].LastIndexOf("@") + 1);
+                ColorExp[n, p = p + 1] = Conditions[j].Substring(Conditions[j].IndexOf("&") + 1, Conditions[j].LastIndexOf("&") - 1);
+                ColorExp[n, p = p + 1] = Conditions[j].Substring(Conditions[j].IndexOf("@") + 1, Conditions[j].LastIndexOf("@") - Conditions[j].IndexOf("@") - 1);
+                ColorExp[n, p = p + 1] = Conditions[j].Substring(Conditions[j].LastIndexOf("@") + 1);
             }
         }
 
@@ -642,8 +640,8 @@ namespace DynamicForms
             Object Value = ColorExp[n, p + 2];
             string Datatype = dtgrid.Columns[ColColorExp].DataType.FullName.ToString();
 
-            string s = ColorExp[n, p + 1].Trim();
-            switch (s)
+            string Operator = ColorExp[n, p + 1].Trim();
+            switch (Operator)
             {
                 case "=":
                     if (Datatype == "System.String" || Datatype == "System.DateTime")
@@ -780,8 +778,7 @@ namespace DynamicForms
             }
             else
             {
-                // The cast must succeed, so the colour name must resolve to a WPF Brush.
-                e.Row.Presenter.Background = (System.Windows.Media.Brush)SetColor(ColorExp[n, 0]);
+                e.Row.Presenter.Background = SetColor(ColorExp[n, 0]);
             }
         }
 
