@@ -226,21 +226,16 @@ namespace DynamicForms
                             EnableQuery(ControlVal, ControlName);
                             break;
                         case "PictureDialog":
-                            // Each of these creates an object that is never used; the value is
-                            // read from the existing control on the form.
-                            new btnPictureDialog();
+                            // The value is read from the existing control on the form.
                             ControlVal = getVal = SwilConvert.ToString(((btnPictureDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName)).PictureDefination);
                             break;
                         case "CaptureImage":
-                            new btnCaptureImage();
                             ControlVal = getVal = SwilConvert.ToString(((btnCaptureImage)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName)).PictureDefination);
                             break;
                         case "FontDialog":
-                            new btnFontDialog();
                             ControlVal = getVal = SwilConvert.ToString(((btnFontDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName)).SetFont);
                             break;
                         case "ColorDialog":
-                            new btnColorDialog();
                             ControlVal = getVal = SwilConvert.ToString(((btnColorDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName)).strColor);
                             break;
                         case "Grid":
