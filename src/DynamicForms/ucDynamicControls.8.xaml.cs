@@ -151,11 +151,11 @@ namespace DynamicForms
                 string ValueSeq = "";
                 // The number is put into a filter expression inside quotes. Only the first
                 // matching row is used.
-                DataRow[] SeriesName = ((DataTable)dsFormDetails.DynamicFrmDtl).Select("AttrSeqNumber='" + SequenceNo + "'");
-                if (SeriesName.Length != 0)
+                DataRow[] detailRows = ((DataTable)dsFormDetails.DynamicFrmDtl).Select("AttrSeqNumber='" + SequenceNo + "'");
+                if (detailRows.Length != 0)
                 {
-                    ValueSeq = SwilConvert.ToString(SeriesName[0]["ValueSeq"]);
-                    ControlType = SeriesName[0]["AttrControlType"].ToString();
+                    ValueSeq = SwilConvert.ToString(detailRows[0]["ValueSeq"]);
+                    ControlType = detailRows[0]["AttrControlType"].ToString();
                     object ctrlVal;
 
                     // getVal stays "0" for control types not handled below, so dependent queries
@@ -170,7 +170,7 @@ namespace DynamicForms
                             ControlVal = getVal = ctrlVal != null ? SwilConvert.ToString(ctrlVal) : "0";
                             // Choosing a service is remembered so that dependent TableName and
                             // ColumnName lists can be filled from it.
-                            if (SeriesName[0]["AttrColumn"].ToString() == "ServiceName")
+                            if (detailRows[0]["AttrColumn"].ToString() == "ServiceName")
                             {
                                 ServiceName = ControlVal;
                             }
@@ -256,9 +256,9 @@ namespace DynamicForms
                     // An empty value is not written back, so the stored column keeps its last
                     // value. RefreshDataSet below still runs with the empty value.
                     if (SwilConvert.ToString(ControlVal) != "")
-                        SetDataTods(SeriesName[0]["AttrColumn"].ToString(), ControlVal, SeriesName[0]["TableName"].ToString());
+                        SetDataTods(detailRows[0]["AttrColumn"].ToString(), ControlVal, detailRows[0]["TableName"].ToString());
 
-                    RefreshDataSet(ControlVal, SeriesName[0]["TableName"].ToString(), SeriesName[0]["ColumnName"].ToString());
+                    RefreshDataSet(ControlVal, detailRows[0]["TableName"].ToString(), detailRows[0]["ColumnName"].ToString());
 
                     // Refreshes every control whose ValueSeq names this control, passing getVal to
                     // each one's query as AttrValue.
