@@ -30,7 +30,7 @@ namespace DynamicForms
         private void btnOnClick(object sender, RoutedEventArgs e)
         {
             long formID = SwilConvert.ToInt64(((SwilButton)sender).ButtonFormID);
-            object dsPara = "";
+            object ctrlValue = "";
             if (formID > 0)
             {
                 string ctrlType = "";
@@ -39,7 +39,7 @@ namespace DynamicForms
                     // The control is looked up by the name "Ctrl" plus SeqVal. If no such control
                     // exists, GetType throws here, before any form is created.
                     ctrlType = LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + ((SwilButton)sender).SeqVal).GetType().Name;
-                    dsPara = GetValueOfControl(ref nullCount, ((SwilButton)sender).SeqVal, ctrlType, false, "");
+                    ctrlValue = GetValueOfControl(ref nullCount, ((SwilButton)sender).SeqVal, ctrlType, false, "");
                 }
 
                 // Call New Style Dynamic Form
@@ -48,7 +48,7 @@ namespace DynamicForms
                 // text. Lower IDs are built by the main form through reflection.
                 if (formID > 10000)
                 {
-                    frmInstance = new Trekker07.Utilities.frmDynamic(formID, SwilConvert.ToString(dsPara), getIDText);
+                    frmInstance = new Trekker07.Utilities.frmDynamic(formID, SwilConvert.ToString(ctrlValue), getIDText);
                 }
                 else
                 {
@@ -61,7 +61,7 @@ namespace DynamicForms
                     // A grid value counts as a whole table only when it is serialized DataSet XML,
                     // which the closing NewDataSet tag marks. That XML goes to the opened form
                     // through DynamicXML, not through transaction numbers.
-                    if (ctrlType == "SwilTrueDbGrid" && SwilConvert.ToString(dsPara) != "" && SwilConvert.ToString(dsPara).Contains("</NewDataSet>"))
+                    if (ctrlType == "SwilTrueDbGrid" && SwilConvert.ToString(ctrlValue) != "" && SwilConvert.ToString(ctrlValue).Contains("</NewDataSet>"))
                     {
                         t = SystemClass.General.gblMainForm.GetType();
                         method = t.GetMethod("ShowFormFromDynamic");
@@ -75,25 +75,25 @@ namespace DynamicForms
                         PropertyInfo p1 = frmInstance.GetType().GetProperty("DynamicXML");
                         if (p1 != null)
                         {
-                            p1.SetValue(frmInstance, dsPara);
+                            p1.SetValue(frmInstance, ctrlValue);
                         }
                         else if (frmInstance.GetType().GetMember("DynamicXML").Count() > 0)
                         {
                             var memberInfo = (FieldInfo)frmInstance.GetType().GetMember("DynamicXML")[0];
                             if (memberInfo != null)
-                                memberInfo.SetValue(frmInstance, dsPara);
+                                memberInfo.SetValue(frmInstance, ctrlValue);
                         }
 
                     }
-                    else if (SwilConvert.ToString(dsPara) != "")
+                    else if (SwilConvert.ToString(ctrlValue) != "")
                     {
                         long li_Tranno, li_OurID;
                         // The value is read as two fixed 12-character fields: characters 0–11 are
                         // our ID and 12–23 are the transaction number. A value shorter than 24
                         // characters makes Substring throw. Example: "          42         107"
                         // gives our ID 42 and transaction 107.
-                        li_Tranno = SwilConvert.ToInt64(dsPara.ToString().Substring(12, 12).Trim());
-                        li_OurID = SwilConvert.ToInt64(dsPara.ToString().Substring(0, 12).Trim());
+                        li_Tranno = SwilConvert.ToInt64(ctrlValue.ToString().Substring(12, 12).Trim());
+                        li_OurID = SwilConvert.ToInt64(ctrlValue.ToString().Substring(0, 12).Trim());
 
                         t = SystemClass.General.gblMainForm.GetType();
                         method = t.GetMethod("ShowFormFromDynamic");
