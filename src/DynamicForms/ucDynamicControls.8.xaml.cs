@@ -151,7 +151,7 @@ namespace DynamicForms
                 string ValueSeq = "";
                 // The number is put into a filter expression inside quotes. Only the first
                 // matching row is used.
-                DataRow[] detailRows = ((DataTable)dsFormDetails.DynamicFrmDtl).Select("AttrSeqNumber='" + SequenceNo + "'");
+                DataRow[] detailRows = dsFormDetails.DynamicFrmDtl.Select("AttrSeqNumber='" + SequenceNo + "'");
                 if (detailRows.Length != 0)
                 {
                     ValueSeq = SwilConvert.ToString(detailRows[0]["ValueSeq"]);
@@ -271,7 +271,7 @@ namespace DynamicForms
                     {
                         // This step runs after the dependents, so the expression sees the values
                         // that were just refreshed.
-                        foreach (DataRow drSeq in ((DataTable)dsFormDetails.DynamicFrmDtl).Select("AttrSeqNumber='" + ValueSeq + "'"))
+                        foreach (DataRow drSeq in dsFormDetails.DynamicFrmDtl.Select("AttrSeqNumber='" + ValueSeq + "'"))
                         {
                             SwilComboBox ddlParentControl, ddlChildControl;
                             GetValueOfExpressionControl(SequenceNo, drSeq, out ddlParentControl, out ddlChildControl, getVal);
@@ -286,12 +286,12 @@ out SwilComboBox ddlChildControl, object AttrValue)
         {
 
             string sqlQuery = "";
-            if (((DataRow)drSeq)["FillCmbQuery"].ToString() != "")
+            if (drSeq["FillCmbQuery"].ToString() != "")
             {
-                sqlQuery = AddExtraParams(((DataRow)drSeq)["FillCmbQuery"].ToString(), true, getIDValue, getIDText);
+                sqlQuery = AddExtraParams(drSeq["FillCmbQuery"].ToString(), true, getIDValue, getIDText);
             }
-            bool isPassword = SwilConvert.ToBoolean(((DataRow)drSeq)["IsPassword"]);
-            string CtrlType = ((DataRow)drSeq)["AttrControlType"].ToString();
+            bool isPassword = SwilConvert.ToBoolean(drSeq["IsPassword"]);
+            string CtrlType = drSeq["AttrControlType"].ToString();
 
             ddlParentControl = null;
             ddlChildControl = null;
@@ -303,17 +303,17 @@ out SwilComboBox ddlChildControl, object AttrValue)
                     if (LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeq).GetType().Name.ToString() == "SwilComboBox")
                     {
                         ddlParentControl = (SwilComboBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeq);
-                        ddlChildControl = (SwilComboBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + ((DataRow)drSeq)["AttrSeqNumber"].ToString());
+                        ddlChildControl = (SwilComboBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + drSeq["AttrSeqNumber"].ToString());
 
                         // Once a service is chosen, the table and column lists are filled from
                         // that service and the configured query is skipped.
                         if (ServiceName.ToString() != "" && ServiceName.ToString() != "0")
                         {
-                            if (((DataRow)drSeq)["AttrColumn"].ToString() == "TableName")
+                            if (drSeq["AttrColumn"].ToString() == "TableName")
                             {
                                 FillTableColumnCombo(true, ServiceName, ddlParentControl, ddlChildControl);
                             }
-                            else if (((DataRow)drSeq)["AttrColumn"].ToString() == "ColumnName")
+                            else if (drSeq["AttrColumn"].ToString() == "ColumnName")
                             {
                                 FillTableColumnCombo(false, ServiceName, ddlParentControl, ddlChildControl);
                             }
@@ -321,13 +321,13 @@ out SwilComboBox ddlChildControl, object AttrValue)
                         else if (sqlQuery != "")
                         {
                             UIGeneralWPF.FillDropDown(sqlQuery, new string[] { "AttrValue" }, new object[] { AttrValue }, ddlChildControl,
-                            ((DataRow)drSeq)["AttrDataTxtField"].ToString(), ((DataRow)drSeq)["AttrDataValField"].ToString(), "", "");
+                            drSeq["AttrDataTxtField"].ToString(), drSeq["AttrDataValField"].ToString(), "", "");
                         }
                     }
                     break;
                 case "TextBox":
                 case "BarcodeTextBox":
-                    SwilTextBox tempTextBox = (SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + ((DataRow)drSeq)["AttrSeqNumber"].ToString());
+                    SwilTextBox tempTextBox = (SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + drSeq["AttrSeqNumber"].ToString());
                     string evaReturnVal = "";
                     string prevText = SwilConvert.ToString(tempTextBox.Text);
 
@@ -352,10 +352,10 @@ out SwilComboBox ddlChildControl, object AttrValue)
                         ValueChangeClick(tempTextBox);
                     }
                     // The text is stored even when it did not change.
-                    SetDataTods(((DataRow)drSeq)["AttrColumn"].ToString(), tempTextBox.Text, drSeq.TableName);
+                    SetDataTods(drSeq["AttrColumn"].ToString(), tempTextBox.Text, drSeq.TableName);
                     break;
                 case "EncryptedTextBox":
-                    SwilTextBox tempEncrTextBox = (SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + ((DataRow)drSeq)["AttrSeqNumber"].ToString());
+                    SwilTextBox tempEncrTextBox = (SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + drSeq["AttrSeqNumber"].ToString());
                     string evaluatedEncrVal = "";
                     string prevEncrText = SwilConvert.ToString(tempEncrTextBox.Text);
 
@@ -376,13 +376,13 @@ out SwilComboBox ddlChildControl, object AttrValue)
                     {
                         ValueChangeClick(tempEncrTextBox);
                     }
-                    SetDataTods(((DataRow)drSeq)["AttrColumn"].ToString(), tempEncrTextBox.Text, drSeq.TableName);
+                    SetDataTods(drSeq["AttrColumn"].ToString(), tempEncrTextBox.Text, drSeq.TableName);
                     // Hands the encrypted text straight to the control named by ValueSeq.
-                    if (SwilConvert.ToString(((DataRow)drSeq)["ValueSeq"]) != "")
+                    if (SwilConvert.ToString(drSeq["ValueSeq"]) != "")
                     {
-                        foreach (drDynamicFrmDtl drVSeq in dsFormDetails.DynamicFrmDtl.GetSelectedRows("AttrSeqNumber='" + ((DataRow)drSeq)["ValueSeq"] + "'"))
+                        foreach (drDynamicFrmDtl drVSeq in dsFormDetails.DynamicFrmDtl.GetSelectedRows("AttrSeqNumber='" + drSeq["ValueSeq"] + "'"))
                         {
-                            GetValueOfDependentControl(SwilConvert.ToString(((DataRow)drSeq)["AttrSeqNumber"]), drVSeq, out ddlParentControl, out ddlChildControl, tempEncrTextBox.Text);
+                            GetValueOfDependentControl(SwilConvert.ToString(drSeq["AttrSeqNumber"]), drVSeq, out ddlParentControl, out ddlChildControl, tempEncrTextBox.Text);
                         }
                     }
                     break;
@@ -390,7 +390,7 @@ out SwilComboBox ddlChildControl, object AttrValue)
                 case "SwilCheckBox":
                     if (sqlQuery != "")
                     {
-                        SwilCheckBox cbCheck = (SwilCheckBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + ((DataRow)drSeq)["AttrSeqNumber"].ToString());
+                        SwilCheckBox cbCheck = (SwilCheckBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + drSeq["AttrSeqNumber"].ToString());
                         string evaluatedCheckVal = SwilConvert.ToString(wsObjfrm.ExecuteClientQueryReturnObject(sqlQuery, new string[] { "AttrValue" }, new object[] { AttrValue }));
                         // Only the exact text "1" checks the box. Anything else, including "True",
                         // clears it.
@@ -398,7 +398,7 @@ out SwilComboBox ddlChildControl, object AttrValue)
                     }
                     break;
                 case "Grid":
-                    SwilTrueDbGrid tempDetailGrid = (SwilTrueDbGrid)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + ((DataRow)drSeq)["AttrSeqNumber"].ToString());
+                    SwilTrueDbGrid tempDetailGrid = (SwilTrueDbGrid)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + drSeq["AttrSeqNumber"].ToString());
 
                     AddDataToGrid(drSeq, tempDetailGrid, "0", AttrValue);
 
@@ -408,7 +408,7 @@ out SwilComboBox ddlChildControl, object AttrValue)
                         // The grid's whole contents are stored as DataSet XML. That is the form
                         // btnOnClick recognizes by its closing NewDataSet tag.
                         xmlDataSet.Tables.Add(((DataView)tempDetailGrid.ItemsSource).ToTable());
-                        SetDataTods(((DataRow)drSeq)["AttrColumn"].ToString(), xmlDataSet.GetXml(), drSeq.TableName);
+                        SetDataTods(drSeq["AttrColumn"].ToString(), xmlDataSet.GetXml(), drSeq.TableName);
                     }
                     // A grid with only an IDQuery works as an entry list. Each entry is added as a
                     // row, the last row opens for editing, and the source text box is cleared for
@@ -430,7 +430,7 @@ out SwilComboBox ddlChildControl, object AttrValue)
                 case "Calendar":
                     if (sqlQuery != "")
                     {
-                        SwilDatePicker dtCal = (SwilDatePicker)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + ((DataRow)drSeq)["AttrSeqNumber"].ToString());
+                        SwilDatePicker dtCal = (SwilDatePicker)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + drSeq["AttrSeqNumber"].ToString());
                         string evaluatedDateVal = "";
                         evaluatedDateVal = SwilConvert.ToString(wsObjfrm.ExecuteClientQueryReturnObject(sqlQuery, new string[] { "AttrValue" }, new object[] { AttrValue }));
                         // An empty result keeps the current date.
