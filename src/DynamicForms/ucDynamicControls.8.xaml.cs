@@ -187,23 +187,23 @@ namespace DynamicForms
                             break;
                         case "TextBox":
                         case "BarcodeTextBox":
-                            ControlVal = getVal = SwilConvert.ToString(((TextBox)(SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName)).Text);
+                            ControlVal = getVal = SwilConvert.ToString(((SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName)).Text);
                             EnableQuery(ControlVal, ControlName);
                             break;
                         case "EncryptedTextBox":
                             // The encrypted text is what gets stored and passed on to dependents,
                             // not the plain text.
-                            ControlVal = getVal = SwilConvert.ToString(SystemClass.General.Encrypt(((TextBox)(SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName)).Text));
+                            ControlVal = getVal = SwilConvert.ToString(SystemClass.General.Encrypt(((SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName)).Text));
                             EnableQuery(ControlVal, ControlName);
                             break;
                         case "CheckBox":
                         case "SwilCheckBox":
                             // IsChecked is a nullable bool, so an indeterminate box becomes an
                             // empty string.
-                            ControlVal = getVal = SwilConvert.ToString(((ToggleButton)(SwilCheckBox)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName)).IsChecked);
+                            ControlVal = getVal = SwilConvert.ToString(((SwilCheckBox)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName)).IsChecked);
                             break;
                         case "Calendar":
-                            ControlVal = getVal = SwilConvert.ToString(((C1.WPF.DateTimeEditors.C1DatePicker)(SwilDatePicker)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName)).SelectedDate.ToString());
+                            ControlVal = getVal = SwilConvert.ToString(((SwilDatePicker)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName)).SelectedDate.ToString());
                             break;
                         case "AutoComplete":
                             ctrlVal = GetSelectedValue((DynamicForms.CustomControls.txtAutoComplete)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName));
