@@ -431,8 +431,7 @@ out SwilComboBox ddlChildControl, object AttrValue)
                     if (sqlQuery != "")
                     {
                         SwilDatePicker dtCal = (SwilDatePicker)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + drSeq["AttrSeqNumber"].ToString());
-                        string evaluatedDateVal = "";
-                        evaluatedDateVal = SwilConvert.ToString(wsObjfrm.ExecuteClientQueryReturnObject(sqlQuery, new string[] { "AttrValue" }, new object[] { AttrValue }));
+                        string evaluatedDateVal = SwilConvert.ToString(wsObjfrm.ExecuteClientQueryReturnObject(sqlQuery, new string[] { "AttrValue" }, new object[] { AttrValue }));
                         // An empty result keeps the current date.
                         dtCal.SelectedDate = evaluatedDateVal == "" ? dtCal.SelectedDate : SwilConvert.ToDateTime(evaluatedDateVal);
                     }
