@@ -505,12 +505,12 @@ out SwilComboBox ddlChildControl, object AttrValue)
         #region GetColumnNames
 
         /// <summary>
-        /// Gives the name of the column at index ColCount in the first table; that index must be in
+        /// Gives the name of the column at index ColIndex in the first table; that index must be in
         /// range.
         /// </summary>
-        private string GetColname(DataSet dsbindquery, int ColCount)
+        private string GetColname(DataSet dsbindquery, int ColIndex)
         {
-            string ColName = dsbindquery.Tables[0].Columns[ColCount].ColumnName.ToString();
+            string ColName = dsbindquery.Tables[0].Columns[ColIndex].ColumnName.ToString();
             return ColName;
         }
 
