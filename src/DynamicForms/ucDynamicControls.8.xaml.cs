@@ -550,12 +550,12 @@ out SwilComboBox ddlChildControl, object AttrValue)
         /// Same as the overload above, but the query runs with the named parameters and values
         /// passed in.
         /// </summary>
-        private DataSet GetDataByQuery(DataRow drDetail, DataSet dsCombo, string[] ParranArray, object[] ValueArray)
+        private DataSet GetDataByQuery(DataRow drDetail, DataSet dsCombo, string[] ParamArray, object[] ValueArray)
         {
             if (drDetail["FillCmbQuery"].ToString() != "")
             {
                 string sqlQuery = AddExtraParams(drDetail["FillCmbQuery"].ToString(), true, getIDValue, getIDText);
-                dsCombo = wsObjfrm.GetDataSetByQuery(sqlQuery, ParranArray, ValueArray);
+                dsCombo = wsObjfrm.GetDataSetByQuery(sqlQuery, ParamArray, ValueArray);
             }
             return dsCombo;
         }
