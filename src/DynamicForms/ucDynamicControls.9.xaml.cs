@@ -156,8 +156,7 @@ namespace DynamicForms
 
                                 case "SwilWebcmbEntryNo":
                                     {
-                                        cboSeries objControl = new cboSeries();
-                                        objControl = (cboSeries)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
+                                        cboSeries objControl = (cboSeries)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
                                         // The series list is loaded with Tranalias before any
                                         // value is chosen, so the selection below finds its item.
                                         objControl.SetDropDown("", "", 0, "", 0, Tranalias);
@@ -207,8 +206,7 @@ namespace DynamicForms
                                 case "CheckBox":
                                 case "SwilCheckBox":
                                     {
-                                        SwilControlsWPF.SwilCheckBox objControl = new SwilControlsWPF.SwilCheckBox();
-                                        objControl = (SwilControlsWPF.SwilCheckBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
+                                        SwilControlsWPF.SwilCheckBox objControl = (SwilControlsWPF.SwilCheckBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
                                         objControl.IsChecked = SwilConvert.ToBoolean(dr[AttrColumn].ToString());
                                         PPvalue[i] = dr[AttrColumn].ToString();
                                         break;
@@ -217,8 +215,7 @@ namespace DynamicForms
                                 case "TextBox":
                                 case "BarcodeTextBox":
                                     {
-                                        SwilControlsWPF.SwilTextBox objControl = new SwilControlsWPF.SwilTextBox();
-                                        objControl = (SwilControlsWPF.SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
+                                        SwilControlsWPF.SwilTextBox objControl = (SwilControlsWPF.SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
                                         // The text from before loading is kept so ValueChangeClick
                                         // fires only when the shown text really changes. A
                                         // configured expression takes priority over the stored
@@ -238,8 +235,7 @@ namespace DynamicForms
 
                                 case "EncryptedTextBox":
                                     {
-                                        SwilControlsWPF.SwilTextBox objControl = new SwilControlsWPF.SwilTextBox();
-                                        objControl = (SwilControlsWPF.SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
+                                        SwilControlsWPF.SwilTextBox objControl = (SwilControlsWPF.SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
                                         string str = SwilConvert.ToString(objControl.Text);
                                         // Stored values are held encrypted, so they are decrypted
                                         // before display. An expression result is decrypted as
@@ -260,8 +256,7 @@ namespace DynamicForms
                                 case "Calendar":
                                     {
                                         string str = "";
-                                        SwilControlsWPF.SwilDatePicker objControl = new SwilControlsWPF.SwilDatePicker();
-                                        objControl = (SwilControlsWPF.SwilDatePicker)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
+                                        SwilControlsWPF.SwilDatePicker objControl = (SwilControlsWPF.SwilDatePicker)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
                                         // The old date is read the same way it will be compared.
                                         // Nullable pickers keep null as an empty string, while
                                         // others are forced to a DateTime.
@@ -302,8 +297,7 @@ namespace DynamicForms
 
                                 case "AutoComplete":
                                     {
-                                        txtAutoComplete objControl = new txtAutoComplete();
-                                        objControl = (txtAutoComplete)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
+                                        txtAutoComplete objControl = (txtAutoComplete)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
                                         // When an IDQuery is configured, its single result
                                         // replaces getIDValue and getIDText as both the ID value
                                         // and ID text. An empty result falls back to the form's
@@ -380,24 +374,21 @@ namespace DynamicForms
 
                                 case "PictureDialog":
                                     {
-                                        btnPictureDialog objControl = new btnPictureDialog();
-                                        objControl = (btnPictureDialog)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
+                                        btnPictureDialog objControl = (btnPictureDialog)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
                                         objControl.PictureDefination = dr[AttrColumn].ToString();
                                         break;
                                     }
 
                                 case "CaptureImage":
                                     {
-                                        btnCaptureImage objControl = new btnCaptureImage();
-                                        objControl = (btnCaptureImage)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
+                                        btnCaptureImage objControl = (btnCaptureImage)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
                                         objControl.PictureDefination = dr[AttrColumn].ToString();
                                         break;
                                     }
 
                                 case "FontDialog":
                                     {
-                                        btnFontDialog objControl = new btnFontDialog();
-                                        objControl = (btnFontDialog)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
+                                        btnFontDialog objControl = (btnFontDialog)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
                                         // SetFont keeps the raw font string. Parsing it is skipped
                                         // when the string is empty, since SetFontStyle expects at
                                         // least a family part.
@@ -411,8 +402,7 @@ namespace DynamicForms
 
                                 case "ColorDialog":
                                     {
-                                        btnColorDialog objControl = new btnColorDialog();
-                                        objControl = (btnColorDialog)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
+                                        btnColorDialog objControl = (btnColorDialog)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
                                         objControl.strColor = SwilConvert.ToString(dr[AttrColumn]);
                                         if (SwilConvert.ToString(dr[AttrColumn]) != "")
                                         {
@@ -423,8 +413,7 @@ namespace DynamicForms
 
                                 case "Grid":
                                     {
-                                        SwilControlsWPF.SwilTrueDbGrid dgGrid = new SwilControlsWPF.SwilTrueDbGrid();
-                                        dgGrid = (SwilControlsWPF.SwilTrueDbGrid)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
+                                        SwilControlsWPF.SwilTrueDbGrid dgGrid = (SwilControlsWPF.SwilTrueDbGrid)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
                                         // Uses the row at index i of DynamicFrmDtl, which is only
                                         // the current dQI while i stays in step with the foreach.
                                         AddDataToGrid(dsFormDetails.DynamicFrmDtl[i], dgGrid, dsFormDetails.DynamicFrmDtl[i].ValueSeq, ControlVal);
