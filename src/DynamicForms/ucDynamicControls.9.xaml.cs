@@ -31,11 +31,11 @@ namespace DynamicForms
             DataRow dr;
             int i;
             i = 0;
-            foreach (SwilDataControls.DataSets.drDynamicFrmDtl dQI in dsFormDetails.DynamicFrmDtl)
+            foreach (SwilDataControls.DataSets.drDynamicFrmDtl drDetail in dsFormDetails.DynamicFrmDtl)
             {
                 // Rows with the label FKUserID get no control value, but i still advances at the
                 // bottom of the loop, so later rows keep their slot positions.
-                if (dQI.AttrLabel != "FKUserID")
+                if (drDetail.AttrLabel != "FKUserID")
                 {
                     // When the result has an SrNo column, the source row is the one matching the
                     // current SrNo. If no row matches, an empty row carrying that SrNo is added to
@@ -64,12 +64,12 @@ namespace DynamicForms
                         // throws here.
                         dr = dsGetData.Tables[0].Rows[0];
                     }
-                    string AttrSeqNumber = dQI.AttrSeqNumber.ToString();
-                    string AttrControlType = dQI.AttrControlType;
-                    string AttrColumn = dQI.AttrColumn;
-                    string AttrDataTxtField = dQI.AttrDataTxtField;
-                    SwilConvert.ToBoolean(dQI.IsPassword);
-                    string ValueSeq = dQI.ValueSeq;
+                    string AttrSeqNumber = drDetail.AttrSeqNumber.ToString();
+                    string AttrControlType = drDetail.AttrControlType;
+                    string AttrColumn = drDetail.AttrColumn;
+                    string AttrDataTxtField = drDetail.AttrDataTxtField;
+                    SwilConvert.ToBoolean(drDetail.IsPassword);
+                    string ValueSeq = drDetail.ValueSeq;
 
                     // Grid controls are filled from their own definition rather than from a
                     // column, so they go ahead even when the result has no column of that name.
@@ -80,16 +80,16 @@ namespace DynamicForms
                         // control, and the PP arrays are not written on this path.
                         if (AutoUpdate)
                         {
-                            if (dQI.Expression != "")
+                            if (drDetail.Expression != "")
                             {
-                                string strValue = GetEvaluatedValue(dQI.Expression);
+                                string strValue = GetEvaluatedValue(drDetail.Expression);
                                 if (SwilConvert.ToString(strValue) != "")
                                 {
-                                    SetDataTods(AttrColumn, strValue, dQI.TableName);
+                                    SetDataTods(AttrColumn, strValue, drDetail.TableName);
                                 }
                                 // Runs even when the expression evaluates to empty, so dependent
                                 // data is refreshed with the blank value too.
-                                RefreshDataSet(strValue, dQI.TableName, dQI.ColumnName);
+                                RefreshDataSet(strValue, drDetail.TableName, drDetail.ColumnName);
                             }
                         }
                         else
@@ -100,7 +100,7 @@ namespace DynamicForms
                                 case "UniqueIDDropDown":
                                     {
                                         SwilControlsWPF.SwilComboBox objControl = (SwilControlsWPF.SwilComboBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
-                                        AddDataToSwilComboBox(AttrColumn, dQI, objControl, ValueSeq);
+                                        AddDataToSwilComboBox(AttrColumn, drDetail, objControl, ValueSeq);
                                         // A nonzero ValueSeq ties this list to a group of linked
                                         // lists. Every definition row with the same ValueSeq is
                                         // then reselected from the record, each from its own
@@ -302,11 +302,11 @@ namespace DynamicForms
                                         // replaces getIDValue and getIDText as both the ID value
                                         // and ID text. An empty result falls back to the form's
                                         // own pair.
-                                        if (dQI.IDQuery != "")
+                                        if (drDetail.IDQuery != "")
                                         {
                                             string[] sParam = new string[0];
                                             object[] oParam = new object[0];
-                                            string ExQry = dQI.IDQuery;
+                                            string ExQry = drDetail.IDQuery;
                                             ExQry = AddExtraParams(ExQry, true, getIDValue, getIDText);
                                             string ReturnValue = SwilConvert.ToString(wsObjfrm.ExecuteClientQueryReturnObject(ExQry, sParam, oParam));
                                             if (ReturnValue != "")
@@ -415,7 +415,7 @@ namespace DynamicForms
                                     {
                                         SwilControlsWPF.SwilTrueDbGrid dgGrid = (SwilControlsWPF.SwilTrueDbGrid)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
                                         // Uses the row at index i of DynamicFrmDtl, which is only
-                                        // the current dQI while i stays in step with the foreach.
+                                        // the current drDetail while i stays in step with the foreach.
                                         AddDataToGrid(dsFormDetails.DynamicFrmDtl[i], dgGrid, dsFormDetails.DynamicFrmDtl[i].ValueSeq, ControlVal);
                                         break;
                                     }
