@@ -779,12 +779,12 @@ namespace DynamicForms
 
         public void SetPrintData(bool IsPrintPreview, string AttachmentType)
         {
-            bool ChkDelete = false;
+            bool IsTranService = false;
             if (objwsBase != null)
             {
                 // The transaction service is passed to PrintData only when objwsBase derives from
                 // wsTran, and null is passed otherwise.
-                ChkDelete = objwsBase.GetType().IsSubclassOf(typeof(wsTrekkerWinServices.wsTran));
+                IsTranService = objwsBase.GetType().IsSubclassOf(typeof(wsTrekkerWinServices.wsTran));
             }
 
             // If no record was loaded, printing falls back to dsValue.
@@ -795,7 +795,7 @@ namespace DynamicForms
                     dsGetData = dsValue;
                 }
             }
-            if (!PrintData.Print(objReport, IsPrintPreview, "DYNM", NoOfCopies, PageLength, true, ChkDelete ? (wsTrekkerWinServices.wsTran)objwsBase : null, AttachmentType, dsGetData, dsReport))
+            if (!PrintData.Print(objReport, IsPrintPreview, "DYNM", NoOfCopies, PageLength, true, IsTranService ? (wsTrekkerWinServices.wsTran)objwsBase : null, AttachmentType, dsGetData, dsReport))
             {
                 objReport.Close();
                 return;
