@@ -265,7 +265,7 @@ namespace DynamicForms
                     foreach (drDynamicFrmDtl drSeq in dsFormDetails.DynamicFrmDtl.GetSelectedRows("ValueSeq='" + SequenceNo + "'"))
                     {
                         SwilComboBox ddlParentControl, ddlChildControl;
-                        GetValueOfDependentControl(SequenceNo, drSeq, out ddlParentControl, out ddlChildControl, getVal);
+                        RefreshDependentControl(SequenceNo, drSeq, out ddlParentControl, out ddlChildControl, getVal);
                     }
                     if (ValueSeq != "")
                     {
@@ -274,14 +274,14 @@ namespace DynamicForms
                         foreach (DataRow drSeq in dsFormDetails.DynamicFrmDtl.Select("AttrSeqNumber='" + ValueSeq + "'"))
                         {
                             SwilComboBox ddlParentControl, ddlChildControl;
-                            GetValueOfExpressionControl(SequenceNo, drSeq, out ddlParentControl, out ddlChildControl, getVal);
+                            RefreshExpressionControl(SequenceNo, drSeq, out ddlParentControl, out ddlChildControl, getVal);
 
                         }
                     }
                 }
             }
         }
-        private void GetValueOfDependentControl(string AttrSeq, drDynamicFrmDtl drSeq, out SwilComboBox ddlParentControl,
+        private void RefreshDependentControl(string AttrSeq, drDynamicFrmDtl drSeq, out SwilComboBox ddlParentControl,
 out SwilComboBox ddlChildControl, object AttrValue)
         {
 
@@ -382,7 +382,7 @@ out SwilComboBox ddlChildControl, object AttrValue)
                     {
                         foreach (drDynamicFrmDtl drVSeq in dsFormDetails.DynamicFrmDtl.GetSelectedRows("AttrSeqNumber='" + drSeq["ValueSeq"] + "'"))
                         {
-                            GetValueOfDependentControl(SwilConvert.ToString(drSeq["AttrSeqNumber"]), drVSeq, out ddlParentControl, out ddlChildControl, tempEncrTextBox.Text);
+                            RefreshDependentControl(SwilConvert.ToString(drSeq["AttrSeqNumber"]), drVSeq, out ddlParentControl, out ddlChildControl, tempEncrTextBox.Text);
                         }
                     }
                     break;
@@ -444,7 +444,7 @@ out SwilComboBox ddlChildControl, object AttrValue)
         /// Recomputes one control from its Expression, without running any query. Text boxes with
         /// no Expression are left as they are. Other control types are ignored.
         /// </summary>
-        private void GetValueOfExpressionControl(string AttrSeq, DataRow drSeq, out SwilComboBox ddlParentControl,
+        private void RefreshExpressionControl(string AttrSeq, DataRow drSeq, out SwilComboBox ddlParentControl,
 out SwilComboBox ddlChildControl, object AttrValue)
         {
             string sqlQuery = "";
@@ -473,7 +473,7 @@ out SwilComboBox ddlChildControl, object AttrValue)
                         {
                             foreach (drDynamicFrmDtl drVSeq in dsFormDetails.DynamicFrmDtl.GetSelectedRows("AttrSeqNumber='" + drSeq["ValueSeq"] + "'"))
                             {
-                                GetValueOfDependentControl(SwilConvert.ToString(drSeq["AttrSeqNumber"]), drVSeq, out ddlParentControl, out ddlChildControl, tempTextBox.Text);
+                                RefreshDependentControl(SwilConvert.ToString(drSeq["AttrSeqNumber"]), drVSeq, out ddlParentControl, out ddlChildControl, tempTextBox.Text);
                             }
                         }
                     }
@@ -492,7 +492,7 @@ out SwilComboBox ddlChildControl, object AttrValue)
                         {
                             foreach (drDynamicFrmDtl drVSeq in dsFormDetails.DynamicFrmDtl.GetSelectedRows("AttrSeqNumber='" + drSeq["ValueSeq"] + "'"))
                             {
-                                GetValueOfDependentControl(SwilConvert.ToString(drSeq["AttrSeqNumber"]), drVSeq, out ddlParentControl, out ddlChildControl, tempEncrTextBox.Text);
+                                RefreshDependentControl(SwilConvert.ToString(drSeq["AttrSeqNumber"]), drVSeq, out ddlParentControl, out ddlChildControl, tempEncrTextBox.Text);
                             }
                         }
                     }
