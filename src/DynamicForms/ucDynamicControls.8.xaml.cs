@@ -30,7 +30,7 @@ namespace DynamicForms
         private void btnOnClick(object sender, RoutedEventArgs e)
         {
             long formID = SwilConvert.ToInt64(((SwilButton)sender).ButtonFormID);
-            object dsPara = "";
+            object ctrlValue = "";
             if (formID > 0)
             {
                 string ctrlType = "";
@@ -39,7 +39,7 @@ namespace DynamicForms
                     // The control is looked up by the name "Ctrl" plus SeqVal. If no such control
                     // exists, GetType throws here, before any form is created.
                     ctrlType = LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + ((SwilButton)sender).SeqVal).GetType().Name;
-                    dsPara = GetValueOfControl(ref nullCount, ((SwilButton)sender).SeqVal, ctrlType, false, "");
+                    ctrlValue = GetValueOfControl(ref nullCount, ((SwilButton)sender).SeqVal, ctrlType, false, "");
                 }
 
                 // Call New Style Dynamic Form
@@ -48,7 +48,7 @@ namespace DynamicForms
                 // text. Lower IDs are built by the main form through reflection.
                 if (formID > 10000)
                 {
-                    frmInstance = new Trekker07.Utilities.frmDynamic(formID, SwilConvert.ToString(dsPara), getIDText);
+                    frmInstance = new Trekker07.Utilities.frmDynamic(formID, SwilConvert.ToString(ctrlValue), getIDText);
                 }
                 else
                 {
@@ -61,7 +61,7 @@ namespace DynamicForms
                     // A grid value counts as a whole table only when it is serialized DataSet XML,
                     // which the closing NewDataSet tag marks. That XML goes to the opened form
                     // through DynamicXML, not through transaction numbers.
-                    if (ctrlType == "SwilTrueDbGrid" && SwilConvert.ToString(dsPara) != "" && SwilConvert.ToString(dsPara).Contains("</NewDataSet>"))
+                    if (ctrlType == "SwilTrueDbGrid" && SwilConvert.ToString(ctrlValue) != "" && SwilConvert.ToString(ctrlValue).Contains("</NewDataSet>"))
                     {
                         t = SystemClass.General.gblMainForm.GetType();
                         method = t.GetMethod("ShowFormFromDynamic");
@@ -75,25 +75,25 @@ namespace DynamicForms
                         PropertyInfo p1 = frmInstance.GetType().GetProperty("DynamicXML");
                         if (p1 != null)
                         {
-                            p1.SetValue(frmInstance, dsPara);
+                            p1.SetValue(frmInstance, ctrlValue);
                         }
                         else if (frmInstance.GetType().GetMember("DynamicXML").Count() > 0)
                         {
                             var memberInfo = (FieldInfo)frmInstance.GetType().GetMember("DynamicXML")[0];
                             if (memberInfo != null)
-                                memberInfo.SetValue(frmInstance, dsPara);
+                                memberInfo.SetValue(frmInstance, ctrlValue);
                         }
 
                     }
-                    else if (SwilConvert.ToString(dsPara) != "")
+                    else if (SwilConvert.ToString(ctrlValue) != "")
                     {
                         long li_Tranno, li_OurID;
                         // The value is read as two fixed 12-character fields: characters 0–11 are
                         // our ID and 12–23 are the transaction number. A value shorter than 24
                         // characters makes Substring throw. Example: "          42         107"
                         // gives our ID 42 and transaction 107.
-                        li_Tranno = SwilConvert.ToInt64(dsPara.ToString().Substring(12, 12).Trim());
-                        li_OurID = SwilConvert.ToInt64(dsPara.ToString().Substring(0, 12).Trim());
+                        li_Tranno = SwilConvert.ToInt64(ctrlValue.ToString().Substring(12, 12).Trim());
+                        li_OurID = SwilConvert.ToInt64(ctrlValue.ToString().Substring(0, 12).Trim());
 
                         t = SystemClass.General.gblMainForm.GetType();
                         method = t.GetMethod("ShowFormFromDynamic");
@@ -151,11 +151,11 @@ namespace DynamicForms
                 string ValueSeq = "";
                 // The number is put into a filter expression inside quotes. Only the first
                 // matching row is used.
-                DataRow[] SeriesName = ((DataTable)dsFormDetails.DynamicFrmDtl).Select("AttrSeqNumber='" + SequenceNo + "'");
-                if (SeriesName.Length != 0)
+                DataRow[] detailRows = dsFormDetails.DynamicFrmDtl.Select("AttrSeqNumber='" + SequenceNo + "'");
+                if (detailRows.Length != 0)
                 {
-                    ValueSeq = SwilConvert.ToString(SeriesName[0]["ValueSeq"]);
-                    ControlType = SeriesName[0]["AttrControlType"].ToString();
+                    ValueSeq = SwilConvert.ToString(detailRows[0]["ValueSeq"]);
+                    ControlType = detailRows[0]["AttrControlType"].ToString();
                     object ctrlVal;
 
                     // getVal stays "0" for control types not handled below, so dependent queries
@@ -170,7 +170,7 @@ namespace DynamicForms
                             ControlVal = getVal = ctrlVal != null ? SwilConvert.ToString(ctrlVal) : "0";
                             // Choosing a service is remembered so that dependent TableName and
                             // ColumnName lists can be filled from it.
-                            if (SeriesName[0]["AttrColumn"].ToString() == "ServiceName")
+                            if (detailRows[0]["AttrColumn"].ToString() == "ServiceName")
                             {
                                 ServiceName = ControlVal;
                             }
@@ -187,23 +187,23 @@ namespace DynamicForms
                             break;
                         case "TextBox":
                         case "BarcodeTextBox":
-                            ControlVal = getVal = SwilConvert.ToString(((TextBox)(SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName)).Text);
+                            ControlVal = getVal = SwilConvert.ToString(((SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName)).Text);
                             EnableQuery(ControlVal, ControlName);
                             break;
                         case "EncryptedTextBox":
                             // The encrypted text is what gets stored and passed on to dependents,
                             // not the plain text.
-                            ControlVal = getVal = SwilConvert.ToString(SystemClass.General.Encrypt(((TextBox)(SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName)).Text));
+                            ControlVal = getVal = SwilConvert.ToString(SystemClass.General.Encrypt(((SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName)).Text));
                             EnableQuery(ControlVal, ControlName);
                             break;
                         case "CheckBox":
                         case "SwilCheckBox":
                             // IsChecked is a nullable bool, so an indeterminate box becomes an
                             // empty string.
-                            ControlVal = getVal = SwilConvert.ToString(((ToggleButton)(SwilCheckBox)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName)).IsChecked);
+                            ControlVal = getVal = SwilConvert.ToString(((SwilCheckBox)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName)).IsChecked);
                             break;
                         case "Calendar":
-                            ControlVal = getVal = SwilConvert.ToString(((C1.WPF.DateTimeEditors.C1DatePicker)(SwilDatePicker)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName)).SelectedDate.ToString());
+                            ControlVal = getVal = SwilConvert.ToString(((SwilDatePicker)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName)).SelectedDate.ToString());
                             break;
                         case "AutoComplete":
                             ctrlVal = GetSelectedValue((DynamicForms.CustomControls.txtAutoComplete)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName));
@@ -226,21 +226,16 @@ namespace DynamicForms
                             EnableQuery(ControlVal, ControlName);
                             break;
                         case "PictureDialog":
-                            // Each of these creates an object that is never used; the value is
-                            // read from the existing control on the form.
-                            new btnPictureDialog();
+                            // The value is read from the existing control on the form.
                             ControlVal = getVal = SwilConvert.ToString(((btnPictureDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName)).PictureDefination);
                             break;
                         case "CaptureImage":
-                            new btnCaptureImage();
                             ControlVal = getVal = SwilConvert.ToString(((btnCaptureImage)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName)).PictureDefination);
                             break;
                         case "FontDialog":
-                            new btnFontDialog();
                             ControlVal = getVal = SwilConvert.ToString(((btnFontDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName)).SetFont);
                             break;
                         case "ColorDialog":
-                            new btnColorDialog();
                             ControlVal = getVal = SwilConvert.ToString(((btnColorDialog)LogicalTreeHelper.FindLogicalNode(tblControls, ControlName)).strColor);
                             break;
                         case "Grid":
@@ -261,42 +256,42 @@ namespace DynamicForms
                     // An empty value is not written back, so the stored column keeps its last
                     // value. RefreshDataSet below still runs with the empty value.
                     if (SwilConvert.ToString(ControlVal) != "")
-                        SetDataTods(SeriesName[0]["AttrColumn"].ToString(), ControlVal, SeriesName[0]["TableName"].ToString());
+                        SetDataTods(detailRows[0]["AttrColumn"].ToString(), ControlVal, detailRows[0]["TableName"].ToString());
 
-                    RefreshDataSet(ControlVal, SeriesName[0]["TableName"].ToString(), SeriesName[0]["ColumnName"].ToString());
+                    RefreshDataSet(ControlVal, detailRows[0]["TableName"].ToString(), detailRows[0]["ColumnName"].ToString());
 
                     // Refreshes every control whose ValueSeq names this control, passing getVal to
                     // each one's query as AttrValue.
                     foreach (drDynamicFrmDtl drSeq in dsFormDetails.DynamicFrmDtl.GetSelectedRows("ValueSeq='" + SequenceNo + "'"))
                     {
                         SwilComboBox ddlParentControl, ddlChildControl;
-                        GetValueOfDependentControl(SequenceNo, drSeq, out ddlParentControl, out ddlChildControl, getVal);
+                        RefreshDependentControl(SequenceNo, drSeq, out ddlParentControl, out ddlChildControl, getVal);
                     }
                     if (ValueSeq != "")
                     {
                         // This step runs after the dependents, so the expression sees the values
                         // that were just refreshed.
-                        foreach (DataRow drSeq in ((DataTable)dsFormDetails.DynamicFrmDtl).Select("AttrSeqNumber='" + ValueSeq + "'"))
+                        foreach (DataRow drSeq in dsFormDetails.DynamicFrmDtl.Select("AttrSeqNumber='" + ValueSeq + "'"))
                         {
                             SwilComboBox ddlParentControl, ddlChildControl;
-                            GetValueOfExpressionControl(SequenceNo, drSeq, out ddlParentControl, out ddlChildControl, getVal);
+                            RefreshExpressionControl(SequenceNo, drSeq, out ddlParentControl, out ddlChildControl, getVal);
 
                         }
                     }
                 }
             }
         }
-        private void GetValueOfDependentControl(string AttrSeq, drDynamicFrmDtl drSeq, out SwilComboBox ddlParentControl,
+        private void RefreshDependentControl(string AttrSeq, drDynamicFrmDtl drSeq, out SwilComboBox ddlParentControl,
 out SwilComboBox ddlChildControl, object AttrValue)
         {
 
             string sqlQuery = "";
-            if (((DataRow)drSeq)["FillCmbQuery"].ToString() != "")
+            if (drSeq["FillCmbQuery"].ToString() != "")
             {
-                sqlQuery = AddExtraParams(((DataRow)drSeq)["FillCmbQuery"].ToString(), true, getIDValue, getIDText);
+                sqlQuery = AddExtraParams(drSeq["FillCmbQuery"].ToString(), true, getIDValue, getIDText);
             }
-            bool isPassword = SwilConvert.ToBoolean(((DataRow)drSeq)["IsPassword"]);
-            string CtrlType = ((DataRow)drSeq)["AttrControlType"].ToString();
+            bool isPassword = SwilConvert.ToBoolean(drSeq["IsPassword"]);
+            string CtrlType = drSeq["AttrControlType"].ToString();
 
             ddlParentControl = null;
             ddlChildControl = null;
@@ -308,17 +303,17 @@ out SwilComboBox ddlChildControl, object AttrValue)
                     if (LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeq).GetType().Name.ToString() == "SwilComboBox")
                     {
                         ddlParentControl = (SwilComboBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeq);
-                        ddlChildControl = (SwilComboBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + ((DataRow)drSeq)["AttrSeqNumber"].ToString());
+                        ddlChildControl = (SwilComboBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + drSeq["AttrSeqNumber"].ToString());
 
                         // Once a service is chosen, the table and column lists are filled from
                         // that service and the configured query is skipped.
                         if (ServiceName.ToString() != "" && ServiceName.ToString() != "0")
                         {
-                            if (((DataRow)drSeq)["AttrColumn"].ToString() == "TableName")
+                            if (drSeq["AttrColumn"].ToString() == "TableName")
                             {
                                 FillTableColumnCombo(true, ServiceName, ddlParentControl, ddlChildControl);
                             }
-                            else if (((DataRow)drSeq)["AttrColumn"].ToString() == "ColumnName")
+                            else if (drSeq["AttrColumn"].ToString() == "ColumnName")
                             {
                                 FillTableColumnCombo(false, ServiceName, ddlParentControl, ddlChildControl);
                             }
@@ -326,13 +321,13 @@ out SwilComboBox ddlChildControl, object AttrValue)
                         else if (sqlQuery != "")
                         {
                             UIGeneralWPF.FillDropDown(sqlQuery, new string[] { "AttrValue" }, new object[] { AttrValue }, ddlChildControl,
-                            ((DataRow)drSeq)["AttrDataTxtField"].ToString(), ((DataRow)drSeq)["AttrDataValField"].ToString(), "", "");
+                            drSeq["AttrDataTxtField"].ToString(), drSeq["AttrDataValField"].ToString(), "", "");
                         }
                     }
                     break;
                 case "TextBox":
                 case "BarcodeTextBox":
-                    SwilTextBox tempTextBox = (SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + ((DataRow)drSeq)["AttrSeqNumber"].ToString());
+                    SwilTextBox tempTextBox = (SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + drSeq["AttrSeqNumber"].ToString());
                     string evaReturnVal = "";
                     string prevText = SwilConvert.ToString(tempTextBox.Text);
 
@@ -357,10 +352,10 @@ out SwilComboBox ddlChildControl, object AttrValue)
                         ValueChangeClick(tempTextBox);
                     }
                     // The text is stored even when it did not change.
-                    SetDataTods(((DataRow)drSeq)["AttrColumn"].ToString(), tempTextBox.Text, drSeq.TableName);
+                    SetDataTods(drSeq["AttrColumn"].ToString(), tempTextBox.Text, drSeq.TableName);
                     break;
                 case "EncryptedTextBox":
-                    SwilTextBox tempEncrTextBox = (SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + ((DataRow)drSeq)["AttrSeqNumber"].ToString());
+                    SwilTextBox tempEncrTextBox = (SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + drSeq["AttrSeqNumber"].ToString());
                     string evaluatedEncrVal = "";
                     string prevEncrText = SwilConvert.ToString(tempEncrTextBox.Text);
 
@@ -381,13 +376,13 @@ out SwilComboBox ddlChildControl, object AttrValue)
                     {
                         ValueChangeClick(tempEncrTextBox);
                     }
-                    SetDataTods(((DataRow)drSeq)["AttrColumn"].ToString(), tempEncrTextBox.Text, drSeq.TableName);
+                    SetDataTods(drSeq["AttrColumn"].ToString(), tempEncrTextBox.Text, drSeq.TableName);
                     // Hands the encrypted text straight to the control named by ValueSeq.
-                    if (SwilConvert.ToString(((DataRow)drSeq)["ValueSeq"]) != "")
+                    if (SwilConvert.ToString(drSeq["ValueSeq"]) != "")
                     {
-                        foreach (drDynamicFrmDtl drVSeq in dsFormDetails.DynamicFrmDtl.GetSelectedRows("AttrSeqNumber='" + ((DataRow)drSeq)["ValueSeq"] + "'"))
+                        foreach (drDynamicFrmDtl drVSeq in dsFormDetails.DynamicFrmDtl.GetSelectedRows("AttrSeqNumber='" + drSeq["ValueSeq"] + "'"))
                         {
-                            GetValueOfDependentControl(SwilConvert.ToString(((DataRow)drSeq)["AttrSeqNumber"]), drVSeq, out ddlParentControl, out ddlChildControl, tempEncrTextBox.Text);
+                            RefreshDependentControl(SwilConvert.ToString(drSeq["AttrSeqNumber"]), drVSeq, out ddlParentControl, out ddlChildControl, tempEncrTextBox.Text);
                         }
                     }
                     break;
@@ -395,7 +390,7 @@ out SwilComboBox ddlChildControl, object AttrValue)
                 case "SwilCheckBox":
                     if (sqlQuery != "")
                     {
-                        SwilCheckBox cbCheck = (SwilCheckBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + ((DataRow)drSeq)["AttrSeqNumber"].ToString());
+                        SwilCheckBox cbCheck = (SwilCheckBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + drSeq["AttrSeqNumber"].ToString());
                         string evaluatedCheckVal = SwilConvert.ToString(wsObjfrm.ExecuteClientQueryReturnObject(sqlQuery, new string[] { "AttrValue" }, new object[] { AttrValue }));
                         // Only the exact text "1" checks the box. Anything else, including "True",
                         // clears it.
@@ -403,7 +398,7 @@ out SwilComboBox ddlChildControl, object AttrValue)
                     }
                     break;
                 case "Grid":
-                    SwilTrueDbGrid tempDetailGrid = (SwilTrueDbGrid)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + ((DataRow)drSeq)["AttrSeqNumber"].ToString());
+                    SwilTrueDbGrid tempDetailGrid = (SwilTrueDbGrid)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + drSeq["AttrSeqNumber"].ToString());
 
                     AddDataToGrid(drSeq, tempDetailGrid, "0", AttrValue);
 
@@ -413,7 +408,7 @@ out SwilComboBox ddlChildControl, object AttrValue)
                         // The grid's whole contents are stored as DataSet XML. That is the form
                         // btnOnClick recognizes by its closing NewDataSet tag.
                         xmlDataSet.Tables.Add(((DataView)tempDetailGrid.ItemsSource).ToTable());
-                        SetDataTods(((DataRow)drSeq)["AttrColumn"].ToString(), xmlDataSet.GetXml(), drSeq.TableName);
+                        SetDataTods(drSeq["AttrColumn"].ToString(), xmlDataSet.GetXml(), drSeq.TableName);
                     }
                     // A grid with only an IDQuery works as an entry list. Each entry is added as a
                     // row, the last row opens for editing, and the source text box is cleared for
@@ -435,9 +430,8 @@ out SwilComboBox ddlChildControl, object AttrValue)
                 case "Calendar":
                     if (sqlQuery != "")
                     {
-                        SwilDatePicker dtCal = (SwilDatePicker)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + ((DataRow)drSeq)["AttrSeqNumber"].ToString());
-                        string evaluatedDateVal = "";
-                        evaluatedDateVal = SwilConvert.ToString(wsObjfrm.ExecuteClientQueryReturnObject(sqlQuery, new string[] { "AttrValue" }, new object[] { AttrValue }));
+                        SwilDatePicker dtCal = (SwilDatePicker)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + drSeq["AttrSeqNumber"].ToString());
+                        string evaluatedDateVal = SwilConvert.ToString(wsObjfrm.ExecuteClientQueryReturnObject(sqlQuery, new string[] { "AttrValue" }, new object[] { AttrValue }));
                         // An empty result keeps the current date.
                         dtCal.SelectedDate = evaluatedDateVal == "" ? dtCal.SelectedDate : SwilConvert.ToDateTime(evaluatedDateVal);
                     }
@@ -450,7 +444,7 @@ out SwilComboBox ddlChildControl, object AttrValue)
         /// Recomputes one control from its Expression, without running any query. Text boxes with
         /// no Expression are left as they are. Other control types are ignored.
         /// </summary>
-        private void GetValueOfExpressionControl(string AttrSeq, DataRow drSeq, out SwilComboBox ddlParentControl,
+        private void RefreshExpressionControl(string AttrSeq, DataRow drSeq, out SwilComboBox ddlParentControl,
 out SwilComboBox ddlChildControl, object AttrValue)
         {
             string sqlQuery = "";
@@ -479,7 +473,7 @@ out SwilComboBox ddlChildControl, object AttrValue)
                         {
                             foreach (drDynamicFrmDtl drVSeq in dsFormDetails.DynamicFrmDtl.GetSelectedRows("AttrSeqNumber='" + drSeq["ValueSeq"] + "'"))
                             {
-                                GetValueOfDependentControl(SwilConvert.ToString(drSeq["AttrSeqNumber"]), drVSeq, out ddlParentControl, out ddlChildControl, tempTextBox.Text);
+                                RefreshDependentControl(SwilConvert.ToString(drSeq["AttrSeqNumber"]), drVSeq, out ddlParentControl, out ddlChildControl, tempTextBox.Text);
                             }
                         }
                     }
@@ -498,7 +492,7 @@ out SwilComboBox ddlChildControl, object AttrValue)
                         {
                             foreach (drDynamicFrmDtl drVSeq in dsFormDetails.DynamicFrmDtl.GetSelectedRows("AttrSeqNumber='" + drSeq["ValueSeq"] + "'"))
                             {
-                                GetValueOfDependentControl(SwilConvert.ToString(drSeq["AttrSeqNumber"]), drVSeq, out ddlParentControl, out ddlChildControl, tempEncrTextBox.Text);
+                                RefreshDependentControl(SwilConvert.ToString(drSeq["AttrSeqNumber"]), drVSeq, out ddlParentControl, out ddlChildControl, tempEncrTextBox.Text);
                             }
                         }
                     }
@@ -511,12 +505,12 @@ out SwilComboBox ddlChildControl, object AttrValue)
         #region GetColumnNames
 
         /// <summary>
-        /// Gives the name of the column at index ColCount in the first table; that index must be in
+        /// Gives the name of the column at index ColIndex in the first table; that index must be in
         /// range.
         /// </summary>
-        private string GetColname(DataSet dsbindquery, int ColCount)
+        private string GetColname(DataSet dsbindquery, int ColIndex)
         {
-            string ColName = dsbindquery.Tables[0].Columns[ColCount].ColumnName.ToString();
+            string ColName = dsbindquery.Tables[0].Columns[ColIndex].ColumnName.ToString();
             return ColName;
         }
 
@@ -556,12 +550,12 @@ out SwilComboBox ddlChildControl, object AttrValue)
         /// Same as the overload above, but the query runs with the named parameters and values
         /// passed in.
         /// </summary>
-        private DataSet GetDataByQuery(DataRow drDetail, DataSet dsCombo, string[] ParranArray, object[] ValueArray)
+        private DataSet GetDataByQuery(DataRow drDetail, DataSet dsCombo, string[] ParamArray, object[] ValueArray)
         {
             if (drDetail["FillCmbQuery"].ToString() != "")
             {
                 string sqlQuery = AddExtraParams(drDetail["FillCmbQuery"].ToString(), true, getIDValue, getIDText);
-                dsCombo = wsObjfrm.GetDataSetByQuery(sqlQuery, ParranArray, ValueArray);
+                dsCombo = wsObjfrm.GetDataSetByQuery(sqlQuery, ParamArray, ValueArray);
             }
             return dsCombo;
         }

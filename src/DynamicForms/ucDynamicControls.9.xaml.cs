@@ -31,11 +31,11 @@ namespace DynamicForms
             DataRow dr;
             int i;
             i = 0;
-            foreach (SwilDataControls.DataSets.drDynamicFrmDtl dQI in dsFormDetails.DynamicFrmDtl)
+            foreach (SwilDataControls.DataSets.drDynamicFrmDtl drDetail in dsFormDetails.DynamicFrmDtl)
             {
                 // Rows with the label FKUserID get no control value, but i still advances at the
                 // bottom of the loop, so later rows keep their slot positions.
-                if (dQI.AttrLabel != "FKUserID")
+                if (drDetail.AttrLabel != "FKUserID")
                 {
                     // When the result has an SrNo column, the source row is the one matching the
                     // current SrNo. If no row matches, an empty row carrying that SrNo is added to
@@ -64,12 +64,12 @@ namespace DynamicForms
                         // throws here.
                         dr = dsGetData.Tables[0].Rows[0];
                     }
-                    string AttrSeqNumber = dQI.AttrSeqNumber.ToString();
-                    string AttrControlType = dQI.AttrControlType;
-                    string AttrColumn = dQI.AttrColumn;
-                    string AttrDataTxtField = dQI.AttrDataTxtField;
-                    SwilConvert.ToBoolean(dQI.IsPassword);
-                    string ValueSeq = dQI.ValueSeq;
+                    string AttrSeqNumber = drDetail.AttrSeqNumber.ToString();
+                    string AttrControlType = drDetail.AttrControlType;
+                    string AttrColumn = drDetail.AttrColumn;
+                    string AttrDataTxtField = drDetail.AttrDataTxtField;
+                    SwilConvert.ToBoolean(drDetail.IsPassword);
+                    string ValueSeq = drDetail.ValueSeq;
 
                     // Grid controls are filled from their own definition rather than from a
                     // column, so they go ahead even when the result has no column of that name.
@@ -80,16 +80,16 @@ namespace DynamicForms
                         // control, and the PP arrays are not written on this path.
                         if (AutoUpdate)
                         {
-                            if (dQI.Expression != "")
+                            if (drDetail.Expression != "")
                             {
-                                string strValue = GetEvaluatedValue(dQI.Expression);
+                                string strValue = GetEvaluatedValue(drDetail.Expression);
                                 if (SwilConvert.ToString(strValue) != "")
                                 {
-                                    SetDataTods(AttrColumn, strValue, dQI.TableName);
+                                    SetDataTods(AttrColumn, strValue, drDetail.TableName);
                                 }
                                 // Runs even when the expression evaluates to empty, so dependent
                                 // data is refreshed with the blank value too.
-                                RefreshDataSet(strValue, dQI.TableName, dQI.ColumnName);
+                                RefreshDataSet(strValue, drDetail.TableName, drDetail.ColumnName);
                             }
                         }
                         else
@@ -100,7 +100,7 @@ namespace DynamicForms
                                 case "UniqueIDDropDown":
                                     {
                                         SwilControlsWPF.SwilComboBox objControl = (SwilControlsWPF.SwilComboBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
-                                        AddDataToSwilComboBox(AttrColumn, dQI, objControl, ValueSeq);
+                                        AddDataToSwilComboBox(AttrColumn, drDetail, objControl, ValueSeq);
                                         // A nonzero ValueSeq ties this list to a group of linked
                                         // lists. Every definition row with the same ValueSeq is
                                         // then reselected from the record, each from its own
@@ -156,8 +156,7 @@ namespace DynamicForms
 
                                 case "SwilWebcmbEntryNo":
                                     {
-                                        cboSeries objControl = new cboSeries();
-                                        objControl = (cboSeries)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
+                                        cboSeries objControl = (cboSeries)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
                                         // The series list is loaded with Tranalias before any
                                         // value is chosen, so the selection below finds its item.
                                         objControl.SetDropDown("", "", 0, "", 0, Tranalias);
@@ -207,8 +206,7 @@ namespace DynamicForms
                                 case "CheckBox":
                                 case "SwilCheckBox":
                                     {
-                                        SwilControlsWPF.SwilCheckBox objControl = new SwilControlsWPF.SwilCheckBox();
-                                        objControl = (SwilControlsWPF.SwilCheckBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
+                                        SwilControlsWPF.SwilCheckBox objControl = (SwilControlsWPF.SwilCheckBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
                                         objControl.IsChecked = SwilConvert.ToBoolean(dr[AttrColumn].ToString());
                                         PPvalue[i] = dr[AttrColumn].ToString();
                                         break;
@@ -217,8 +215,7 @@ namespace DynamicForms
                                 case "TextBox":
                                 case "BarcodeTextBox":
                                     {
-                                        SwilControlsWPF.SwilTextBox objControl = new SwilControlsWPF.SwilTextBox();
-                                        objControl = (SwilControlsWPF.SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
+                                        SwilControlsWPF.SwilTextBox objControl = (SwilControlsWPF.SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
                                         // The text from before loading is kept so ValueChangeClick
                                         // fires only when the shown text really changes. A
                                         // configured expression takes priority over the stored
@@ -238,8 +235,7 @@ namespace DynamicForms
 
                                 case "EncryptedTextBox":
                                     {
-                                        SwilControlsWPF.SwilTextBox objControl = new SwilControlsWPF.SwilTextBox();
-                                        objControl = (SwilControlsWPF.SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
+                                        SwilControlsWPF.SwilTextBox objControl = (SwilControlsWPF.SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
                                         string str = SwilConvert.ToString(objControl.Text);
                                         // Stored values are held encrypted, so they are decrypted
                                         // before display. An expression result is decrypted as
@@ -260,8 +256,7 @@ namespace DynamicForms
                                 case "Calendar":
                                     {
                                         string str = "";
-                                        SwilControlsWPF.SwilDatePicker objControl = new SwilControlsWPF.SwilDatePicker();
-                                        objControl = (SwilControlsWPF.SwilDatePicker)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
+                                        SwilControlsWPF.SwilDatePicker objControl = (SwilControlsWPF.SwilDatePicker)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
                                         // The old date is read the same way it will be compared.
                                         // Nullable pickers keep null as an empty string, while
                                         // others are forced to a DateTime.
@@ -302,17 +297,16 @@ namespace DynamicForms
 
                                 case "AutoComplete":
                                     {
-                                        txtAutoComplete objControl = new txtAutoComplete();
-                                        objControl = (txtAutoComplete)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
+                                        txtAutoComplete objControl = (txtAutoComplete)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
                                         // When an IDQuery is configured, its single result
                                         // replaces getIDValue and getIDText as both the ID value
                                         // and ID text. An empty result falls back to the form's
                                         // own pair.
-                                        if (dQI.IDQuery != "")
+                                        if (drDetail.IDQuery != "")
                                         {
                                             string[] sParam = new string[0];
                                             object[] oParam = new object[0];
-                                            string ExQry = dQI.IDQuery;
+                                            string ExQry = drDetail.IDQuery;
                                             ExQry = AddExtraParams(ExQry, true, getIDValue, getIDText);
                                             string ReturnValue = SwilConvert.ToString(wsObjfrm.ExecuteClientQueryReturnObject(ExQry, sParam, oParam));
                                             if (ReturnValue != "")
@@ -380,24 +374,21 @@ namespace DynamicForms
 
                                 case "PictureDialog":
                                     {
-                                        btnPictureDialog objControl = new btnPictureDialog();
-                                        objControl = (btnPictureDialog)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
+                                        btnPictureDialog objControl = (btnPictureDialog)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
                                         objControl.PictureDefination = dr[AttrColumn].ToString();
                                         break;
                                     }
 
                                 case "CaptureImage":
                                     {
-                                        btnCaptureImage objControl = new btnCaptureImage();
-                                        objControl = (btnCaptureImage)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
+                                        btnCaptureImage objControl = (btnCaptureImage)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
                                         objControl.PictureDefination = dr[AttrColumn].ToString();
                                         break;
                                     }
 
                                 case "FontDialog":
                                     {
-                                        btnFontDialog objControl = new btnFontDialog();
-                                        objControl = (btnFontDialog)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
+                                        btnFontDialog objControl = (btnFontDialog)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
                                         // SetFont keeps the raw font string. Parsing it is skipped
                                         // when the string is empty, since SetFontStyle expects at
                                         // least a family part.
@@ -411,8 +402,7 @@ namespace DynamicForms
 
                                 case "ColorDialog":
                                     {
-                                        btnColorDialog objControl = new btnColorDialog();
-                                        objControl = (btnColorDialog)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
+                                        btnColorDialog objControl = (btnColorDialog)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
                                         objControl.strColor = SwilConvert.ToString(dr[AttrColumn]);
                                         if (SwilConvert.ToString(dr[AttrColumn]) != "")
                                         {
@@ -423,10 +413,9 @@ namespace DynamicForms
 
                                 case "Grid":
                                     {
-                                        SwilControlsWPF.SwilTrueDbGrid dgGrid = new SwilControlsWPF.SwilTrueDbGrid();
-                                        dgGrid = (SwilControlsWPF.SwilTrueDbGrid)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
+                                        SwilControlsWPF.SwilTrueDbGrid dgGrid = (SwilControlsWPF.SwilTrueDbGrid)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + AttrSeqNumber);
                                         // Uses the row at index i of DynamicFrmDtl, which is only
-                                        // the current dQI while i stays in step with the foreach.
+                                        // the current drDetail while i stays in step with the foreach.
                                         AddDataToGrid(dsFormDetails.DynamicFrmDtl[i], dgGrid, dsFormDetails.DynamicFrmDtl[i].ValueSeq, ControlVal);
                                         break;
                                     }
@@ -790,12 +779,12 @@ namespace DynamicForms
 
         public void SetPrintData(bool IsPrintPreview, string AttachmentType)
         {
-            bool ChkDelete = false;
+            bool IsTranService = false;
             if (objwsBase != null)
             {
                 // The transaction service is passed to PrintData only when objwsBase derives from
                 // wsTran, and null is passed otherwise.
-                ChkDelete = objwsBase.GetType().IsSubclassOf(typeof(wsTrekkerWinServices.wsTran));
+                IsTranService = objwsBase.GetType().IsSubclassOf(typeof(wsTrekkerWinServices.wsTran));
             }
 
             // If no record was loaded, printing falls back to dsValue.
@@ -806,7 +795,7 @@ namespace DynamicForms
                     dsGetData = dsValue;
                 }
             }
-            if (!PrintData.Print(objReport, IsPrintPreview, "DYNM", NoOfCopies, PageLength, true, ChkDelete ? (wsTrekkerWinServices.wsTran)objwsBase : null, AttachmentType, dsGetData, dsReport))
+            if (!PrintData.Print(objReport, IsPrintPreview, "DYNM", NoOfCopies, PageLength, true, IsTranService ? (wsTrekkerWinServices.wsTran)objwsBase : null, AttachmentType, dsGetData, dsReport))
             {
                 objReport.Close();
                 return;
