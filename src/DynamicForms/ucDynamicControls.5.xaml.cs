@@ -41,8 +41,7 @@ namespace DynamicForms
                 case "SwilWebcmbEntryNo":
                 case "SwilComboBox":
                     {
-                        SwilComboBox cboControl = new SwilComboBox();
-                        cboControl = (SwilComboBox)System.Windows.LogicalTreeHelper.
+                        SwilComboBox cboControl = (SwilComboBox)System.Windows.LogicalTreeHelper.
                                             FindLogicalNode(this.tblControls, "Ctrl" + SeqVal);
 
                         // A required combo counts as empty only when it has items and none is
@@ -60,8 +59,7 @@ namespace DynamicForms
                 case "SwilTextBox":
                 case "BarcodeTextBox":
                     {
-                        SwilTextBox txtControl = new SwilTextBox();
-                        txtControl = (SwilTextBox)LogicalTreeHelper.
+                        SwilTextBox txtControl = (SwilTextBox)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
 
                         if (txtControl.Text == "" && CheckNull == false) { nullCount = nullCount + 1; }
@@ -84,8 +82,7 @@ namespace DynamicForms
                 case "EncryptedTextBox":
                     {
 
-                        SwilTextBox txtControl = new SwilTextBox();
-                        txtControl = (SwilTextBox)LogicalTreeHelper.
+                        SwilTextBox txtControl = (SwilTextBox)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
 
                         if (txtControl.Text == "" && CheckNull == false) { nullCount = nullCount + 1; }
@@ -104,8 +101,7 @@ namespace DynamicForms
                     }
                 case "Calendar":
                     {
-                        SwilDatePicker datPicker = new SwilDatePicker();
-                        datPicker = (SwilDatePicker)LogicalTreeHelper.
+                        SwilDatePicker datPicker = (SwilDatePicker)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
                         // FinalizeEditing commits any date still being typed, so SelectedDate
                         // reflects what the user sees. Without it, a half-edited date would be
@@ -118,8 +114,7 @@ namespace DynamicForms
                     }
                 case "AutoComplete":
                     {
-                        txtAutoComplete txtControl = new txtAutoComplete();
-                        txtControl = (txtAutoComplete)LogicalTreeHelper.
+                        txtAutoComplete txtControl = (txtAutoComplete)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
                         Retval = GetSelectedValue(txtControl);
                         getIDText = txtControl.Text;
@@ -158,8 +153,7 @@ namespace DynamicForms
                 case "CheckBox":
                 case "SwilCheckBox":
                     {
-                        SwilCheckBox chkControl = new SwilCheckBox();
-                        chkControl = (SwilCheckBox)LogicalTreeHelper.
+                        SwilCheckBox chkControl = (SwilCheckBox)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
                         // IsChecked is a nullable bool, so the returned value can be null for an
                         // indeterminate box.
@@ -169,8 +163,7 @@ namespace DynamicForms
                     }
                 case "PictureDialog":
                     {
-                        btnPictureDialog btnPicture = new btnPictureDialog();
-                        btnPicture = (btnPictureDialog)LogicalTreeHelper.
+                        btnPictureDialog btnPicture = (btnPictureDialog)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
                         Retval = btnPicture.PictureDefination;
                         getIDText = SwilConvert.ToString(btnPicture.PictureDefination);
@@ -179,8 +172,7 @@ namespace DynamicForms
                     }
                 case "CaptureImage":
                     {
-                        btnCaptureImage btnPicture = new btnCaptureImage();
-                        btnPicture = (btnCaptureImage)LogicalTreeHelper.
+                        btnCaptureImage btnPicture = (btnCaptureImage)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
                         Retval = btnPicture.PictureDefination;
                         getIDText = SwilConvert.ToString(btnPicture.PictureDefination);
@@ -189,8 +181,7 @@ namespace DynamicForms
                     }
                 case "FontDialog":
                     {
-                        btnFontDialog btnFont = new btnFontDialog();
-                        btnFont = (btnFontDialog)LogicalTreeHelper.
+                        btnFontDialog btnFont = (btnFontDialog)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
                         Retval = btnFont.SetFont;
                         getIDText = SwilConvert.ToString(btnFont.SetFont);
@@ -199,8 +190,7 @@ namespace DynamicForms
                     }
                 case "ColorDialog":
                     {
-                        btnColorDialog btnColor = new btnColorDialog();
-                        btnColor = (btnColorDialog)LogicalTreeHelper.
+                        btnColorDialog btnColor = (btnColorDialog)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
                         Retval = btnColor.strColor;
                         getIDText = SwilConvert.ToString(btnColor.strColor);
@@ -209,8 +199,7 @@ namespace DynamicForms
                     }
                 case "FolderDialog":
                     {
-                        btnFolderDialog btnFolder = new btnFolderDialog();
-                        btnFolder = (btnFolderDialog)LogicalTreeHelper.
+                        btnFolderDialog btnFolder = (btnFolderDialog)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
                         Retval = btnFolder.Path;
                         getIDText = SwilConvert.ToString(btnFolder.Path);
@@ -219,8 +208,7 @@ namespace DynamicForms
                     }
                 case "FilePathDialog":
                     {
-                        btnFilePathDialog btnFile = new btnFilePathDialog();
-                        btnFile = (btnFilePathDialog)LogicalTreeHelper.
+                        btnFilePathDialog btnFile = (btnFilePathDialog)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
                         Retval = btnFile.Path;
                         getIDText = SwilConvert.ToString(btnFile.Path);
@@ -230,8 +218,7 @@ namespace DynamicForms
 
                 case "FileDataDialog":
                     {
-                        btnFileDataDialog btnFileData = new btnFileDataDialog();
-                        btnFileData = (btnFileDataDialog)LogicalTreeHelper.
+                        btnFileDataDialog btnFileData = (btnFileDataDialog)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
                         Retval = btnFileData.Data;
                         getIDText = SwilConvert.ToString(btnFileData.Data);
@@ -240,8 +227,7 @@ namespace DynamicForms
                     }
                 case "ExcelFileDataDialog":
                     {
-                        btnExcelFileDataDialog btnFileData = new btnExcelFileDataDialog();
-                        btnFileData = (btnExcelFileDataDialog)LogicalTreeHelper.
+                        btnExcelFileDataDialog btnFileData = (btnExcelFileDataDialog)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
                         Retval = btnFileData.Data;
                         getIDText = SwilConvert.ToString(btnFileData.Data);
@@ -251,8 +237,7 @@ namespace DynamicForms
                 case "Grid":
                 case "SwilTrueDbGrid":
                     {
-                        SwilControlsWPF.SwilTrueDbGrid GrdBindGrid = new SwilTrueDbGrid();
-                        GrdBindGrid = (SwilControlsWPF.SwilTrueDbGrid)LogicalTreeHelper.
+                        SwilControlsWPF.SwilTrueDbGrid GrdBindGrid = (SwilControlsWPF.SwilTrueDbGrid)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
 
                         
