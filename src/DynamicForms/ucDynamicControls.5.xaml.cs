@@ -125,29 +125,29 @@ namespace DynamicForms
                         // The product, customer and vendor pickers are Windows Forms controls
                         // inside a WindowsFormsHost. The logical node found is the host, so the
                         // picker is its Child. These pickers never add to nullCount.
-                        Trekker07.Custom_Controls.cboProduct txtControl;
-                        txtControl = (Trekker07.Custom_Controls.cboProduct)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.
+                        Trekker07.Custom_Controls.cboProduct cboControl;
+                        cboControl = (Trekker07.Custom_Controls.cboProduct)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal)).Child;
-                        Retval = txtControl.SelectedValue;
-                        getIDText = txtControl.Text;
+                        Retval = cboControl.SelectedValue;
+                        getIDText = cboControl.Text;
                         break;
                     }
                 case "CustomerAutoComplete":
                     {
-                        Trekker07.Custom_Controls.cboCustomer txtControl;
-                        txtControl = (Trekker07.Custom_Controls.cboCustomer)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.
+                        Trekker07.Custom_Controls.cboCustomer cboControl;
+                        cboControl = (Trekker07.Custom_Controls.cboCustomer)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal)).Child;
-                        Retval = txtControl.SelectedValue;
-                        getIDText = txtControl.Text;
+                        Retval = cboControl.SelectedValue;
+                        getIDText = cboControl.Text;
                         break;
                     }
                 case "VendorAutoComplete":
                     {
-                        Trekker07.Custom_Controls.cboVendor txtControl;
-                        txtControl = (Trekker07.Custom_Controls.cboVendor)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.
+                        Trekker07.Custom_Controls.cboVendor cboControl;
+                        cboControl = (Trekker07.Custom_Controls.cboVendor)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal)).Child;
-                        Retval = txtControl.SelectedValue;
-                        getIDText = txtControl.Text;
+                        Retval = cboControl.SelectedValue;
+                        getIDText = cboControl.Text;
                         break;
                     }
                 case "CheckBox":
@@ -682,30 +682,30 @@ namespace DynamicForms
                                             }
                                         case "ProductAutoComplete":
                                             {
-                                                Trekker07.Custom_Controls.cboProduct comBoBox1 = (Trekker07.Custom_Controls.cboProduct)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + SeqVal)).Child;
+                                                Trekker07.Custom_Controls.cboProduct cboControl = (Trekker07.Custom_Controls.cboProduct)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + SeqVal)).Child;
                                                 if (PostBack == false)
                                                 {
-                                                    RefreshDataSet(comBoBox1.SelectedValue,
+                                                    RefreshDataSet(cboControl.SelectedValue,
                                                         CurrTableName, SwilConvert.ToString(dr["ColumnName"]));
                                                 }
                                                 break;
                                             }
                                         case "CustomerAutoComplete":
                                             {
-                                                Trekker07.Custom_Controls.cboCustomer comBoBox1 = (Trekker07.Custom_Controls.cboCustomer)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + SeqVal)).Child;
+                                                Trekker07.Custom_Controls.cboCustomer cboControl = (Trekker07.Custom_Controls.cboCustomer)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + SeqVal)).Child;
                                                 if (PostBack == false)
                                                 {
-                                                    RefreshDataSet(comBoBox1.SelectedValue,
+                                                    RefreshDataSet(cboControl.SelectedValue,
                                                         CurrTableName, SwilConvert.ToString(dr["ColumnName"]));
                                                 }
                                                 break;
                                             }
                                         case "VendorAutoComplete":
                                             {
-                                                Trekker07.Custom_Controls.cboVendor comBoBox1 = (Trekker07.Custom_Controls.cboVendor)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + SeqVal)).Child;
+                                                Trekker07.Custom_Controls.cboVendor cboControl = (Trekker07.Custom_Controls.cboVendor)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + SeqVal)).Child;
                                                 if (PostBack == false)
                                                 {
-                                                    RefreshDataSet(comBoBox1.SelectedValue,
+                                                    RefreshDataSet(cboControl.SelectedValue,
                                                         CurrTableName, SwilConvert.ToString(dr["ColumnName"]));
                                                 }
                                                 break;
