@@ -375,7 +375,7 @@ namespace DynamicForms
                     // message row blocks the save.
                     dsMessages = ((wsTrekkerWinServices.wsMaster)objwsBase).wsValidData();
 
-                    if (((DataTable)dsMessages.Messages).Rows.Count > 0)
+                    if (dsMessages.Messages.Rows.Count > 0)
                     {
                         BaseForms.frmDetailGridmsg ms = new BaseForms.frmDetailGridmsg(dsMessages, "Save not allowed in this case");
                         ms.ShowDialog(this.ParentForm);
@@ -418,23 +418,23 @@ namespace DynamicForms
                         // The extra validation runs only when the form definition holds more than
                         // one table. Within it, an empty detail list or a failed validation query
                         // stops the save.
-                        if (((SwilDataControls.SwilDataSet)dsFormDetails).Tables.Count > 1)
+                        if (dsFormDetails.Tables.Count > 1)
                         {
-                            if ((((DataTable)dsFormDetails.DynamicFrmDtl).Rows.Count > 0) && CallFromValidData())
+                            if ((dsFormDetails.DynamicFrmDtl.Rows.Count > 0) && CallFromValidData())
                             {
                                 // Messages block the save. Stock messages are only shown, and the
                                 // save then goes on after lot quantities and rates are reset. That
                                 // reset assumes the service is a wsSales.
                                 dsMessages = wsObjfrm.wsValidData(((wsTrekkerWinServices.wsTran)objwsBase), nDevMode);
-                                if (((DataTable)dsMessages.Messages).Rows.Count > 0)
+                                if (dsMessages.Messages.Rows.Count > 0)
                                 {
                                     BaseForms.frmDetailGridmsg ms = new BaseForms.frmDetailGridmsg(dsMessages, SystemClass.MessageClass.GetMessage("SaveNtAllow"));
                                     ms.ShowDialog(this.ParentForm);
                                     return false;
                                 }
-                                else if (((DataTable)dsMessages.StockMessage).Rows.Count > 0)
+                                else if (dsMessages.StockMessage.Rows.Count > 0)
                                 {
-                                    BaseForms.frmDetailGridmsg ms = new BaseForms.frmDetailGridmsg(dsMessages, SystemClass.MessageClass.GetMessage("ChkStkProd"), true, true, ((DataTable)dsMessages.StockMessage).TableName);
+                                    BaseForms.frmDetailGridmsg ms = new BaseForms.frmDetailGridmsg(dsMessages, SystemClass.MessageClass.GetMessage("ChkStkProd"), true, true, dsMessages.StockMessage.TableName);
                                     ms.ShowDialog(this.ParentForm);
                                     ((wsTrekkerWinServices.wsSales)objwsBase).wsSetLotQtyRates(true);
                                 }
@@ -448,8 +448,8 @@ namespace DynamicForms
                         // Warnings are shown as a Yes/No prompt. Answering No cancels the save.
                         // When the extra validation did not run, dsMessages still holds whatever
                         // an earlier call left in it.
-                        if ((((DataTable)dsMessages.Warnings).Rows.Count > 0) && (new frmDetailGridmsg().Show(
-                            (DataTable)dsMessages.Warnings, SystemClass.MessageClass.GetMessage("SelToSave"),
+                        if ((dsMessages.Warnings.Rows.Count > 0) && (new frmDetailGridmsg().Show(
+                            dsMessages.Warnings, SystemClass.MessageClass.GetMessage("SelToSave"),
                             "Warnings", frmDetailGridmsg.SwilMessageBoxButtons.YesNo, ParentForm) == false))
                         {
                             return false;
@@ -515,7 +515,7 @@ namespace DynamicForms
 
             if (dsMain != null)
             {
-                for (int i = 0; i < ((DataTable)dsFormDetails.DynamicFrmDtl).Rows.Count; i++)
+                for (int i = 0; i < dsFormDetails.DynamicFrmDtl.Rows.Count; i++)
                 {
                     CurrTableName = dsFormDetails.DynamicFrmDtl[i].TableName.ToString();
                     // Detail rows with an empty table name or "0" are not bound to any table, and
@@ -559,7 +559,7 @@ namespace DynamicForms
                                         dsMain.Tables[CurrTableName].Rows[0]["ID"] = 0;
                                     }
                                 }
-                                drTableCollection = ((DataTable)dsFormDetails.DynamicFrmDtl).Select(
+                                drTableCollection = dsFormDetails.DynamicFrmDtl.Select(
                                             "TableName='" + CurrTableName + "'");
                             }
                             else
