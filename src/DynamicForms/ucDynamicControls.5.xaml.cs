@@ -295,11 +295,9 @@ namespace DynamicForms
                     // 0 to 3 are filled, and slot 4 stays null. A slot whose PtControlSeq entry is
                     // null is also left null.
                     string[] Params = new string[ParamMaxCnt + 2];
-                    object[] ParVals;
                     // The values array is created as string[] and used through object[], so only
                     // strings can be stored in it.
-                    object[] tempParVals = new string[ParamMaxCnt + 2];
-                    ParVals = tempParVals;
+                    object[] ParVals = new string[ParamMaxCnt + 2];
                     for (Int64 cntParams = 0; cntParams <= ParamMaxCnt; cntParams++)
                     {
                         if (PtControlSeq[cntParams] != null)
