@@ -269,7 +269,7 @@ namespace DynamicForms
         /// query returns no rows. Any rows returned are treated as validation failures: they are
         /// shown through SetValidate, and the method returns false.
         /// </summary>
-        private Boolean CallFromValidData()
+        private Boolean CallFormValidData()
         { 
             string valcmd = "";
 
@@ -418,7 +418,7 @@ namespace DynamicForms
                         // stops the save.
                         if (dsFormDetails.Tables.Count > 1)
                         {
-                            if ((dsFormDetails.DynamicFrmDtl.Rows.Count > 0) && CallFromValidData())
+                            if ((dsFormDetails.DynamicFrmDtl.Rows.Count > 0) && CallFormValidData())
                             {
                                 // Messages block the save. Stock messages are only shown, and the
                                 // save then goes on after lot quantities and rates are reset. That
