@@ -123,7 +123,6 @@ namespace DynamicForms
         private void AddDataToTextBox(DataRow drDetail, string ValSeq, SwilControlsWPF.SwilTextBox txtControl)
         {
             string QueryText = "";
-            DataSet dsData = null;
             if (SwilConvert.ToString(drDetail["FillCmbQuery"]) != "")
             {
                  // The current record's ID value and text are put into the query before it is
@@ -155,7 +154,6 @@ namespace DynamicForms
         private void AddDataToPasswordBox(DataRow drDetail, string ValSeq, System.Windows.Controls.PasswordBox txtControl)
         {
             string QueryText = "";
-            DataSet dsData = null;
             if (SwilConvert.ToString(drDetail["FillCmbQuery"]) != "")
             {
                 QueryText = AddExtraParams(SwilConvert.ToString(drDetail["FillCmbQuery"]), true, getIDValue, getIDText);
@@ -948,8 +946,6 @@ namespace DynamicForms
 
 
 
-                string SQLSaveQuery = "";
-                string SQLUpdateQuery = "";
                 string SQLValidateQuery = "";
                 DataSet dsValidate=new DataSet();
 
