@@ -129,7 +129,7 @@ namespace DynamicForms
                  // sent.
                  QueryText = AddExtraParams(SwilConvert.ToString(drDetail["FillCmbQuery"]), true, getIDValue, getIDText);
 
-                if (QueryText.ToString() != "")
+                if (QueryText != "")
                 {
                     // The query is sent with empty parameter arrays, so any values it needs must
                     // already be in the query text.
@@ -139,7 +139,7 @@ namespace DynamicForms
                     if (ValSeq == "" || ValSeq == "0")
                     {
                         string sqlval = SwilConvert.ToString(wsObjfrm.ExecuteClientQueryReturnObject(QueryText,ptParamNames,ptParamValues));
-                        txtControl.Text = sqlval.ToString();
+                        txtControl.Text = sqlval;
                     }
                 }
             }
@@ -158,7 +158,7 @@ namespace DynamicForms
             {
                 QueryText = AddExtraParams(SwilConvert.ToString(drDetail["FillCmbQuery"]), true, getIDValue, getIDText);
 
-                if (QueryText.ToString() != "")
+                if (QueryText != "")
                 {
                     string[] ptParamNames = new string[0];
                     object[] ptParamValues = new object[0];
@@ -166,7 +166,7 @@ namespace DynamicForms
                     if (ValSeq == "" || ValSeq == "0")
                     {
                         string sqlval = SwilConvert.ToString(wsObjfrm.ExecuteClientQueryReturnObject(QueryText, ptParamNames, ptParamValues));
-                        txtControl.Password = sqlval.ToString();
+                        txtControl.Password = sqlval;
                     }
                 }
             }
