@@ -223,7 +223,6 @@ namespace DynamicForms
         {
             if (objControl != null)
             {
-                string ControlType = drDetail.AttrControlType;
                 string AttrSeqNo;
                 bool ChkDisable;
                 bool Visble = true;
@@ -234,19 +233,11 @@ namespace DynamicForms
                 int RowSpan = SwilConvert.ToInt16(drDetail.Table.Rows[drDetail.Table.Rows.IndexOf(drDetail)]["RowSpan"]);
                 int ColSpan = SwilConvert.ToInt16(drDetail.Table.Rows[drDetail.Table.Rows.IndexOf(drDetail)]["ColumnSpan"]);
                 CurrTableName = drDetail.TableName;
-                string Label = drDetail.AttrLabel;
-                bool IsAutoPostback = drDetail.AttrAutoPostbck;
                 AttrSeqNo = drDetail.AttrSeqNumber.ToString();
-                string Colname = drDetail.AttrColumn.ToString();
-                bool ChkNull = drDetail.AttrChkNull;
                 ChkDisable = drDetail.AttrChkDisable;
-                int lblWidth = drDetail.AttrControlWidth;
-                int lblHeight = drDetail.AttrControlHeight;
-                string LabelText = drDetail.LabelText;
                 Visble = drDetail.IsVisible;
                 SwilDataControls.DataSets.drDynamicFrmTrn drForm = dsFormDetails.DynamicFrmTrn[0];
                 SetFontAndColor(objControl, drDetail, drForm);
-                System.Int32 ConnectFormID = drDetail.ConnectFormID;
                 // The name must be unique per sequence number. Two field rows with the same
                 // AttrSeqNumber would give two controls the same name.
                 objControl.Name = "Ctrl" + AttrSeqNo;
@@ -284,7 +275,6 @@ namespace DynamicForms
         {
             if (objControl != null)
             {
-                string ControlType = drDetail.AttrControlType;
                 string AttrSeqNo;
                 bool ChkDisable;
                 bool Visble = true;
@@ -293,19 +283,11 @@ namespace DynamicForms
                 int RowSpan = SwilConvert.ToInt16(drDetail.Table.Rows[drDetail.Table.Rows.IndexOf(drDetail)]["RowSpan"]);
                 int ColSpan = SwilConvert.ToInt16(drDetail.Table.Rows[drDetail.Table.Rows.IndexOf(drDetail)]["ColumnSpan"]);
                 CurrTableName = drDetail.TableName;
-                string Label = drDetail.AttrLabel;
-                bool IsAutoPostback = drDetail.AttrAutoPostbck;
                 AttrSeqNo = drDetail.AttrSeqNumber.ToString();
-                string Colname = drDetail.AttrColumn.ToString();
-                bool ChkNull = drDetail.AttrChkNull;
                 ChkDisable = drDetail.AttrChkDisable;
-                int lblWidth = drDetail.AttrControlWidth;
-                int lblHeight = drDetail.AttrControlHeight;
-                string LabelText = drDetail.LabelText;
                 Visble = drDetail.IsVisible;
                 SwilDataControls.DataSets.drDynamicFrmTrn drForm = dsFormDetails.DynamicFrmTrn[0];
               
-                System.Int32 ConnectFormID = drDetail.ConnectFormID;
                 objControl.Name = "Ctrl" + AttrSeqNo;
 
                 objControl.IsEnabled = !ChkDisable;
