@@ -336,7 +336,6 @@ namespace DynamicForms
             if (drDetail != null && drDetail.ForeColor != string.Empty)
             {
                 
-                System.Windows.Media.BrushConverter converter = new System.Windows.Media.BrushConverter();
                 System.Windows.Media.Brush foreground = SetColor(drDetail.ForeColor);
                 objCtrl.Foreground = foreground;
 
@@ -345,7 +344,6 @@ namespace DynamicForms
             {
                
  
-                System.Windows.Media.BrushConverter converter = new System.Windows.Media.BrushConverter();
                 System.Windows.Media.Brush background = SetColor(drDetail.BackColor);
                 objCtrl.Background = background;
             }
