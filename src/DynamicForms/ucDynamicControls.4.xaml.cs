@@ -1091,24 +1091,24 @@ namespace DynamicForms
                 // PCtlcount inclusive.
                 PtControlSeq = new string[dsFormDetails.DynamicFrmDtl.Rows.Count + 1];
                 int i = 0;
-                foreach (SwilDataControls.DataSets.drDynamicFrmDtl col in dsFormDetails.DynamicFrmDtl.Rows)
+                foreach (SwilDataControls.DataSets.drDynamicFrmDtl drDetail in dsFormDetails.DynamicFrmDtl.Rows)
                 {
 
                     // FKUserID fields are skipped and their slots left null, but i still moves on,
                     // so each slot keeps the same position as its field row.
-                    if (col.AttrLabel != "FKUserID")
+                    if (drDetail.AttrLabel != "FKUserID")
                     {
-                        object value = GetValueOfControl(ref nullCount, SwilConvert.ToString(col.AttrSeqNumber), col.AttrControlType, col.AttrChkNull, col.ValueSeq);
-                        dsValue.Tables[0].Columns.Add("Value" + col.AttrSeqNumber.ToString());
+                        object value = GetValueOfControl(ref nullCount, SwilConvert.ToString(drDetail.AttrSeqNumber), drDetail.AttrControlType, drDetail.AttrChkNull, drDetail.ValueSeq);
+                        dsValue.Tables[0].Columns.Add("Value" + drDetail.AttrSeqNumber.ToString());
                         // A null value leaves the column DBNull, which is read back as an empty
                         // string.
                         if (value != null)
                         {
-                            dr["Value" + col.AttrSeqNumber.ToString()] = value;
+                            dr["Value" + drDetail.AttrSeqNumber.ToString()] = value;
                         }
 
-                        PtNewVal[i] = SwilConvert.ToString(dr["Value" + col.AttrSeqNumber.ToString()]);
-                        PtControlSeq[i] = SwilConvert.ToString(col.AttrSeqNumber);
+                        PtNewVal[i] = SwilConvert.ToString(dr["Value" + drDetail.AttrSeqNumber.ToString()]);
+                        PtControlSeq[i] = SwilConvert.ToString(drDetail.AttrSeqNumber);
 
                     }
                     i = i + 1;
