@@ -673,7 +673,7 @@ namespace DynamicForms
 
                                 if (DataSetHasValue(dsValidate))
                                 {
-                                    SetValidate(dsValidate);
+                                    ShowValidateMessage(dsValidate);
                                     Validated = false;
                                 }
                             }
@@ -728,7 +728,7 @@ namespace DynamicForms
                                 dsValidate = wsObjfrm.GetDataSetByQuery(SQLValidateQuery, ptParamNames, ptParamValues);
                                 if (DataSetHasValue(dsValidate))
                                 {
-                                    SetValidate(dsValidate);
+                                    ShowValidateMessage(dsValidate);
                                     Validated = false;
                                 }
                             }
@@ -759,7 +759,7 @@ namespace DynamicForms
         /// Shows only the first row's ValidateMessage, in a modal dialog owned by ParentForm. Any
         /// other rows are not shown.
         /// </summary>
-        private void SetValidate(DataSet dsValidate)
+        private void ShowValidateMessage(DataSet dsValidate)
         {
             dsMessages = new SwilDataControls.DataSets.dsMessage();
             SwilDataControls.DataSets.drMessage drMsg = dsMessages.Messages.GetNewRow();
@@ -979,7 +979,7 @@ namespace DynamicForms
                             dsValidate = wsObjfrm.GetDataSetByQuery(SQLValidateQuery, ptParamNames, ptParamValues);
                             if (DataSetHasValue(dsValidate))
                             {
-                                SetValidate(dsValidate);
+                                ShowValidateMessage(dsValidate);
                                 SaveReturn = false;
                             }
                             else
@@ -1037,7 +1037,7 @@ namespace DynamicForms
                             dsValidate = wsObjfrm.GetDataSetByQuery(SQLValidateQuery, ptParamNames, ptParamValues);
                             if (DataSetHasValue(dsValidate))
                             {
-                                SetValidate(dsValidate);
+                                ShowValidateMessage(dsValidate);
                                 SaveReturn = false;
                             }
                             else

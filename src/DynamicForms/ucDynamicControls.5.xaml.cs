@@ -267,7 +267,7 @@ namespace DynamicForms
         /// <summary>
         /// Runs the form's validation query against the entered values. It returns true when the
         /// query returns no rows. Any rows returned are treated as validation failures: they are
-        /// shown through SetValidate, and the method returns false.
+        /// shown through ShowValidateMessage, and the method returns false.
         /// </summary>
         private Boolean CallFormValidData()
         { 
@@ -329,7 +329,7 @@ namespace DynamicForms
 
             if (DataSetHasValue(dsTemp))
             {
-                SetValidate(dsTemp);
+                ShowValidateMessage(dsTemp);
                 return false;
             }
             else
