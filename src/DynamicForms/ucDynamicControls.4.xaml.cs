@@ -123,14 +123,13 @@ namespace DynamicForms
         private void AddDataToTextBox(DataRow drDetail, string ValSeq, SwilControlsWPF.SwilTextBox txtControl)
         {
             string QueryText = "";
-            DataSet dsData = null;
             if (SwilConvert.ToString(drDetail["FillCmbQuery"]) != "")
             {
                  // The current record's ID value and text are put into the query before it is
                  // sent.
                  QueryText = AddExtraParams(SwilConvert.ToString(drDetail["FillCmbQuery"]), true, getIDValue, getIDText);
 
-                if (QueryText.ToString() != "")
+                if (QueryText != "")
                 {
                     // The query is sent with empty parameter arrays, so any values it needs must
                     // already be in the query text.
@@ -140,7 +139,7 @@ namespace DynamicForms
                     if (ValSeq == "" || ValSeq == "0")
                     {
                         string sqlval = SwilConvert.ToString(wsObjfrm.ExecuteClientQueryReturnObject(QueryText,ptParamNames,ptParamValues));
-                        txtControl.Text = sqlval.ToString();
+                        txtControl.Text = sqlval;
                     }
                 }
             }
@@ -155,12 +154,11 @@ namespace DynamicForms
         private void AddDataToPasswordBox(DataRow drDetail, string ValSeq, System.Windows.Controls.PasswordBox txtControl)
         {
             string QueryText = "";
-            DataSet dsData = null;
             if (SwilConvert.ToString(drDetail["FillCmbQuery"]) != "")
             {
                 QueryText = AddExtraParams(SwilConvert.ToString(drDetail["FillCmbQuery"]), true, getIDValue, getIDText);
 
-                if (QueryText.ToString() != "")
+                if (QueryText != "")
                 {
                     string[] ptParamNames = new string[0];
                     object[] ptParamValues = new object[0];
@@ -168,7 +166,7 @@ namespace DynamicForms
                     if (ValSeq == "" || ValSeq == "0")
                     {
                         string sqlval = SwilConvert.ToString(wsObjfrm.ExecuteClientQueryReturnObject(QueryText, ptParamNames, ptParamValues));
-                        txtControl.Password = sqlval.ToString();
+                        txtControl.Password = sqlval;
                     }
                 }
             }
@@ -225,7 +223,6 @@ namespace DynamicForms
         {
             if (objControl != null)
             {
-                string ControlType = drDetail.AttrControlType;
                 string AttrSeqNo;
                 bool ChkDisable;
                 bool Visble = true;
@@ -236,19 +233,11 @@ namespace DynamicForms
                 int RowSpan = SwilConvert.ToInt16(drDetail.Table.Rows[drDetail.Table.Rows.IndexOf(drDetail)]["RowSpan"]);
                 int ColSpan = SwilConvert.ToInt16(drDetail.Table.Rows[drDetail.Table.Rows.IndexOf(drDetail)]["ColumnSpan"]);
                 CurrTableName = drDetail.TableName;
-                string Label = drDetail.AttrLabel;
-                bool IsAutoPostback = drDetail.AttrAutoPostbck;
                 AttrSeqNo = drDetail.AttrSeqNumber.ToString();
-                string Colname = drDetail.AttrColumn.ToString();
-                bool ChkNull = drDetail.AttrChkNull;
                 ChkDisable = drDetail.AttrChkDisable;
-                int lblWidth = drDetail.AttrControlWidth;
-                int lblHeight = drDetail.AttrControlHeight;
-                string LabelText = drDetail.LabelText;
                 Visble = drDetail.IsVisible;
                 SwilDataControls.DataSets.drDynamicFrmTrn drForm = dsFormDetails.DynamicFrmTrn[0];
                 SetFontAndColor(objControl, drDetail, drForm);
-                System.Int32 ConnectFormID = drDetail.ConnectFormID;
                 // The name must be unique per sequence number. Two field rows with the same
                 // AttrSeqNumber would give two controls the same name.
                 objControl.Name = "Ctrl" + AttrSeqNo;
@@ -286,7 +275,6 @@ namespace DynamicForms
         {
             if (objControl != null)
             {
-                string ControlType = drDetail.AttrControlType;
                 string AttrSeqNo;
                 bool ChkDisable;
                 bool Visble = true;
@@ -295,19 +283,11 @@ namespace DynamicForms
                 int RowSpan = SwilConvert.ToInt16(drDetail.Table.Rows[drDetail.Table.Rows.IndexOf(drDetail)]["RowSpan"]);
                 int ColSpan = SwilConvert.ToInt16(drDetail.Table.Rows[drDetail.Table.Rows.IndexOf(drDetail)]["ColumnSpan"]);
                 CurrTableName = drDetail.TableName;
-                string Label = drDetail.AttrLabel;
-                bool IsAutoPostback = drDetail.AttrAutoPostbck;
                 AttrSeqNo = drDetail.AttrSeqNumber.ToString();
-                string Colname = drDetail.AttrColumn.ToString();
-                bool ChkNull = drDetail.AttrChkNull;
                 ChkDisable = drDetail.AttrChkDisable;
-                int lblWidth = drDetail.AttrControlWidth;
-                int lblHeight = drDetail.AttrControlHeight;
-                string LabelText = drDetail.LabelText;
                 Visble = drDetail.IsVisible;
                 SwilDataControls.DataSets.drDynamicFrmTrn drForm = dsFormDetails.DynamicFrmTrn[0];
               
-                System.Int32 ConnectFormID = drDetail.ConnectFormID;
                 objControl.Name = "Ctrl" + AttrSeqNo;
 
                 objControl.IsEnabled = !ChkDisable;
@@ -356,7 +336,6 @@ namespace DynamicForms
             if (drDetail != null && drDetail.ForeColor != string.Empty)
             {
                 
-                System.Windows.Media.BrushConverter converter = new System.Windows.Media.BrushConverter();
                 System.Windows.Media.Brush foreground = SetColor(drDetail.ForeColor);
                 objCtrl.Foreground = foreground;
 
@@ -365,7 +344,6 @@ namespace DynamicForms
             {
                
  
-                System.Windows.Media.BrushConverter converter = new System.Windows.Media.BrushConverter();
                 System.Windows.Media.Brush background = SetColor(drDetail.BackColor);
                 objCtrl.Background = background;
             }
@@ -695,7 +673,7 @@ namespace DynamicForms
 
                                 if (DataSetHasValue(dsValidate))
                                 {
-                                    SetValidate(dsValidate);
+                                    ShowValidateMessage(dsValidate);
                                     Validated = false;
                                 }
                             }
@@ -750,7 +728,7 @@ namespace DynamicForms
                                 dsValidate = wsObjfrm.GetDataSetByQuery(SQLValidateQuery, ptParamNames, ptParamValues);
                                 if (DataSetHasValue(dsValidate))
                                 {
-                                    SetValidate(dsValidate);
+                                    ShowValidateMessage(dsValidate);
                                     Validated = false;
                                 }
                             }
@@ -781,7 +759,7 @@ namespace DynamicForms
         /// Shows only the first row's ValidateMessage, in a modal dialog owned by ParentForm. Any
         /// other rows are not shown.
         /// </summary>
-        private void SetValidate(DataSet dsValidate)
+        private void ShowValidateMessage(DataSet dsValidate)
         {
             dsMessages = new SwilDataControls.DataSets.dsMessage();
             SwilDataControls.DataSets.drMessage drMsg = dsMessages.Messages.GetNewRow();
@@ -948,8 +926,6 @@ namespace DynamicForms
 
 
 
-                string SQLSaveQuery = "";
-                string SQLUpdateQuery = "";
                 string SQLValidateQuery = "";
                 DataSet dsValidate=new DataSet();
 
@@ -1003,7 +979,7 @@ namespace DynamicForms
                             dsValidate = wsObjfrm.GetDataSetByQuery(SQLValidateQuery, ptParamNames, ptParamValues);
                             if (DataSetHasValue(dsValidate))
                             {
-                                SetValidate(dsValidate);
+                                ShowValidateMessage(dsValidate);
                                 SaveReturn = false;
                             }
                             else
@@ -1061,7 +1037,7 @@ namespace DynamicForms
                             dsValidate = wsObjfrm.GetDataSetByQuery(SQLValidateQuery, ptParamNames, ptParamValues);
                             if (DataSetHasValue(dsValidate))
                             {
-                                SetValidate(dsValidate);
+                                ShowValidateMessage(dsValidate);
                                 SaveReturn = false;
                             }
                             else
@@ -1115,24 +1091,24 @@ namespace DynamicForms
                 // PCtlcount inclusive.
                 PtControlSeq = new string[dsFormDetails.DynamicFrmDtl.Rows.Count + 1];
                 int i = 0;
-                foreach (SwilDataControls.DataSets.drDynamicFrmDtl col in dsFormDetails.DynamicFrmDtl.Rows)
+                foreach (SwilDataControls.DataSets.drDynamicFrmDtl drDetail in dsFormDetails.DynamicFrmDtl.Rows)
                 {
 
                     // FKUserID fields are skipped and their slots left null, but i still moves on,
                     // so each slot keeps the same position as its field row.
-                    if (col.AttrLabel != "FKUserID")
+                    if (drDetail.AttrLabel != "FKUserID")
                     {
-                        object value = GetValueOfControl(ref nullCount, SwilConvert.ToString(col.AttrSeqNumber), col.AttrControlType, col.AttrChkNull, col.ValueSeq);
-                        dsValue.Tables[0].Columns.Add("Value" + col.AttrSeqNumber.ToString());
+                        object value = GetValueOfControl(ref nullCount, SwilConvert.ToString(drDetail.AttrSeqNumber), drDetail.AttrControlType, drDetail.AttrChkNull, drDetail.ValueSeq);
+                        dsValue.Tables[0].Columns.Add("Value" + drDetail.AttrSeqNumber.ToString());
                         // A null value leaves the column DBNull, which is read back as an empty
                         // string.
                         if (value != null)
                         {
-                            dr["Value" + col.AttrSeqNumber.ToString()] = value;
+                            dr["Value" + drDetail.AttrSeqNumber.ToString()] = value;
                         }
 
-                        PtNewVal[i] = SwilConvert.ToString(dr["Value" + col.AttrSeqNumber.ToString()]);
-                        PtControlSeq[i] = SwilConvert.ToString(col.AttrSeqNumber);
+                        PtNewVal[i] = SwilConvert.ToString(dr["Value" + drDetail.AttrSeqNumber.ToString()]);
+                        PtControlSeq[i] = SwilConvert.ToString(drDetail.AttrSeqNumber);
 
                     }
                     i = i + 1;

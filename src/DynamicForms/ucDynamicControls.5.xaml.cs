@@ -41,8 +41,7 @@ namespace DynamicForms
                 case "SwilWebcmbEntryNo":
                 case "SwilComboBox":
                     {
-                        SwilComboBox cboControl = new SwilComboBox();
-                        cboControl = (SwilComboBox)System.Windows.LogicalTreeHelper.
+                        SwilComboBox cboControl = (SwilComboBox)System.Windows.LogicalTreeHelper.
                                             FindLogicalNode(this.tblControls, "Ctrl" + SeqVal);
 
                         // A required combo counts as empty only when it has items and none is
@@ -60,8 +59,7 @@ namespace DynamicForms
                 case "SwilTextBox":
                 case "BarcodeTextBox":
                     {
-                        SwilTextBox txtControl = new SwilTextBox();
-                        txtControl = (SwilTextBox)LogicalTreeHelper.
+                        SwilTextBox txtControl = (SwilTextBox)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
 
                         if (txtControl.Text == "" && CheckNull == false) { nullCount = nullCount + 1; }
@@ -84,8 +82,7 @@ namespace DynamicForms
                 case "EncryptedTextBox":
                     {
 
-                        SwilTextBox txtControl = new SwilTextBox();
-                        txtControl = (SwilTextBox)LogicalTreeHelper.
+                        SwilTextBox txtControl = (SwilTextBox)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
 
                         if (txtControl.Text == "" && CheckNull == false) { nullCount = nullCount + 1; }
@@ -104,8 +101,7 @@ namespace DynamicForms
                     }
                 case "Calendar":
                     {
-                        SwilDatePicker datPicker = new SwilDatePicker();
-                        datPicker = (SwilDatePicker)LogicalTreeHelper.
+                        SwilDatePicker datPicker = (SwilDatePicker)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
                         // FinalizeEditing commits any date still being typed, so SelectedDate
                         // reflects what the user sees. Without it, a half-edited date would be
@@ -118,8 +114,7 @@ namespace DynamicForms
                     }
                 case "AutoComplete":
                     {
-                        txtAutoComplete txtControl = new txtAutoComplete();
-                        txtControl = (txtAutoComplete)LogicalTreeHelper.
+                        txtAutoComplete txtControl = (txtAutoComplete)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
                         Retval = GetSelectedValue(txtControl);
                         getIDText = txtControl.Text;
@@ -130,36 +125,35 @@ namespace DynamicForms
                         // The product, customer and vendor pickers are Windows Forms controls
                         // inside a WindowsFormsHost. The logical node found is the host, so the
                         // picker is its Child. These pickers never add to nullCount.
-                        Trekker07.Custom_Controls.cboProduct txtControl;
-                        txtControl = (Trekker07.Custom_Controls.cboProduct)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.
+                        Trekker07.Custom_Controls.cboProduct cboControl;
+                        cboControl = (Trekker07.Custom_Controls.cboProduct)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal)).Child;
-                        Retval = txtControl.SelectedValue;
-                        getIDText = txtControl.Text;
+                        Retval = cboControl.SelectedValue;
+                        getIDText = cboControl.Text;
                         break;
                     }
                 case "CustomerAutoComplete":
                     {
-                        Trekker07.Custom_Controls.cboCustomer txtControl;
-                        txtControl = (Trekker07.Custom_Controls.cboCustomer)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.
+                        Trekker07.Custom_Controls.cboCustomer cboControl;
+                        cboControl = (Trekker07.Custom_Controls.cboCustomer)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal)).Child;
-                        Retval = txtControl.SelectedValue;
-                        getIDText = txtControl.Text;
+                        Retval = cboControl.SelectedValue;
+                        getIDText = cboControl.Text;
                         break;
                     }
                 case "VendorAutoComplete":
                     {
-                        Trekker07.Custom_Controls.cboVendor txtControl;
-                        txtControl = (Trekker07.Custom_Controls.cboVendor)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.
+                        Trekker07.Custom_Controls.cboVendor cboControl;
+                        cboControl = (Trekker07.Custom_Controls.cboVendor)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal)).Child;
-                        Retval = txtControl.SelectedValue;
-                        getIDText = txtControl.Text;
+                        Retval = cboControl.SelectedValue;
+                        getIDText = cboControl.Text;
                         break;
                     }
                 case "CheckBox":
                 case "SwilCheckBox":
                     {
-                        SwilCheckBox chkControl = new SwilCheckBox();
-                        chkControl = (SwilCheckBox)LogicalTreeHelper.
+                        SwilCheckBox chkControl = (SwilCheckBox)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
                         // IsChecked is a nullable bool, so the returned value can be null for an
                         // indeterminate box.
@@ -169,8 +163,7 @@ namespace DynamicForms
                     }
                 case "PictureDialog":
                     {
-                        btnPictureDialog btnPicture = new btnPictureDialog();
-                        btnPicture = (btnPictureDialog)LogicalTreeHelper.
+                        btnPictureDialog btnPicture = (btnPictureDialog)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
                         Retval = btnPicture.PictureDefination;
                         getIDText = SwilConvert.ToString(btnPicture.PictureDefination);
@@ -179,8 +172,7 @@ namespace DynamicForms
                     }
                 case "CaptureImage":
                     {
-                        btnCaptureImage btnPicture = new btnCaptureImage();
-                        btnPicture = (btnCaptureImage)LogicalTreeHelper.
+                        btnCaptureImage btnPicture = (btnCaptureImage)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
                         Retval = btnPicture.PictureDefination;
                         getIDText = SwilConvert.ToString(btnPicture.PictureDefination);
@@ -189,8 +181,7 @@ namespace DynamicForms
                     }
                 case "FontDialog":
                     {
-                        btnFontDialog btnFont = new btnFontDialog();
-                        btnFont = (btnFontDialog)LogicalTreeHelper.
+                        btnFontDialog btnFont = (btnFontDialog)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
                         Retval = btnFont.SetFont;
                         getIDText = SwilConvert.ToString(btnFont.SetFont);
@@ -199,8 +190,7 @@ namespace DynamicForms
                     }
                 case "ColorDialog":
                     {
-                        btnColorDialog btnColor = new btnColorDialog();
-                        btnColor = (btnColorDialog)LogicalTreeHelper.
+                        btnColorDialog btnColor = (btnColorDialog)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
                         Retval = btnColor.strColor;
                         getIDText = SwilConvert.ToString(btnColor.strColor);
@@ -209,8 +199,7 @@ namespace DynamicForms
                     }
                 case "FolderDialog":
                     {
-                        btnFolderDialog btnFolder = new btnFolderDialog();
-                        btnFolder = (btnFolderDialog)LogicalTreeHelper.
+                        btnFolderDialog btnFolder = (btnFolderDialog)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
                         Retval = btnFolder.Path;
                         getIDText = SwilConvert.ToString(btnFolder.Path);
@@ -219,8 +208,7 @@ namespace DynamicForms
                     }
                 case "FilePathDialog":
                     {
-                        btnFilePathDialog btnFile = new btnFilePathDialog();
-                        btnFile = (btnFilePathDialog)LogicalTreeHelper.
+                        btnFilePathDialog btnFile = (btnFilePathDialog)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
                         Retval = btnFile.Path;
                         getIDText = SwilConvert.ToString(btnFile.Path);
@@ -230,8 +218,7 @@ namespace DynamicForms
 
                 case "FileDataDialog":
                     {
-                        btnFileDataDialog btnFileData = new btnFileDataDialog();
-                        btnFileData = (btnFileDataDialog)LogicalTreeHelper.
+                        btnFileDataDialog btnFileData = (btnFileDataDialog)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
                         Retval = btnFileData.Data;
                         getIDText = SwilConvert.ToString(btnFileData.Data);
@@ -240,8 +227,7 @@ namespace DynamicForms
                     }
                 case "ExcelFileDataDialog":
                     {
-                        btnExcelFileDataDialog btnFileData = new btnExcelFileDataDialog();
-                        btnFileData = (btnExcelFileDataDialog)LogicalTreeHelper.
+                        btnExcelFileDataDialog btnFileData = (btnExcelFileDataDialog)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
                         Retval = btnFileData.Data;
                         getIDText = SwilConvert.ToString(btnFileData.Data);
@@ -251,8 +237,7 @@ namespace DynamicForms
                 case "Grid":
                 case "SwilTrueDbGrid":
                     {
-                        SwilControlsWPF.SwilTrueDbGrid GrdBindGrid = new SwilTrueDbGrid();
-                        GrdBindGrid = (SwilControlsWPF.SwilTrueDbGrid)LogicalTreeHelper.
+                        SwilControlsWPF.SwilTrueDbGrid GrdBindGrid = (SwilControlsWPF.SwilTrueDbGrid)LogicalTreeHelper.
                                             FindLogicalNode(tblControls, "Ctrl" + SeqVal);
 
                         
@@ -282,9 +267,9 @@ namespace DynamicForms
         /// <summary>
         /// Runs the form's validation query against the entered values. It returns true when the
         /// query returns no rows. Any rows returned are treated as validation failures: they are
-        /// shown through SetValidate, and the method returns false.
+        /// shown through ShowValidateMessage, and the method returns false.
         /// </summary>
-        private Boolean CallFromValidData()
+        private Boolean CallFormValidData()
         { 
             string valcmd = "";
 
@@ -310,11 +295,9 @@ namespace DynamicForms
                     // 0 to 3 are filled, and slot 4 stays null. A slot whose PtControlSeq entry is
                     // null is also left null.
                     string[] Params = new string[ParamMaxCnt + 2];
-                    object[] ParVals;
                     // The values array is created as string[] and used through object[], so only
                     // strings can be stored in it.
-                    object[] tempParVals = new string[ParamMaxCnt + 2];
-                    ParVals = tempParVals;
+                    object[] ParVals = new string[ParamMaxCnt + 2];
                     for (Int64 cntParams = 0; cntParams <= ParamMaxCnt; cntParams++)
                     {
                         if (PtControlSeq[cntParams] != null)
@@ -346,7 +329,7 @@ namespace DynamicForms
 
             if (DataSetHasValue(dsTemp))
             {
-                SetValidate(dsTemp);
+                ShowValidateMessage(dsTemp);
                 return false;
             }
             else
@@ -390,7 +373,7 @@ namespace DynamicForms
                     // message row blocks the save.
                     dsMessages = ((wsTrekkerWinServices.wsMaster)objwsBase).wsValidData();
 
-                    if (((DataTable)dsMessages.Messages).Rows.Count > 0)
+                    if (dsMessages.Messages.Rows.Count > 0)
                     {
                         BaseForms.frmDetailGridmsg ms = new BaseForms.frmDetailGridmsg(dsMessages, "Save not allowed in this case");
                         ms.ShowDialog(this.ParentForm);
@@ -433,23 +416,23 @@ namespace DynamicForms
                         // The extra validation runs only when the form definition holds more than
                         // one table. Within it, an empty detail list or a failed validation query
                         // stops the save.
-                        if (((SwilDataControls.SwilDataSet)dsFormDetails).Tables.Count > 1)
+                        if (dsFormDetails.Tables.Count > 1)
                         {
-                            if ((((DataTable)dsFormDetails.DynamicFrmDtl).Rows.Count > 0) && CallFromValidData())
+                            if ((dsFormDetails.DynamicFrmDtl.Rows.Count > 0) && CallFormValidData())
                             {
                                 // Messages block the save. Stock messages are only shown, and the
                                 // save then goes on after lot quantities and rates are reset. That
                                 // reset assumes the service is a wsSales.
                                 dsMessages = wsObjfrm.wsValidData(((wsTrekkerWinServices.wsTran)objwsBase), nDevMode);
-                                if (((DataTable)dsMessages.Messages).Rows.Count > 0)
+                                if (dsMessages.Messages.Rows.Count > 0)
                                 {
                                     BaseForms.frmDetailGridmsg ms = new BaseForms.frmDetailGridmsg(dsMessages, SystemClass.MessageClass.GetMessage("SaveNtAllow"));
                                     ms.ShowDialog(this.ParentForm);
                                     return false;
                                 }
-                                else if (((DataTable)dsMessages.StockMessage).Rows.Count > 0)
+                                else if (dsMessages.StockMessage.Rows.Count > 0)
                                 {
-                                    BaseForms.frmDetailGridmsg ms = new BaseForms.frmDetailGridmsg(dsMessages, SystemClass.MessageClass.GetMessage("ChkStkProd"), true, true, ((DataTable)dsMessages.StockMessage).TableName);
+                                    BaseForms.frmDetailGridmsg ms = new BaseForms.frmDetailGridmsg(dsMessages, SystemClass.MessageClass.GetMessage("ChkStkProd"), true, true, dsMessages.StockMessage.TableName);
                                     ms.ShowDialog(this.ParentForm);
                                     ((wsTrekkerWinServices.wsSales)objwsBase).wsSetLotQtyRates(true);
                                 }
@@ -463,8 +446,8 @@ namespace DynamicForms
                         // Warnings are shown as a Yes/No prompt. Answering No cancels the save.
                         // When the extra validation did not run, dsMessages still holds whatever
                         // an earlier call left in it.
-                        if ((((DataTable)dsMessages.Warnings).Rows.Count > 0) && (new frmDetailGridmsg().Show(
-                            (DataTable)dsMessages.Warnings, SystemClass.MessageClass.GetMessage("SelToSave"),
+                        if ((dsMessages.Warnings.Rows.Count > 0) && (new frmDetailGridmsg().Show(
+                            dsMessages.Warnings, SystemClass.MessageClass.GetMessage("SelToSave"),
                             "Warnings", frmDetailGridmsg.SwilMessageBoxButtons.YesNo, ParentForm) == false))
                         {
                             return false;
@@ -530,7 +513,7 @@ namespace DynamicForms
 
             if (dsMain != null)
             {
-                for (int i = 0; i < ((DataTable)dsFormDetails.DynamicFrmDtl).Rows.Count; i++)
+                for (int i = 0; i < dsFormDetails.DynamicFrmDtl.Rows.Count; i++)
                 {
                     CurrTableName = dsFormDetails.DynamicFrmDtl[i].TableName.ToString();
                     // Detail rows with an empty table name or "0" are not bound to any table, and
@@ -574,7 +557,7 @@ namespace DynamicForms
                                         dsMain.Tables[CurrTableName].Rows[0]["ID"] = 0;
                                     }
                                 }
-                                drTableCollection = ((DataTable)dsFormDetails.DynamicFrmDtl).Select(
+                                drTableCollection = dsFormDetails.DynamicFrmDtl.Select(
                                             "TableName='" + CurrTableName + "'");
                             }
                             else
@@ -697,30 +680,30 @@ namespace DynamicForms
                                             }
                                         case "ProductAutoComplete":
                                             {
-                                                Trekker07.Custom_Controls.cboProduct comBoBox1 = (Trekker07.Custom_Controls.cboProduct)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + SeqVal)).Child;
+                                                Trekker07.Custom_Controls.cboProduct cboControl = (Trekker07.Custom_Controls.cboProduct)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + SeqVal)).Child;
                                                 if (PostBack == false)
                                                 {
-                                                    RefreshDataSet(comBoBox1.SelectedValue,
+                                                    RefreshDataSet(cboControl.SelectedValue,
                                                         CurrTableName, SwilConvert.ToString(dr["ColumnName"]));
                                                 }
                                                 break;
                                             }
                                         case "CustomerAutoComplete":
                                             {
-                                                Trekker07.Custom_Controls.cboCustomer comBoBox1 = (Trekker07.Custom_Controls.cboCustomer)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + SeqVal)).Child;
+                                                Trekker07.Custom_Controls.cboCustomer cboControl = (Trekker07.Custom_Controls.cboCustomer)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + SeqVal)).Child;
                                                 if (PostBack == false)
                                                 {
-                                                    RefreshDataSet(comBoBox1.SelectedValue,
+                                                    RefreshDataSet(cboControl.SelectedValue,
                                                         CurrTableName, SwilConvert.ToString(dr["ColumnName"]));
                                                 }
                                                 break;
                                             }
                                         case "VendorAutoComplete":
                                             {
-                                                Trekker07.Custom_Controls.cboVendor comBoBox1 = (Trekker07.Custom_Controls.cboVendor)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + SeqVal)).Child;
+                                                Trekker07.Custom_Controls.cboVendor cboControl = (Trekker07.Custom_Controls.cboVendor)((System.Windows.Forms.Integration.WindowsFormsHost)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + SeqVal)).Child;
                                                 if (PostBack == false)
                                                 {
-                                                    RefreshDataSet(comBoBox1.SelectedValue,
+                                                    RefreshDataSet(cboControl.SelectedValue,
                                                         CurrTableName, SwilConvert.ToString(dr["ColumnName"]));
                                                 }
                                                 break;
