@@ -17,8 +17,6 @@ namespace DynamicForms
     {
         public void GridView(string IDValue, string IDText)
         {
-            new DataSet();
-            new DataSet();
             // An empty ID is turned into "0" before use.
             IDValue = IDValue == "" ? "0" : IDValue;
             if (dsFormDetails.DynamicFrmTrn.Rows.Count > 0 && dsFormDetails.DynamicFrmTrn[0].GridQuery.Trim().Length > 0)
