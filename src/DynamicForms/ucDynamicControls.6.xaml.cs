@@ -120,53 +120,53 @@ namespace DynamicForms
             // The position counter i runs across every filter input added here. A new row starts
             // each time i reaches a multiple of ColumnCount, so ColumnCount must not be zero or
             // the modulo throws DivideByZeroException.
-            int AddColumn = i % ColumnCount;
+            int ColumnIndex = i % ColumnCount;
             if (GeneralClass.BrironexConvert.ToBoolean(drQuery["DateFrom"]))
             {
                 BrironexLabel lblFromDateType = new BrironexLabel(15, 100, 62, 18, "From Date :", "lblFromDate");
-                SetCommonPartToExtraControl(tblControls, ref RowCount, ColumnCount, ref i, ref AddColumn, lblFromDateType);
+                SetCommonPartToExtraControl(tblControls, ref RowCount, ColumnCount, ref i, ref ColumnIndex, lblFromDateType);
                 SetFontAndColor(lblFromDateType, null, dsFormDetails.DynamicFrmTrn[0]);
 
                 dtpFromDate = new SwilControlsWPF.SwilDatePicker(12, 121, 100, 20, "dtpFromDate",7,true);
-                SetCommonPartToExtraControl(tblControls, ref RowCount, ColumnCount, ref i, ref AddColumn, dtpFromDate);
+                SetCommonPartToExtraControl(tblControls, ref RowCount, ColumnCount, ref i, ref ColumnIndex, dtpFromDate);
                 SetFontAndColor(dtpFromDate, null, dsFormDetails.DynamicFrmTrn[0]);
             }
             if (GeneralClass.BrironexConvert.ToBoolean(drQuery["DateUpto"]))
             {
                 BrironexLabel lblToDateType = new BrironexLabel(15, 100, 62, 18, "To Date :", "lblToDate");
-                SetCommonPartToExtraControl(tblControls, ref RowCount, ColumnCount, ref i, ref AddColumn, lblToDateType);
+                SetCommonPartToExtraControl(tblControls, ref RowCount, ColumnCount, ref i, ref ColumnIndex, lblToDateType);
                 SetFontAndColor(lblToDateType, null, dsFormDetails.DynamicFrmTrn[0]);
 
                 dtpToDate = new SwilControlsWPF.SwilDatePicker(12, 121, 84, 20, "dtpToDate",7,true);
-                SetCommonPartToExtraControl(tblControls, ref RowCount, ColumnCount, ref i, ref AddColumn, dtpToDate);
+                SetCommonPartToExtraControl(tblControls, ref RowCount, ColumnCount, ref i, ref ColumnIndex, dtpToDate);
                 SetFontAndColor(dtpToDate, null, dsFormDetails.DynamicFrmTrn[0]);
             }
             if (GeneralClass.BrironexConvert.ToBoolean(drQuery["ProductFilter"]))
             {
                 BrironexButton btnProductFilter = new BrironexButton(15, 22, 84, 20, 0, true, "Product Filter", "btnProduct");
                 btnProductFilter.Click += new RoutedEventHandler(btnProduct_Click);
-                SetCommonPartToExtraControl(tblControls, ref RowCount, ColumnCount, ref i, ref AddColumn, btnProductFilter);
+                SetCommonPartToExtraControl(tblControls, ref RowCount, ColumnCount, ref i, ref ColumnIndex, btnProductFilter);
                 SetFontAndColor(btnProductFilter, null, dsFormDetails.DynamicFrmTrn[0]);
             }
             if (GeneralClass.BrironexConvert.ToBoolean(drQuery["CustomerFilter"]))
             {
                 BrironexButton btnCustomerFilter = new BrironexButton(15, 22, 84, 20, 0, true, "Customer Filter", "btnCustomer");
                 btnCustomerFilter.Click += new RoutedEventHandler(btnCustomer_Click);
-                SetCommonPartToExtraControl(tblControls, ref RowCount, ColumnCount, ref i, ref AddColumn, btnCustomerFilter);
+                SetCommonPartToExtraControl(tblControls, ref RowCount, ColumnCount, ref i, ref ColumnIndex, btnCustomerFilter);
                 SetFontAndColor(btnCustomerFilter, null, dsFormDetails.DynamicFrmTrn[0]);
             }
             if (GeneralClass.BrironexConvert.ToBoolean(drQuery["VendorFilter"]))
             {
                 BrironexButton btnVendorFilter = new BrironexButton(15, 22, 84, 20, 0, true, "Vendor Filter", "btnVendor");
                 btnVendorFilter.Click += new RoutedEventHandler(btnVendor_Click);
-                SetCommonPartToExtraControl(tblControls, ref RowCount, ColumnCount, ref i, ref AddColumn, btnVendorFilter);
+                SetCommonPartToExtraControl(tblControls, ref RowCount, ColumnCount, ref i, ref ColumnIndex, btnVendorFilter);
                 SetFontAndColor(btnVendorFilter, null, dsFormDetails.DynamicFrmTrn[0]);
             }
             if (GeneralClass.BrironexConvert.ToBoolean(drQuery["AccountFilter"]))
             {
                 BrironexButton btnAccountFilter = new BrironexButton(15, 22, 84, 20, 0, true, "Account Filter", "btnAccount");
                 btnAccountFilter.Click += new RoutedEventHandler(btnAccount_Click);
-                SetCommonPartToExtraControl(tblControls, ref RowCount, ColumnCount, ref i, ref AddColumn, btnAccountFilter);
+                SetCommonPartToExtraControl(tblControls, ref RowCount, ColumnCount, ref i, ref ColumnIndex, btnAccountFilter);
                 SetFontAndColor(btnAccountFilter, null, dsFormDetails.DynamicFrmTrn[0]);
             }
             if (GeneralClass.BrironexConvert.ToString(drQuery["FilterName1"]) != "")
@@ -177,14 +177,14 @@ namespace DynamicForms
                 btnFilter1.Click += new RoutedEventHandler(btnFilter1_Click);
                 btnFilter1.MinWidth = 80;
                 btnFilter1.MinHeight = 20;
-                SetCommonPartToExtraControl(tblControls, ref RowCount, ColumnCount, ref i, ref AddColumn, btnFilter1);
+                SetCommonPartToExtraControl(tblControls, ref RowCount, ColumnCount, ref i, ref ColumnIndex, btnFilter1);
                 SetFontAndColor(btnFilter1, null, dsFormDetails.DynamicFrmTrn[0]);
             }
             if (GeneralClass.BrironexConvert.ToString(drQuery["FilterName2"]) != "")
             {
                 BrironexButton btnFilter2 = new BrironexButton(15, 22, (GeneralClass.BrironexConvert.ToString(drQuery["FilterName2"]).Length * 9), 20, 0, true, GeneralClass.BrironexConvert.ToString(drQuery["FilterName2"]), "btnFilter2");
                 btnFilter2.Click += new RoutedEventHandler(btnFilter2_Click);
-                SetCommonPartToExtraControl(tblControls, ref RowCount, ColumnCount, ref i, ref AddColumn, btnFilter2);
+                SetCommonPartToExtraControl(tblControls, ref RowCount, ColumnCount, ref i, ref ColumnIndex, btnFilter2);
                 SetFontAndColor(btnFilter2, null, dsFormDetails.DynamicFrmTrn[0]);
             }
         }
@@ -250,9 +250,9 @@ namespace DynamicForms
         /// <summary>
         /// Add Control into tblControls
         /// i = 0;
-        /// AddColumn = i % ColumnCount;
+        /// ColumnIndex = i % ColumnCount;
         /// </summary>
-        private void SetCommonPartToExtraControl(Grid tblControls, ref int RowCount, int ColumnCount, ref int i, ref int AddColumn, System.Windows.Controls.Control Control)
+        private void SetCommonPartToExtraControl(Grid tblControls, ref int RowCount, int ColumnCount, ref int i, ref int ColumnIndex, System.Windows.Controls.Control Control)
         {
             // Every ColumnCount controls a row is added and RowCount moves forward, which lays the
             // controls out left to right and then wraps. Example: with ColumnCount 2, label and
@@ -262,16 +262,16 @@ namespace DynamicForms
                 AddRow(tblControls);
                 RowCount = RowCount + 1;
             }
-            AddColumn = i % ColumnCount;
-            AddControl(tblControls, RowCount, AddColumn, Control);
+            ColumnIndex = i % ColumnCount;
+            AddControl(tblControls, RowCount, ColumnIndex, Control);
             Control.Margin = new Thickness(2);
             i = i + 1;
         }
 
-        private void AddControl(Grid tblControls, int RowCount, int AddColumn, System.Windows.Controls.Control Control)
+        private void AddControl(Grid tblControls, int RowIndex, int ColumnIndex, System.Windows.Controls.Control Control)
         {
-            Control.SetValue(Grid.ColumnProperty, AddColumn);
-            Control.SetValue(Grid.RowProperty, RowCount);
+            Control.SetValue(Grid.ColumnProperty, ColumnIndex);
+            Control.SetValue(Grid.RowProperty, RowIndex);
             Control.SetValue(Grid.ColumnSpanProperty, 1);
             Control.SetValue(Grid.RowSpanProperty, 1);
             tblControls.Children.Add(Control);
