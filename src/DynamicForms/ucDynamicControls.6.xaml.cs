@@ -426,12 +426,12 @@ namespace DynamicForms
                         gvParentgrid.Foreground = SetColor(dsFormDetails.DynamicFrmTrn[0].ForeColor);
                     }
                     int RowCount = (tblControls.RowDefinitions.Count == 0 ? 1 : tblControls.RowDefinitions.Count);
-                    int ControlheightTo = (dsFormDetails.DynamicFrmTrn[0].GridHeight);
+                    int GridHeight = (dsFormDetails.DynamicFrmTrn[0].GridHeight);
                     // Turns the configured grid height (650 when unset) into a row span once the
                     // rows already used are taken off. Example: GridHeight 650, 3 used rows and
                     // tblRowHeight 20 give (650 - 3*24) / 24 - 4 = 24 - 4 = 20 rows. A result of
                     // zero or less becomes 1.
-                    int newRow = ((ControlheightTo > 0 ? ControlheightTo : 650) - (RowCount * (tblRowHeight + 4))) / (tblRowHeight + 4) - 4;
+                    int newRow = ((GridHeight > 0 ? GridHeight : 650) - (RowCount * (tblRowHeight + 4))) / (tblRowHeight + 4) - 4;
                     newRow = newRow > 0 ? newRow : 1;
                     AddRow(tblControls);
                     // The grid goes in at index RowCount, which is the row AddRow has just
