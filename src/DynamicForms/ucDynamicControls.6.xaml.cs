@@ -487,10 +487,9 @@ namespace DynamicForms
 
         private void gvParentgrid_LoadedCellPresenter(object sender, C1.WPF.DataGrid.DataGridCellEventArgs e)
         {
-            DataTable dtGridSourceTable = new DataTable();
             // The bound DataView is copied to a table each time a cell loads, so the colour
             // expression is evaluated against the rows as currently shown.
-            dtGridSourceTable = ((System.Data.DataView)((BrironexTrueDbGrid)sender).ItemsSource).ToTable();
+            DataTable dtGridSourceTable = ((System.Data.DataView)((BrironexTrueDbGrid)sender).ItemsSource).ToTable();
             SetColorOfCell(dsFormDetails.DynamicFrmTrn[0].GridColorExp, (BrironexTrueDbGrid)sender, dtGridSourceTable, e);
         }
 
