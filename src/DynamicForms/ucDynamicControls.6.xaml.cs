@@ -497,8 +497,8 @@ namespace DynamicForms
         {
             BrironexTrueDbGrid senderGrid = (BrironexTrueDbGrid)sender;
             DataTable dtGridSourceTable = ((System.Data.DataView)senderGrid.ItemsSource).ToTable();
-            string dtGridExpression = (dsFormDetails.DynamicFrmTrn[0].GridColorExp);
-            SetLoadedRowPresenter(e, senderGrid, dtGridSourceTable, dtGridExpression);
+            string strGridColorExp = (dsFormDetails.DynamicFrmTrn[0].GridColorExp);
+            SetLoadedRowPresenter(e, senderGrid, dtGridSourceTable, strGridColorExp);
         }
 
         private void BrironexTrueDbGrid_DoubleClick(object sender, MouseButtonEventArgs e)
