@@ -251,11 +251,11 @@ namespace DynamicForms
                             // rest into Tag.
                             if (col.ColumnName.Contains("#"))
                             {
-                                var dgColCmb = new DataGridCheckBoxColumn();
-                                c1grid.Columns.Add(dgColCmb);
-                                dgColCmb.Name = col.ColumnName.ToUpper();
-                                dgColCmb.Binding = new System.Windows.Data.Binding(col.ColumnName);
-                                dgColCmb.Binding.Mode = System.Windows.Data.BindingMode.TwoWay;
+                                var dgColCheckBox = new DataGridCheckBoxColumn();
+                                c1grid.Columns.Add(dgColCheckBox);
+                                dgColCheckBox.Name = col.ColumnName.ToUpper();
+                                dgColCheckBox.Binding = new System.Windows.Data.Binding(col.ColumnName);
+                                dgColCheckBox.Binding.Mode = System.Windows.Data.BindingMode.TwoWay;
 
                             }
                             else
