@@ -488,8 +488,7 @@ namespace DynamicForms
                     var objService = new wsGeneralService();
                     String xmlFileName = String.Empty;
                     int articleDtlVersion = 1;
-                    DataSet dsLastModifyData = new DataSet();
-                    dsLastModifyData = objService.wsGetRecentDocFile((dgDtl.Name + GetName()), false);
+                    DataSet dsLastModifyData = objService.wsGetRecentDocFile((dgDtl.Name + GetName()), false);
                     if (dsLastModifyData.Tables.Count > 0 && dsLastModifyData.Tables[0].Rows.Count > 0)
                     {
 
