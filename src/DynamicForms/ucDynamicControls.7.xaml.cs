@@ -487,7 +487,6 @@ namespace DynamicForms
                 {
                     var objService = new wsGeneralService();
                     String xmlFileName = String.Empty;
-                    int articleDtlVersion = 1;
                     DataSet dsLastModifyData = objService.wsGetRecentDocFile((dgDtl.Name + GetName()), false);
                     if (dsLastModifyData.Tables.Count > 0 && dsLastModifyData.Tables[0].Rows.Count > 0)
                     {
@@ -585,7 +584,6 @@ namespace DynamicForms
                             catch
                             {
                                 xmlFileName = xmlFileName.Remove(0, comma1);
-                                articleDtlVersion = articleDtlVersion + 1;
                             }
                         }
                     }
