@@ -511,8 +511,6 @@ namespace DynamicForms
                         {
                             if (xmlFileName != null && !xmlFileName.Contains(dgDtl.Columns[colIdx].Name.Replace("&", "")))
                             {
-                                var dgCol = dgDtl.Columns[dgDtl.Columns[colIdx].Name.Replace("&", "")];
-
                                 xmlFileName = xmlFileName + dgDtl.Columns[colIdx].Name.Replace("&", "") + ":" + dgDtl.Columns[colIdx].DisplayIndex.ToString() + ":" + dgDtl.Columns[colIdx].Width.ToString() + ",";
 
                             }
