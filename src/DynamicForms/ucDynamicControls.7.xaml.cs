@@ -901,7 +901,7 @@ namespace DynamicForms
             // The step is decremented before use and takes its page size from the query's row in
             // Tables[1] for that step. The Back button is hidden again on step 1.
             StepID--;
-            DataRow[] dr = dsQueryList.Tables[1].Select("FKQueryID = " + this.QueryID + " And StepID = " + StepID).ToArray();
+            DataRow[] dr = dsQueryList.Tables[1].Select("FKQueryID = " + this.QueryID + " And StepID = " + StepID);
             this.NoOfRec = BrironexConvert.ToInt16(dr[0]["NoOfRecord"]);
             GetData(this.StepID);
             if (this.StepID == 1)
