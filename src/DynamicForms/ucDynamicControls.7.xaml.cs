@@ -958,8 +958,8 @@ namespace DynamicForms
                 System.Type type = SystemClass.General.gblMainForm.GetType();
                 System.Reflection.MethodInfo mi = type.GetMethod("GetFormInstance");
                 object[] objeParam = { DetailID.ToString(), true };
-                System.Windows.Forms.Form objService = (System.Windows.Forms.Form)mi.Invoke(SystemClass.General.gblMainForm, objeParam);
-                objService.ShowDialog(this.ParentForm);
+                System.Windows.Forms.Form frmDetail = (System.Windows.Forms.Form)mi.Invoke(SystemClass.General.gblMainForm, objeParam);
+                frmDetail.ShowDialog(this.ParentForm);
             }
         }
     }
