@@ -251,11 +251,11 @@ namespace DynamicForms
                             // rest into Tag.
                             if (col.ColumnName.Contains("#"))
                             {
-                                var dgColCmb = new DataGridCheckBoxColumn();
-                                c1grid.Columns.Add(dgColCmb);
-                                dgColCmb.Name = col.ColumnName.ToUpper();
-                                dgColCmb.Binding = new System.Windows.Data.Binding(col.ColumnName);
-                                dgColCmb.Binding.Mode = System.Windows.Data.BindingMode.TwoWay;
+                                var dgColCheckBox = new DataGridCheckBoxColumn();
+                                c1grid.Columns.Add(dgColCheckBox);
+                                dgColCheckBox.Name = col.ColumnName.ToUpper();
+                                dgColCheckBox.Binding = new System.Windows.Data.Binding(col.ColumnName);
+                                dgColCheckBox.Binding.Mode = System.Windows.Data.BindingMode.TwoWay;
 
                             }
                             else
@@ -487,9 +487,7 @@ namespace DynamicForms
                 {
                     var objService = new wsGeneralService();
                     String xmlFileName = String.Empty;
-                    int articleDtlVersion = 1;
-                    DataSet dsLastModifyData = new DataSet();
-                    dsLastModifyData = objService.wsGetRecentDocFile((dgDtl.Name + GetName()), false);
+                    DataSet dsLastModifyData = objService.wsGetRecentDocFile((dgDtl.Name + GetName()), false);
                     if (dsLastModifyData.Tables.Count > 0 && dsLastModifyData.Tables[0].Rows.Count > 0)
                     {
 
@@ -513,8 +511,6 @@ namespace DynamicForms
                         {
                             if (xmlFileName != null && !xmlFileName.Contains(dgDtl.Columns[colIdx].Name.Replace("&", "")))
                             {
-                                var dgCol = dgDtl.Columns[dgDtl.Columns[colIdx].Name.Replace("&", "")];
-
                                 xmlFileName = xmlFileName + dgDtl.Columns[colIdx].Name.Replace("&", "") + ":" + dgDtl.Columns[colIdx].DisplayIndex.ToString() + ":" + dgDtl.Columns[colIdx].Width.ToString() + ",";
 
                             }
@@ -586,7 +582,6 @@ namespace DynamicForms
                             catch
                             {
                                 xmlFileName = xmlFileName.Remove(0, comma1);
-                                articleDtlVersion = articleDtlVersion + 1;
                             }
                         }
                     }
@@ -906,7 +901,7 @@ namespace DynamicForms
             // The step is decremented before use and takes its page size from the query's row in
             // Tables[1] for that step. The Back button is hidden again on step 1.
             StepID--;
-            DataRow[] dr = dsQueryList.Tables[1].Select("FKQueryID = " + this.QueryID + " And StepID = " + StepID).ToArray();
+            DataRow[] dr = dsQueryList.Tables[1].Select("FKQueryID = " + this.QueryID + " And StepID = " + StepID);
             this.NoOfRec = BrironexConvert.ToInt16(dr[0]["NoOfRecord"]);
             GetData(this.StepID);
             if (this.StepID == 1)
@@ -963,8 +958,8 @@ namespace DynamicForms
                 System.Type type = SystemClass.General.gblMainForm.GetType();
                 System.Reflection.MethodInfo mi = type.GetMethod("GetFormInstance");
                 object[] objeParam = { DetailID.ToString(), true };
-                System.Windows.Forms.Form objService = (System.Windows.Forms.Form)mi.Invoke(SystemClass.General.gblMainForm, objeParam);
-                objService.ShowDialog(this.ParentForm);
+                System.Windows.Forms.Form frmDetail = (System.Windows.Forms.Form)mi.Invoke(SystemClass.General.gblMainForm, objeParam);
+                frmDetail.ShowDialog(this.ParentForm);
             }
         }
     }
