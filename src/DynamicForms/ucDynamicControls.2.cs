@@ -379,7 +379,7 @@ namespace DynamicForms
                                         nullCount++;
                                     // The text is converted to the column's declared AttrDataType
                                     // before it is stored.
-                                    dr1[SwilConvert.ToString(dr["ColumnName"])] = GetValueByControl(SwilConvert.ToString(dr["AttrDataType"]), txt.Text);
+                                    dr1[SwilConvert.ToString(dr["ColumnName"])] = GetValueByDataType(SwilConvert.ToString(dr["AttrDataType"]), txt.Text);
                                     break;
                                 case "EncryptedTextBox":
                                     SwilTextBox txtEncrypted = (SwilTextBox)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + strSeqVal);
@@ -387,7 +387,7 @@ namespace DynamicForms
                                         nullCount++;
                                     // The stored value is the encrypted text. The emptiness check
                                     // above uses the plain text the user typed.
-                                    dr1[SwilConvert.ToString(dr["ColumnName"])] = GetValueByControl(SwilConvert.ToString(dr["AttrDataType"]), SystemClass.General.Encrypt(txtEncrypted.Text));
+                                    dr1[SwilConvert.ToString(dr["ColumnName"])] = GetValueByDataType(SwilConvert.ToString(dr["AttrDataType"]), SystemClass.General.Encrypt(txtEncrypted.Text));
                                     break;
                                 case "Calendar":
                                     SwilDatePicker dt = (SwilDatePicker)LogicalTreeHelper.FindLogicalNode(tblControls, "Ctrl" + strSeqVal);

@@ -319,9 +319,9 @@ namespace DynamicForms
                             }
                         }
                     }
-                    // The parameters are registered with objReports before the query runs on
+                    // The parameters are registered with objQueryDesigner before the query runs on
                     // wsObjfrm.
-                    objReports.wsSetQueryStatement(Params, ParVals);
+                    objQueryDesigner.wsSetQueryStatement(Params, ParVals);
                     dsTemp = wsObjfrm.GetDataSetByQuery(valcmd, Params, ParVals);
                 }
 			}

@@ -388,7 +388,7 @@ namespace DynamicForms
             // otherwise the grid is refreshed from the dsReport already held.
             if (ParamID > 0 || QueryID > 0)
             {
-                dsReport = objReports.wsGetQuery(strParams, values, index, QueryID, StepID, dsReport, dsQueryList, QueryIndex);
+                dsReport = objQueryDesigner.wsGetQuery(strParams, values, index, QueryID, StepID, dsReport, dsQueryList, QueryIndex);
             }
             AddDataToGrid(dsReport);
         }

@@ -850,7 +850,7 @@ namespace DynamicForms
             }
         }
 
-        public object GetValueByControl(string DataType, string Value)
+        public object GetValueByDataType(string DataType, string Value)
         {
             switch (DataType)
             {

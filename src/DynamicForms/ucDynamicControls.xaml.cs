@@ -18,7 +18,7 @@ namespace DynamicForms
     {
         #region  ========== Variables ( Global ) ==========
 
-        wsQueryDesigner objReports = new wsQueryDesigner();
+        wsQueryDesigner objQueryDesigner = new wsQueryDesigner();
         wsSendSms objSendSMS = new wsSendSms();
 
         string TimerValueSeq = "";
