@@ -515,7 +515,7 @@ namespace DynamicForms
             int rowIndex = e.Row.Index;
             // Presenters are reused as rows scroll, so the background is cleared first; otherwise
             // a recycled row would keep the colour of the row it last showed.
-            if (dtData != null && dtData != null && dtData.Rows.Count > rowIndex)
+            if (dtData != null && dtData.Rows.Count > rowIndex)
             {
                 string[,] colorExp; int ruleCount; string[] columnNames;
                 //Execute Expressions

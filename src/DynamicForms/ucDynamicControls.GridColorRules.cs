@@ -528,7 +528,7 @@ namespace DynamicForms
             Expression = Expression.Substring(Expression.IndexOf("Row") + 3);
             // Rows beyond the table copy are skipped, because the rules index into the data by
             // grid row position.
-            if (dtgrid != null && dtgrid != null && dtgrid.Rows.Count > e.Row.Index)
+            if (dtgrid != null && dtgrid.Rows.Count > e.Row.Index)
             {
                 String[,] ColorExp;
                 int ruleCount;

@@ -159,7 +159,7 @@ namespace DynamicForms
                         // indeterminate box.
                         Retval = chkControl.IsChecked;
                         getIDText = SwilConvert.ToString(chkControl.IsChecked);
-                        break; ;
+                        break;
                     }
                 case "PictureDialog":
                     {

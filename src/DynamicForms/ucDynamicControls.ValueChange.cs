@@ -394,7 +394,7 @@ out SwilComboBox ddlChildControl, object AttrValue)
                         string evaluatedCheckVal = SwilConvert.ToString(wsObjfrm.ExecuteClientQueryReturnObject(sqlQuery, new string[] { "AttrValue" }, new object[] { AttrValue }));
                         // Only the exact text "1" checks the box. Anything else, including "True",
                         // clears it.
-                        cbCheck.IsChecked = (evaluatedCheckVal == "1") ? true : false;
+                        cbCheck.IsChecked = evaluatedCheckVal == "1";
                     }
                     break;
                 case "Grid":
